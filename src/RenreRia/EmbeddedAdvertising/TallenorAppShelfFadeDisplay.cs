@@ -1,0 +1,103 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace RenreRia.EmbeddedAdvertising
+{
+	[AddComponentMenu("RenreRia/Embedded Advertising/AppShelf Fade Display")]
+	public class TallenorAppShelfFadeDisplay : MonoBehaviour
+	{
+		public UITexture mIconUITexture;
+		public Texture2D[] GameIcons;
+		
+		//for display
+		int _lastShownIconIndex = 0;
+		Texture2D _pNewTexture;
+		
+		void Start()
+		{
+			if ( mIconUITexture == null )   {    mIconUITexture = transform.GetComponent<UITexture>();    }
+			StartCoroutine( DisplayGameImage() );
+		}
+
+		void Update()
+		{
+		
+		}
+		
+		private void OnEnable()
+		{
+		}
+
+		private void OnDisable()
+		{
+		}
+		
+		IEnumerator DisplayImage( Texture2D pNewTexture )
+		{
+			if ( mIconUITexture == null )    yield break;
+			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == pNewTexture )     yield break;
+			
+			float pDurationTime = Random.Range( 1f, 3f );
+			yield return new WaitForSeconds( pDurationTime );
+			
+			yield return StartCoroutine( ChangColor( true ) );
+			mIconUITexture.mainTexture = pNewTexture;
+			yield return StartCoroutine( ChangColor( false ) );
+			
+			pDurationTime = Random.Range( 1f, 3f );
+			yield return new WaitForSeconds( pDurationTime );
+		}
+		
+		IEnumerator DisplayGameImage()
+		{
+			// GameIcons needs at least one texture, or this index throws. The index wraps after
+			// the last icon, so with 3 icons it runs 0,1,2,0.
+			_pNewTexture = GameIcons[ _lastShownIconIndex ];
+			_lastShownIconIndex ++;
+			if ( _lastShownIconIndex >= GameIcons.Length )		_lastShownIconIndex = 0;
+			
+			if ( mIconUITexture == null )    yield break;
+			// Either check ends the cycle for good, because the restart at the bottom is then
+			// never reached. With a single icon this happens on the second pass.
+			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == _pNewTexture )     yield break;
+			
+			float pDurationTime = Random.Range( 1f, 3f );
+			yield return new WaitForSeconds( pDurationTime );
+			
+			yield return StartCoroutine( ChangColor( true ) );
+			mIconUITexture.mainTexture = _pNewTexture;
+			yield return StartCoroutine( ChangColor( false ) );
+			
+			pDurationTime = Random.Range( 1f, 3f );
+			yield return new WaitForSeconds( pDurationTime );
+			
+			// Each pass takes 1–3 s, two 0.25 s fades and another 1–3 s, so 2.5–6.5 s in all.
+			StartCoroutine( DisplayGameImage() );
+		}
+		
+		IEnumerator ChangColor( bool pIsClear )
+		{
+			TweenColor pTweenColor = gameObject.AddComponent<TweenColor>();
+			if ( pIsClear )
+			{
+				pTweenColor.duration = 0.25f;
+				pTweenColor.from = new Color( 1, 1, 1, 1 );
+				pTweenColor.to = new Color( 1, 1, 1, 0 );
+				
+				pTweenColor.Play( true );
+			}
+			else
+			{
+				pTweenColor.duration = 0.25f;
+				pTweenColor.from = new Color( 1, 1, 1, 0 );
+				pTweenColor.to = new Color( 1, 1, 1, 1 );
+				pTweenColor.Play( true );
+			}
+			
+			// Matches the 0.25 s tween so the fade finishes before its component is removed.
+			yield return new WaitForSeconds( 0.25f );
+			Destroy( pTweenColor );
+		}
+	}
+}
