@@ -1,0 +1,42 @@
+// Stand-in for the Unity engine's rendering objects (Renderer, Material, Texture, Texture2D,
+// ParticleSystem): they hold what the game sets on them; nothing is drawn.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Texture : Object { }
+
+	public class Texture2D : Texture { }
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture> ();
+
+		public Vector2 mainTextureOffset { get; set; }
+
+		public void SetTexture (string pName, Texture pTexture) { mTextures [pName] = pTexture; }
+
+		public Texture GetTexture (string pName)
+		{
+			return mTextures.TryGetValue (pName, out Texture tTexture) ? tTexture : null;
+		}
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] Material mMaterial;
+
+		// Unity gives each renderer its own material the first time it is asked for.
+		public Material material {
+			get { return mMaterial ?? (mMaterial = new Material { name = name + " (Instance)" }); }
+			set { mMaterial = value; }
+		}
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+
+		public void Play () { isPlaying = true; }
+	}
+}
