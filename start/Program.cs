@@ -9,7 +9,7 @@ static class Program
 {
 	static int Main ()
 	{
-		Console.WriteLine ("Commands: wait <seconds>, tree [name], quit");
+		Console.WriteLine ("Commands: tap <name>, press <name> down|up, wait <seconds>, tree [name], quit");
 		string tLine;
 		while (!UnityHost.QuitRequested && (tLine = Console.ReadLine ()) != null) {
 			string[] tWords = tLine.Trim ().Split (new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -17,6 +17,16 @@ static class Program
 				continue;
 			string tArgument = tWords.Length > 1 ? tWords [1] : null;
 			switch (tWords [0]) {
+			case "tap":
+				if (Touch (tArgument, "OnPress", true)) {
+					Touch (tArgument, "OnPress", false);
+					Touch (tArgument, "OnClick", null);
+				}
+				break;
+			case "press":
+				string[] tPress = (tArgument ?? "").Split (' ');
+				Touch (tPress [0], "OnPress", tPress.Length < 2 || tPress [1] != "up");
+				break;
 			case "wait":
 				UnityHost.Run (float.Parse (tArgument ?? "1", CultureInfo.InvariantCulture));
 				break;
@@ -32,6 +42,19 @@ static class Program
 			UnityHost.Run (0.5f);
 		}
 		return 0;
+	}
+
+	// A touch reaches an active object whose collider, if it has one, is on and not of zero size.
+	static bool Touch (string pName, string pMessage, object pValue)
+	{
+		GameObject tGo = GameObject.Find (pName ?? "");
+		BoxCollider tCollider = tGo?.GetComponent<BoxCollider> ();
+		if (tGo == null || (tCollider != null && (!tCollider.enabled || tCollider.size == Vector3.zero))) {
+			Console.WriteLine ("Nothing to touch named " + pName);
+			return false;
+		}
+		UICamera.Notify (tGo, pMessage, pValue);
+		return true;
 	}
 
 	// The live objects, indented by depth, with their active state.

@@ -1,13 +1,62 @@
-// Stand-in for the Unity engine's legacy animation (Animation, AnimationState, AnimationClip):
-// named clips that play for their length on the simulated clock; nothing moves.
+// Stand-in for the Unity engine's legacy animation (Animation, AnimationState, AnimationClip,
+// AnimationCurve, AnimationEvent): named clips that play for their length on the simulated
+// clock. A clip may carry what the prefab's clip does: linear curves on a child's local scale
+// or position, and events that call a method of the object's behaviours at their time.
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	public sealed class AnimationEvent
+	{
+		public string functionName;
+		public float time;
+	}
+
+	public class AnimationCurve
+	{
+		float mStartTime, mStartValue, mEndTime, mEndValue;
+
+		public static AnimationCurve Linear (float pTimeStart, float pValueStart, float pTimeEnd, float pValueEnd)
+		{
+			return new AnimationCurve { mStartTime = pTimeStart, mStartValue = pValueStart, mEndTime = pTimeEnd, mEndValue = pValueEnd };
+		}
+
+		public float Evaluate (float pTime)
+		{
+			return mEndTime <= mStartTime ? mEndValue : Mathf.Lerp (mStartValue, mEndValue, (pTime - mStartTime) / (mEndTime - mStartTime));
+		}
+	}
+
 	public class AnimationClip : Object
 	{
-		// Set by the host when it registers the clip.
+		internal readonly List<AnimationEvent> mEvents = new List<AnimationEvent> ();
+		internal readonly List<Action<Transform, float>> mCurves = new List<Action<Transform, float>> ();
+
+		// Set by the host when it builds the clip.
 		public float length { get; set; }
+
+		public void AddEvent (AnimationEvent pEvent) { mEvents.Add (pEvent); }
+
+		// Only Transform's "localScale.x|y|z" and "localPosition.x|y|z" are animated here.
+		public void SetCurve (string pRelativePath, Type pType, string pPropertyName, AnimationCurve pCurve)
+		{
+			string[] tParts = pPropertyName.Split ('.');
+			int tAxis = "xyz".IndexOf (tParts [1]);
+			mCurves.Add ((pRoot, pTime) => {
+				Transform tTarget = pRelativePath == "" ? pRoot : pRoot.FindChild (pRelativePath);
+				if (tTarget == null)
+					return;
+				bool tScale = tParts [0] == "localScale";
+				Vector3 tValue = tScale ? tTarget.localScale : tTarget.localPosition;
+				float tSample = pCurve.Evaluate (pTime);
+				if (tAxis == 0) tValue.x = tSample; else if (tAxis == 1) tValue.y = tSample; else tValue.z = tSample;
+				if (tScale)
+					tTarget.localScale = tValue;
+				else
+					tTarget.localPosition = tValue;
+			});
+		}
 	}
 
 	public class AnimationState
@@ -25,6 +74,11 @@ namespace UnityEngine
 		[SerializeField] List<AnimationClip> mClips = new List<AnimationClip> ();
 		readonly Dictionary<string, AnimationState> mStates = new Dictionary<string, AnimationState> ();
 		AnimationState mPlaying;
+		float mSampledTime;
+
+		// The default clip, played when the object becomes active.
+		public AnimationClip clip;
+		public bool playAutomatically = true;
 
 		public void AddClip (AnimationClip pClip, string pName)
 		{
@@ -53,9 +107,36 @@ namespace UnityEngine
 				return false;
 			tState.mStartTime = Time.time;
 			mPlaying = tState;
+			mSampledTime = -1f;
+			Sample ();
+			UnityHost.sAnimations.Add (this);
 			return true;
 		}
 
 		public bool isPlaying { get { return mPlaying != null && mPlaying.normalizedTime < 1f; } }
+
+		internal void AutoPlay ()
+		{
+			if (playAutomatically && clip != null)
+				Play (clip.name);
+		}
+
+		// Applies the clip's curves at the current time and calls the events passed since the
+		// last sample; returns false once the clip has ended.
+		internal bool Sample ()
+		{
+			if (mPlaying == null || mDestroyed || !gameObject.activeInHierarchy)
+				return false;
+			AnimationClip tClip = mPlaying.mClip;
+			float tTime = Math.Min (Time.time - mPlaying.mStartTime, tClip.length);
+			foreach (Action<Transform, float> tCurve in tClip.mCurves)
+				tCurve (transform, tTime);
+			float tPrevious = mSampledTime;
+			mSampledTime = tTime;
+			foreach (AnimationEvent tEvent in tClip.mEvents.ToArray ())
+				if (tEvent.time > tPrevious && tEvent.time <= tTime && mPlaying?.mClip == tClip)
+					gameObject.SendMessage (tEvent.functionName, null);
+			return isPlaying;
+		}
 	}
 }

@@ -137,6 +137,14 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		// Calls the method of that name, with the value or with none, on each behaviour here.
+		public void SendMessage (string pMethodName, object pValue)
+		{
+			foreach (Component tComponent in mComponents.ToArray ())
+				if (tComponent is MonoBehaviour tBehaviour)
+					UnityHost.SendMessageWithValue (tBehaviour, pMethodName, pValue);
+		}
+
 		public static GameObject Find (string pName)
 		{
 			foreach (GameObject tGo in UnityHost.SceneObjects (false))

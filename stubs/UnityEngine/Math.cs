@@ -142,4 +142,11 @@ namespace UnityEngine
 
 		public override string ToString () { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
+
+	public static class Mathf
+	{
+		public static float Clamp01 (float pValue) { return pValue < 0f ? 0f : pValue > 1f ? 1f : pValue; }
+
+		public static float Lerp (float pA, float pB, float pT) { return pA + (pB - pA) * Clamp01 (pT); }
+	}
 }

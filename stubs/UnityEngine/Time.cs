@@ -12,16 +12,20 @@ namespace UnityEngine
 
 		public static float timeScale { get; set; } = 1f;
 
+		// The frame's time with no timeScale, which NGUI's tweens and iTween's "ignoretimescale" use.
+		internal static float unscaledDeltaTime { get; private set; }
+
 		internal static void Advance (float pDeltaTime)
 		{
 			frameCount++;
+			unscaledDeltaTime = pDeltaTime;
 			deltaTime = pDeltaTime * timeScale;
 			time += deltaTime;
 		}
 
 		internal static void Reset ()
 		{
-			time = deltaTime = 0;
+			time = deltaTime = unscaledDeltaTime = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}

@@ -50,7 +50,9 @@ namespace UnityEngine
 		internal void PropagateActive (bool pActive)
 		{
 			foreach (Component tComponent in gameObject.mComponents.ToArray ())
-				if (tComponent is MonoBehaviour tBehaviour) {
+				if (pActive && tComponent is Animation tAnimation)
+					tAnimation.AutoPlay ();
+				else if (tComponent is MonoBehaviour tBehaviour) {
 					if (pActive)
 						tBehaviour.Wake ();
 					else

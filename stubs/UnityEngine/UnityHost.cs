@@ -15,6 +15,7 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> sRoots = new List<GameObject> ();
 		internal static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour> ();
+		internal static readonly HashSet<Animation> sAnimations = new HashSet<Animation> ();
 		static readonly List<Coroutine> sCoroutines = new List<Coroutine> ();
 		static readonly List<Object> sDestroyQueue = new List<Object> ();
 		static readonly Dictionary<string, Action<GameObject>> sPrefabBuilders = new Dictionary<string, Action<GameObject>> ();
@@ -46,6 +47,7 @@ namespace UnityEngine
 			sRoots.Clear ();
 			sBehaviours.Clear ();
 			sCoroutines.Clear ();
+			sAnimations.Clear ();
 			sDestroyQueue.Clear ();
 			sPrefabBuilders.Clear ();
 			sPrefabs.Clear ();
@@ -98,6 +100,9 @@ namespace UnityEngine
 				if (tBehaviour.mLive && tBehaviour.mStarted)
 					SendMessage (tBehaviour, "Update");
 			ResumeCoroutines (false);
+			foreach (Animation tAnimation in new List<Animation> (sAnimations))
+				if (!tAnimation.Sample ())
+					sAnimations.Remove (tAnimation);
 			ResumeCoroutines (true);
 			foreach (Object tObject in sDestroyQueue.ToArray ())
 				tObject.DestroyNow ();
@@ -152,6 +157,14 @@ namespace UnityEngine
 				Debug.LogException (tException.InnerException);
 				return null;
 			}
+		}
+
+		internal static void SendMessageWithValue (MonoBehaviour pTarget, string pMethodName, object pValue)
+		{
+			if (FindMethod (pTarget.GetType (), pMethodName, 1) != null)
+				SendMessage (pTarget, pMethodName, pValue);
+			else
+				SendMessage (pTarget, pMethodName);
 		}
 
 		static MethodInfo FindMethod (Type pType, string pMethodName, int pArgCount)
