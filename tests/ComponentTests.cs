@@ -70,12 +70,7 @@ public class ComponentTests : EngineTest
 	{
 		var tGo = new GameObject ("button");
 		ClickButton tButton = tGo.AddComponent<ClickButton> ();
-		var tEffects = new GameObject[4];
-		for (int i = 0; i < 4; i++) {
-			tEffects [i] = new GameObject ("effect" + i);
-			tEffects [i].AddComponent<Animation> ().AddClip (new AnimationClip { length = 0.5f }, "Dance_UI_Cool_Effect");
-			tEffects [i].SetActive (false);
-		}
+		GameObject[] tEffects = MakeScoreEffects ();
 		tButton.mScorePerfect = tEffects [0];
 		tButton.mScoreCool = tEffects [1];
 		tButton.mScoreGood = tEffects [2];

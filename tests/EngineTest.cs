@@ -16,7 +16,19 @@ public abstract class EngineTest : IDisposable
 		UnityHost.DataFolder = mDataFolder;
 	}
 
-	public void Dispose ()
+	// The four score effects of a beat button, each with the clip the code plays.
+	protected static GameObject[] MakeScoreEffects ()
+	{
+		var tEffects = new GameObject[4];
+		for (int i = 0; i < 4; i++) {
+			tEffects [i] = new GameObject ("effect" + i);
+			tEffects [i].AddComponent<Animation> ().AddClip (new AnimationClip { length = 0.5f }, "Dance_UI_Cool_Effect");
+			tEffects [i].SetActive (false);
+		}
+		return tEffects;
+	}
+
+	public virtual void Dispose ()
 	{
 		UnityHost.Reset ();
 		if (Directory.Exists (mDataFolder))

@@ -7,6 +7,19 @@ using Xunit;
 // The UI parts that prefabs hold: X5, X7, D6 and the beat button of N3 (JOBS.md).
 public class UIComponentTests : EngineTest
 {
+	// The last score a beat button sent, -1 for none.
+	int mScore = -1;
+
+	public UIComponentTests () { DanceSceneButton.sendScore += OnScore; }
+
+	void OnScore (int pScore) { mScore = pScore; }
+
+	public override void Dispose ()
+	{
+		DanceSceneButton.sendScore -= OnScore;
+		base.Dispose ();
+	}
+
 	static bool RunUntil (Func<bool> pDone, float pSeconds)
 	{
 		for (float tTime = 0; tTime < pSeconds; tTime += UnityHost.FrameTime) {
@@ -88,12 +101,7 @@ public class UIComponentTests : EngineTest
 		tRing.transform.parent = tGo.transform;
 		tRing.transform.localScale = Vector3.one * pRingScale;
 		DanceSceneButtonClick tButton = tGo.AddComponent<DanceSceneButtonClick> ();
-		var tEffects = new GameObject[4];
-		for (int i = 0; i < 4; i++) {
-			tEffects [i] = new GameObject ("effect" + i);
-			tEffects [i].AddComponent<Animation> ().AddClip (new AnimationClip { length = 0.5f }, "Dance_UI_Cool_Effect");
-			tEffects [i].SetActive (false);
-		}
+		GameObject[] tEffects = MakeScoreEffects ();
 		tButton.mScorePerfect = tEffects [0];
 		tButton.mScoreCool = tEffects [1];
 		tButton.mScoreGood = tEffects [2];
@@ -106,28 +114,21 @@ public class UIComponentTests : EngineTest
 	[Fact]
 	public void BeatButtonScoresAPressByItsRingAndGoesASecondLater ()
 	{
-		int tScore = -1;
-		Action<int> tListener = pScore => tScore = pScore;
-		DanceSceneButton.sendScore += tListener;
-		try {
-			DanceSceneButtonClick tButton = MakeBeatButton (true, 0.5f);
-			Assert.Equal (new Vector3 (120, -40, 0), tButton.transform.localPosition);
+		DanceSceneButtonClick tButton = MakeBeatButton (true, 0.5f);
+		Assert.Equal (new Vector3 (120, -40, 0), tButton.transform.localPosition);
 
-			UICamera.Notify (tButton.gameObject, "OnPress", true);
-			Assert.Equal (3, tScore);
-			Assert.True (tButton.mScorePerfect.activeSelf);
-			Assert.Equal (Vector3.zero, tButton.GetComponent<BoxCollider> ().size);
-			Assert.Equal ("", tButton.GetComponent<UISprite> ().spriteName);
+		UICamera.Notify (tButton.gameObject, "OnPress", true);
+		Assert.Equal (3, mScore);
+		Assert.True (tButton.mScorePerfect.activeSelf);
+		Assert.Equal (Vector3.zero, tButton.GetComponent<BoxCollider> ().size);
+		Assert.Equal ("", tButton.GetComponent<UISprite> ().spriteName);
 
-			// The press is scored once; the end of its show sends nothing more.
-			tScore = -1;
-			tButton.gameObject.SendMessage ("onButtonShowEnd", null);
-			Assert.Equal (-1, tScore);
-			UnityHost.Run (1.1f);
-			Assert.False (tButton);
-		} finally {
-			DanceSceneButton.sendScore -= tListener;
-		}
+		// The press is scored once; the end of its show sends nothing more.
+		mScore = -1;
+		tButton.gameObject.SendMessage ("onButtonShowEnd", null);
+		Assert.Equal (-1, mScore);
+		UnityHost.Run (1.1f);
+		Assert.False (tButton);
 	}
 
 	[Fact]
@@ -135,63 +136,42 @@ public class UIComponentTests : EngineTest
 	{
 		float[] tScales = { 1.2f, 0.8f, 0.5f, 0.25f, 0.1f, -0.1f };
 		int[] tExpected = { 1, 2, 3, 2, 1, 0 };
-		int tScore = -1;
-		Action<int> tListener = pScore => tScore = pScore;
-		DanceSceneButton.sendScore += tListener;
-		try {
-			for (int i = 0; i < tScales.Length; i++) {
-				DanceSceneButtonClick tButton = MakeBeatButton (true, tScales [i]);
-				UICamera.Notify (tButton.gameObject, "OnPress", true);
-				Assert.Equal (tExpected [i], tScore);
-			}
-		} finally {
-			DanceSceneButton.sendScore -= tListener;
+		for (int i = 0; i < tScales.Length; i++) {
+			DanceSceneButtonClick tButton = MakeBeatButton (true, tScales [i]);
+			UICamera.Notify (tButton.gameObject, "OnPress", true);
+			Assert.Equal (tExpected [i], mScore);
 		}
 	}
 
 	[Fact]
 	public void BeatButtonNotPressedInTimeSendsZeroAndShowsTheMiss ()
 	{
-		int tScore = -1;
-		Action<int> tListener = pScore => tScore = pScore;
-		DanceSceneButton.sendScore += tListener;
-		try {
-			DanceSceneButtonClick tButton = MakeBeatButton (true, 1.5f);
-			var tShow = new AnimationClip { length = 2f };
-			tShow.AddEvent (new AnimationEvent { functionName = "onButtonShowEnd", time = 2f });
-			tButton.gameObject.AddComponent<Animation> ().AddClip (tShow, "show");
-			tButton.GetComponent<Animation> ().Play ("show");
+		DanceSceneButtonClick tButton = MakeBeatButton (true, 1.5f);
+		var tShow = new AnimationClip { length = 2f };
+		tShow.AddEvent (new AnimationEvent { functionName = "onButtonShowEnd", time = 2f });
+		tButton.gameObject.AddComponent<Animation> ().AddClip (tShow, "show");
+		tButton.GetComponent<Animation> ().Play ("show");
 
-			UnityHost.Run (2.1f);
-			Assert.Equal (0, tScore);
-			Assert.True (tButton.mScoreMiss.activeSelf);
-			UICamera.Notify (tButton.gameObject, "OnPress", true);
-			Assert.Equal (0, tScore);
-			UnityHost.Run (1.1f);
-			Assert.False (tButton);
-		} finally {
-			DanceSceneButton.sendScore -= tListener;
-		}
+		UnityHost.Run (2.1f);
+		Assert.Equal (0, mScore);
+		Assert.True (tButton.mScoreMiss.activeSelf);
+		UICamera.Notify (tButton.gameObject, "OnPress", true);
+		Assert.Equal (0, mScore);
+		UnityHost.Run (1.1f);
+		Assert.False (tButton);
 	}
 
 	[Fact]
 	public void BeatButtonThePlayerMayNotHitIgnoresPressesAndGoesAtItsEnd ()
 	{
-		int tScore = -1;
-		Action<int> tListener = pScore => tScore = pScore;
-		DanceSceneButton.sendScore += tListener;
-		try {
-			DanceSceneButtonClick tButton = MakeBeatButton (false, 0.5f);
-			Assert.Equal ("unclick", tButton.GetComponent<UISprite> ().spriteName);
-			UICamera.Notify (tButton.gameObject, "OnPress", true);
-			Assert.Equal (-1, tScore);
+		DanceSceneButtonClick tButton = MakeBeatButton (false, 0.5f);
+		Assert.Equal ("unclick", tButton.GetComponent<UISprite> ().spriteName);
+		UICamera.Notify (tButton.gameObject, "OnPress", true);
+		Assert.Equal (-1, mScore);
 
-			tButton.gameObject.SendMessage ("onButtonShowEnd", null);
-			Assert.Equal (0, tScore);
-			UnityHost.Frame (UnityHost.FrameTime);
-			Assert.False (tButton);
-		} finally {
-			DanceSceneButton.sendScore -= tListener;
-		}
+		tButton.gameObject.SendMessage ("onButtonShowEnd", null);
+		Assert.Equal (0, mScore);
+		UnityHost.Frame (UnityHost.FrameTime);
+		Assert.False (tButton);
 	}
 }
