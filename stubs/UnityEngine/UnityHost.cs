@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal static readonly List<MonoBehaviour> sBehaviours = new List<MonoBehaviour> ();
 		internal static readonly HashSet<Animation> sAnimations = new HashSet<Animation> ();
 		static readonly List<Coroutine> sCoroutines = new List<Coroutine> ();
+		static readonly List<Action> sNextFrame = new List<Action> ();
 		static readonly List<Object> sDestroyQueue = new List<Object> ();
 		static readonly Dictionary<string, Action<GameObject>> sPrefabBuilders = new Dictionary<string, Action<GameObject>> ();
 		static readonly Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject> ();
@@ -49,6 +50,8 @@ namespace UnityEngine
 			sCoroutines.Clear ();
 			sAnimations.Clear ();
 			sDestroyQueue.Clear ();
+			sNextFrame.Clear ();
+			NativePlugins.StoreBilling.Forget ();
 			sPrefabBuilders.Clear ();
 			sPrefabs.Clear ();
 			Resources.Forget ();
@@ -91,6 +94,10 @@ namespace UnityEngine
 		public static void Frame (float pDeltaTime)
 		{
 			Time.Advance (pDeltaTime);
+			Action[] tCalls = sNextFrame.ToArray ();
+			sNextFrame.Clear ();
+			foreach (Action tCall in tCalls)
+				tCall ();
 			foreach (MonoBehaviour tBehaviour in sBehaviours.ToArray ())
 				if (tBehaviour.mLive && !tBehaviour.mStarted) {
 					tBehaviour.mStarted = true;
@@ -115,6 +122,9 @@ namespace UnityEngine
 				if (tBehaviour.mLive)
 					SendMessage (tBehaviour, "OnApplicationPause", pPaused);
 		}
+
+		// What a device or service answers comes on a later frame, never in the same call.
+		internal static void RunNextFrame (Action pCall) { sNextFrame.Add (pCall); }
 
 		internal static void Quit () { QuitRequested = true; }
 
