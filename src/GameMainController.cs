@@ -1028,7 +1028,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
             {
                 GetComponent<AudioSource>().loop = false;
             }
-            else
+            else if (pIsLooped)
             {
                 GetComponent<AudioSource>().loop = true;
 

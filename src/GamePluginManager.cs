@@ -1,9 +1,12 @@
 using System;
 using NativePlugins;
+using UnityEngine;
+using RenreRia.GlobalCommon;
 
 /// <summary>
-/// The game's side of the device plug-ins: store billing and the product ids the store knows.
-/// Usable before Init, since GameData builds the products first.
+/// The game's side of the device plug-ins: store billing and the product ids the store knows,
+/// local notifications, the activity indicator and the Back key. Usable before Init, since
+/// GameData builds the products first.
 /// </summary>
 public class GamePluginManager
 {
@@ -19,6 +22,58 @@ public class GamePluginManager
 			}
 			return mShareManager;
 		}
+	}
+
+	private bool mShouldCleanAssetsAfterSceneExited;
+
+	public void Init()
+	{
+		// A low-end device keeps no assets from one scene to the next.
+		mShouldCleanAssetsAfterSceneExited = TallenorPlatformSpecialSettings.IsLowEndDevice;
+	}
+
+	public bool ShouldCleanAssetsAfterSceneExited
+	{
+		get { return mShouldCleanAssetsAfterSceneExited; }
+	}
+
+	/// <summary>
+	/// A new record version drops the notifications the old one left.
+	/// </summary>
+	public void InitLocalNotifications(bool pRecordVersionChanged)
+	{
+		if(pRecordVersionChanged) LocalNotifications.CancelAll();
+	}
+
+	public void CleanLocalNotifications()
+	{
+		LocalNotifications.CancelAll();
+	}
+
+	/// <summary>
+	/// True in the one frame after the device's Back key went down.
+	/// </summary>
+	public bool BackKeyIsTouched
+	{
+		get { return Input.GetKeyDown(KeyCode.Escape); }
+	}
+
+	public void StartActivityIndicator(string pMessage)
+	{
+		ActivityIndicator.Start(pMessage);
+	}
+
+	public void StopActivityIndicator()
+	{
+		ActivityIndicator.Stop();
+	}
+
+	/// <summary>
+	/// Leaves nothing running on the device when the game ends.
+	/// </summary>
+	public void Clean()
+	{
+		ActivityIndicator.Stop();
 	}
 
 	public string StoreProductBundleIdentifier(GameStoreProductId pProductId)

@@ -1,5 +1,6 @@
-// The start: what Unity does for the game here. It runs the frame loop on the simulated clock
-// and reads typed commands on standard input, one a line; after each it runs half a second.
+// The start: what Unity does for the game here. It builds the boot scene, runs the frame loop
+// on the simulated clock and reads typed commands on standard input, one a line; after each it
+// runs half a second of frames. Debug lines and each new scene id are printed as they come.
 using System;
 using System.Globalization;
 using System.Text;
@@ -7,9 +8,13 @@ using UnityEngine;
 
 static class Program
 {
+	static GameSceneManagerBase sShownScene;
+
 	static int Main ()
 	{
-		Console.WriteLine ("Commands: tap <name>, press <name> down|up, wait <seconds>, tree [name], quit");
+		Console.WriteLine ("Commands: tap <name>, press <name> down|up, back, pause, resume, wait <seconds>, tree [name], quit");
+		Boot.Start ();
+		Run (0.5f);
 		string tLine;
 		while (!UnityHost.QuitRequested && (tLine = Console.ReadLine ()) != null) {
 			string[] tWords = tLine.Trim ().Split (new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
@@ -27,8 +32,19 @@ static class Program
 				string[] tPress = (tArgument ?? "").Split (' ');
 				Touch (tPress [0], "OnPress", tPress.Length < 2 || tPress [1] != "up");
 				break;
+			case "back":
+				Input.SetKey (KeyCode.Escape, true);
+				Run (UnityHost.FrameTime);
+				Input.SetKey (KeyCode.Escape, false);
+				break;
+			case "pause":
+				UnityHost.ApplicationPause (true);
+				break;
+			case "resume":
+				UnityHost.ApplicationPause (false);
+				break;
 			case "wait":
-				UnityHost.Run (float.Parse (tArgument ?? "1", CultureInfo.InvariantCulture));
+				Run (float.Parse (tArgument ?? "1", CultureInfo.InvariantCulture));
 				break;
 			case "tree":
 				Console.Write (Tree (tArgument));
@@ -39,9 +55,22 @@ static class Program
 				Console.WriteLine ("Unknown command: " + tLine);
 				continue;
 			}
-			UnityHost.Run (0.5f);
+			Run (0.5f);
 		}
 		return 0;
+	}
+
+	// Frames until the time is up or the game quits, printing the scene when a new one is there.
+	static void Run (float pSeconds)
+	{
+		for (float tTime = 0; tTime < pSeconds - 1e-4f && !UnityHost.QuitRequested; tTime += UnityHost.FrameTime) {
+			UnityHost.Frame (UnityHost.FrameTime);
+			GameSceneManagerBase tScene = GameMainController.SharedController?.GetComponentInChildren<GameSceneManagerBase> ();
+			if (tScene != null && tScene != sShownScene) {
+				sShownScene = tScene;
+				Console.WriteLine ("Scene: " + tScene.SceneId);
+			}
+		}
 	}
 
 	// A touch reaches an active object whose collider, if it has one, is on and not of zero size.
@@ -57,7 +86,7 @@ static class Program
 		return true;
 	}
 
-	// The live objects, indented by depth, with their active state.
+	// The live objects, indented by depth, with their active state, sprites and texts.
 	static string Tree (string pName)
 	{
 		var tText = new StringBuilder ();
@@ -71,8 +100,16 @@ static class Program
 	{
 		GameObject tGo = pTrans.gameObject;
 		bool tShown = pName == null || tGo.name == pName;
-		if (tShown)
-			pText.Append (' ', pDepth * 2).Append (tGo.name).Append (tGo.activeSelf ? "" : " (inactive)").AppendLine ();
+		if (tShown) {
+			pText.Append (' ', pDepth * 2).Append (tGo.name).Append (tGo.activeSelf ? "" : " (inactive)");
+			UISprite tSprite = tGo.GetComponent<UISprite> ();
+			if (tSprite != null)
+				pText.Append (" sprite=").Append (tSprite.spriteName);
+			UILabel tLabel = tGo.GetComponent<UILabel> ();
+			if (tLabel != null)
+				pText.Append (" text=\"").Append (tLabel.text).Append ('"');
+			pText.AppendLine ();
+		}
 		foreach (Transform tChild in pTrans)
 			AppendTree (pText, tChild, tShown ? pDepth + 1 : pDepth, tShown ? null : pName);
 	}

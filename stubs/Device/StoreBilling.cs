@@ -16,6 +16,9 @@ namespace NativePlugins
 
 		internal static void Forget () { sPaidProducts.Clear (); }
 
+		// This device's store is reachable, so payments can be asked for (and then fail).
+		public static void CanMakePayments (Action<bool> pOnResult) { UnityHost.RunNextFrame (() => pOnResult (true)); }
+
 		public static void Purchase (string pProductId, Action<bool> pOnResult)
 		{
 			bool tPaid = sPaidProducts.Contains (pProductId);

@@ -1,5 +1,7 @@
-// Stand-in for TabTale's PSDK (ads, cross-promotion, analytics): every location reports ready,
-// a shown location is only printed, and analytics events are printed.
+// Stand-in for TabTale's PSDK (ads, cross-promotion, analytics): every location reports ready;
+// a shown location is printed and closes on a later frame, never in the same call, which
+// PsdkEventSystem reports; analytics events are printed.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,6 +12,20 @@ namespace TabTale.Plugins.PSDK
 		bool IsLocationReady (string pLocation);
 		long ReportLocation (string pLocation);
 		long Show (string pLocation);
+	}
+
+	public class PsdkEventSystem
+	{
+		public static PsdkEventSystem Instance { get; } = new PsdkEventSystem ();
+
+		// A location that was shown has closed: the location and its attributes.
+		public event Action<string, long> onClosedEvent;
+
+		internal void Closed (string pLocation)
+		{
+			if (onClosedEvent != null)
+				onClosedEvent (pLocation, 0);
+		}
 	}
 
 	public interface IPsdkAnalytics
@@ -36,6 +52,7 @@ namespace TabTale.Plugins.PSDK
 		public long Show (string pLocation)
 		{
 			Debug.Log ("PSDK: location shown " + pLocation);
+			UnityHost.RunNextFrame (() => PsdkEventSystem.Instance.Closed (pLocation));
 			return 0;
 		}
 

@@ -100,6 +100,8 @@ namespace UnityEngine
 			return default(T);
 		}
 
+		public T[] GetComponents<T> () { return mComponents.FindAll (tComponent => tComponent is T).ConvertAll (tComponent => (T)(object)tComponent).ToArray (); }
+
 		public T GetComponentInChildren<T> ()
 		{
 			T[] tFound = GetComponentsInChildren<T> (false);

@@ -33,6 +33,12 @@ namespace UnityEngine
 		}
 	}
 
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Transform[] bones = new Transform[0];
+		public bool updateWhenOffscreen;
+	}
+
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }

@@ -12,6 +12,8 @@ namespace UnityEngine
 		public string text { get; internal set; }
 	}
 
+	public class AsyncOperation : YieldInstruction { }
+
 	public static class Resources
 	{
 		static readonly string[] sTextExtensions = { ".txt", ".xml", ".json", ".bytes", ".csv" };
@@ -48,6 +50,9 @@ namespace UnityEngine
 				if (tPair.Value == (object)pAsset)
 					sLoaded.Remove (tPair.Key);
 		}
+
+		// Unused assets are simply forgotten; the operation is done at once.
+		public static AsyncOperation UnloadUnusedAssets () { return new AsyncOperation (); }
 
 		internal static void Forget () { sLoaded.Clear (); }
 	}

@@ -20,7 +20,7 @@ namespace UnityEngine
 			set { SetParent (value, true); }
 		}
 
-		internal void SetParent (Transform pParent, bool pWorldPositionStays)
+		public void SetParent (Transform pParent, bool pWorldPositionStays)
 		{
 			if (pParent == mParent)
 				return;

@@ -1,5 +1,10 @@
-// Stand-in for iTween, the tweening add-on: what the game calls of it.
-public class iTween : UnityEngine.MonoBehaviour
+// Stand-in for iTween, the tweening add-on: MoveTo and ScaleTo move the object's position or
+// scale to the target over "time" seconds of the simulated clock (evenly; the ease type is kept
+// but not shaped), then the tween removes itself.
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
 {
 	public enum EaseType
 	{
@@ -12,5 +17,65 @@ public class iTween : UnityEngine.MonoBehaviour
 		easeOutElastic,
 		easeOutSine,
 		linear,
+	}
+
+	bool mScale;
+	bool mIsLocal;
+	bool mIgnoreTimeScale;
+	float mDuration;
+	float mElapsed;
+	Vector3 mFrom;
+	Vector3 mTo;
+
+	public static Hashtable Hash (params object[] pArgs)
+	{
+		var tTable = new Hashtable ();
+		for (int i = 0; i + 1 < pArgs.Length; i += 2)
+			tTable [pArgs [i]] = pArgs [i + 1];
+		return tTable;
+	}
+
+	public static void MoveTo (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, false, "position"); }
+
+	public static void ScaleTo (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, true, "scale"); }
+
+	static void Launch (GameObject pTarget, Hashtable pArgs, bool pScale, string pKey)
+	{
+		// A new tween of the same kind replaces the running one, as in iTween.
+		foreach (iTween tRunning in pTarget.GetComponents<iTween> ())
+			if (tRunning.mScale == pScale) {
+				tRunning.enabled = false;
+				Destroy (tRunning);
+			}
+		iTween tTween = pTarget.AddComponent<iTween> ();
+		tTween.mScale = pScale;
+		tTween.mIsLocal = pScale || (pArgs ["islocal"] is bool tLocal && tLocal);
+		tTween.mIgnoreTimeScale = pArgs ["ignoretimescale"] is bool tIgnore && tIgnore;
+		tTween.mDuration = pArgs ["time"] is float tTime ? tTime : 1f;
+		tTween.mFrom = tTween.Value;
+		tTween.mTo = (Vector3)pArgs [pKey];
+	}
+
+	Vector3 Value {
+		get { return mScale ? transform.localScale : mIsLocal ? transform.localPosition : transform.position; }
+		set {
+			if (mScale)
+				transform.localScale = value;
+			else if (mIsLocal)
+				transform.localPosition = value;
+			else
+				transform.position = value;
+		}
+	}
+
+	void Update ()
+	{
+		mElapsed += mIgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
+		float tFactor = mDuration > 0f ? Mathf.Clamp01 (mElapsed / mDuration) : 1f;
+		Value = mFrom + (mTo - mFrom) * tFactor;
+		if (tFactor >= 1f) {
+			enabled = false;
+			Destroy (this);
+		}
 	}
 }

@@ -14,5 +14,23 @@ namespace RenreRia.GlobalCommon
 		{
 			get { return SystemInfo.deviceUniqueIdentifier; }
 		}
+
+		public static string DefaultImageFormat
+		{
+			get { return "png"; }
+		}
+
+		/// <summary>
+		/// Under 1 GB of memory a device gets the plainer loading screen and keeps no assets.
+		/// </summary>
+		public static bool IsLowEndDevice
+		{
+			get { return SystemInfo.systemMemorySize < 1024; }
+		}
+
+		public static bool IsHighEndDevice
+		{
+			get { return SystemInfo.systemMemorySize >= 2048; }
+		}
 	}
 }

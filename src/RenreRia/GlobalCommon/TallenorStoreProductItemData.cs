@@ -45,6 +45,26 @@ namespace RenreRia.GlobalCommon
 			get { return mBundleId; }
 		}
 
+		public string TitleKey
+		{
+			get { return mTitleKey; }
+		}
+
+		/// <summary>
+		/// Bought: every content is held.
+		/// </summary>
+		public bool IsObtained
+		{
+			get
+			{
+				foreach(TallenorStoreProductItemContentBaseData tContent in mContents)
+				{
+					if(!tContent.IsObtained()) return false;
+				}
+				return true;
+			}
+		}
+
 		private string PurchaseKey
 		{
 			get { return ("store_product_purchased_" + mBundleId).GetHashCode().ToString(); }

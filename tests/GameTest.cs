@@ -1,0 +1,39 @@
+using System.Reflection;
+using RenreRia.SceneManagement;
+using UnityEngine;
+
+// A test of the whole game: the boot scene the start builds, on a fresh record.
+public abstract class GameTest : EngineTest
+{
+	protected GameTest ()
+	{
+		// GameData is one object for the whole run of the game; each test is a new run.
+		typeof(GameData).GetField ("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
+		Boot.Start ();
+		UnityHost.Run (1.5f);
+	}
+
+	protected static GameMainController Controller { get { return GameMainController.SharedController; } }
+
+	protected static ITallenorSceneManagerController SceneController { get { return Controller; } }
+
+	protected static GameSceneManagerBase Scene { get { return Controller.GetComponentInChildren<GameSceneManagerBase> (); } }
+
+	// A touch as the start delivers it.
+	protected static void Tap (string pName)
+	{
+		GameObject tGo = GameObject.Find (pName);
+		UICamera.Notify (tGo, "OnPress", true);
+		UICamera.Notify (tGo, "OnPress", false);
+		UICamera.Notify (tGo, "OnClick", null);
+		UnityHost.Run (0.5f);
+	}
+
+	protected static void Back ()
+	{
+		Input.SetKey (KeyCode.Escape, true);
+		UnityHost.Frame (UnityHost.FrameTime);
+		Input.SetKey (KeyCode.Escape, false);
+		UnityHost.Run (0.5f);
+	}
+}
