@@ -16,11 +16,7 @@ public class GameMainSceneManager : GameSceneManagerBase
 	protected override void InitUI()
 	{
 		base.InitUI();
-		foreach(GameUISpriteIDButton tButton in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
-		{
-			tButton.onWidgetClicked += OnSpriteButtonClicked;
-			tButton.onWidgetPressed += OnSpriteButtonPressed;
-		}
+		ListenSpriteButtons();
 	}
 
 	protected override void PlayStart()

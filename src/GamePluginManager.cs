@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using NativePlugins;
 using UnityEngine;
 using RenreRia.GlobalCommon;
@@ -25,11 +26,51 @@ public class GamePluginManager
 	}
 
 	private bool mShouldCleanAssetsAfterSceneExited;
+	private bool mMapSceneAllowGesture;
 
 	public void Init()
 	{
-		// A low-end device keeps no assets from one scene to the next.
+		// A low-end device keeps no assets from one scene to the next and does not pan or zoom
+		// the map.
 		mShouldCleanAssetsAfterSceneExited = TallenorPlatformSpecialSettings.IsLowEndDevice;
+		mMapSceneAllowGesture = !TallenorPlatformSpecialSettings.IsLowEndDevice;
+	}
+
+	public bool MapSceneAllowGesture
+	{
+		get { return mMapSceneAllowGesture; }
+	}
+
+	/// <summary>
+	/// Pages for grown-ups open only behind the parental gate.
+	/// </summary>
+	public bool IsParentalGateEnabled
+	{
+		get { return true; }
+	}
+
+	/// <summary>
+	/// Shows the device's parental gate and waits for its answer.
+	/// </summary>
+	public IEnumerator ShowParentalGate(Action<bool> pOnResult)
+	{
+		bool? tPassed = null;
+		ParentalGate.Show((bool pPassed) => tPassed = pPassed);
+		while(tPassed == null)
+		{
+			yield return null;
+		}
+		pOnResult(tPassed.Value);
+	}
+
+	public void ShowForParents()
+	{
+		WebPages.Open("For Parents");
+	}
+
+	public void ShowTermsOfUse()
+	{
+		WebPages.Open("Terms of Use");
 	}
 
 	public bool ShouldCleanAssetsAfterSceneExited

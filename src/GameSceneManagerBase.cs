@@ -56,6 +56,18 @@ public class GameSceneManagerBase : TallenorSceneManagerBase
 		return false;
 	}
 
+	/// <summary>
+	/// Every id button of the scene's UI leads to ProcessButtonClick.
+	/// </summary>
+	protected void ListenSpriteButtons()
+	{
+		foreach(GameUISpriteIDButton tButton in mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>())
+		{
+			tButton.onWidgetClicked += OnSpriteButtonClicked;
+			tButton.onWidgetPressed += OnSpriteButtonPressed;
+		}
+	}
+
 	protected void OnSpriteButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
 	{
 		if(AllowUITouch) ProcessButtonClick(pButton as IGameUIButtonIdentifier);

@@ -103,6 +103,60 @@ public static class Boot
 		return tController;
 	}
 
+	static void MapScene (GameObject pRoot)
+	{
+		GameMapSceneManager tMap = pRoot.AddComponent<GameMapSceneManager> ();
+		tMap.PopupTutorial = Resources.Load ("PopupTutorial") as GameObject;
+		GameObject tUi = Child (pRoot, "UI Root (2D)");
+		GameObject tArea = Child (tUi, "Map", typeof(TallenorUITransitionPlayer));
+		Child (tArea, "BackGround", typeof(UITexture));
+		GameButtonId[] tIds = { GameButtonId.Map_Role, GameButtonId.Map_SPA, GameButtonId.Map_Makeup, GameButtonId.Map_Dressup,
+			GameButtonId.Map_Prince, GameButtonId.Map_Store, GameButtonId.Map_Photo };
+		for (int i = 0; i < tIds.Length; i++)
+			Button (tArea, tIds [i]).transform.localPosition = new Vector3 (-450f + 150f * i, (i % 2) * 150f - 75f, 0f);
+		GameObject tPrince = tArea.transform.FindChild ("Map_Prince").gameObject;
+		Sprite (tPrince, "Sprite - Invitation Card", "invitation_card");
+		Label (tPrince, "Label - Remain Time");
+		Button (tUi, GameButtonId.Main_ForParents);
+		Button (tUi, GameButtonId.Main_TermsOfUse);
+		GameObject tFaceButton = Button (tUi, GameButtonId.Role_Plastic).gameObject;
+		GameUISelectFaceButton tSelectFace = tFaceButton.AddComponent<GameUISelectFaceButton> ();
+		tSelectFace.selectFacePopup = FacePopup (tUi);
+		Tagged ("SelectFace", "SelectFace", tUi).transform.localPosition = new Vector3 (-500f, 250f, 0f);
+		GameInvitationController tInvitation = pRoot.AddComponent<GameInvitationController> ();
+		tInvitation.invitationPopup = Child (tUi, "Popup - Invitation", typeof(UITexture));
+		Sprite (tInvitation.invitationPopup, "Button - Accept", "invitation_accept");
+	}
+
+	// The face presets, one button each, hidden until shown.
+	public static GameObject FacePopup (GameObject pParent)
+	{
+		GameObject tPopup = Child (pParent, "Popup - Select Face");
+		foreach (GameSelectFaceType tType in new[] { GameSelectFaceType.Face1, GameSelectFaceType.Face2, GameSelectFaceType.Face3, GameSelectFaceType.Face4 }) {
+			GameObject tFace = Child (tPopup, tType.ToString (), typeof(UITexture), typeof(BoxCollider));
+			SelectFaceButton tButton = tFace.AddComponent<SelectFaceButton> ();
+			tButton.gameSelectFaceType = tType;
+			tButton.bgUiTexture = tFace.GetComponent<UITexture> ();
+			tButton.selectBgTexture = new Texture2D { name = "face_selected" };
+			tButton.unSelectBgTexture = new Texture2D { name = "face_unselected" };
+		}
+		tPopup.SetActive (false);
+		return tPopup;
+	}
+
+	// A store: close and restore, and one item per product with its buy button and label.
+	static void Store (Component pStore)
+	{
+		GameObject tRoot = pStore.gameObject;
+		Sprite (tRoot, "Button - Close", "store_close");
+		Sprite (tRoot, "Button - Restore", "store_restore");
+		foreach (GameStoreProductId tId in Enum.GetValues (typeof(GameStoreProductId))) {
+			GameObject tItem = Child (tRoot, tId.ToString ());
+			Sprite (tItem, "Button - Buy", "store_buy");
+			Label (tItem, "Label - Price");
+		}
+	}
+
 	static void RegisterPrefabs ()
 	{
 		UnityHost.RegisterPrefab ("UI Root (2D) - Transition", pRoot => {
@@ -115,6 +169,28 @@ public static class Boot
 		UnityHost.RegisterPrefab ("scene_manager_main", pRoot => {
 			pRoot.AddComponent<GameMainSceneManager> ();
 			Button (Child (pRoot, "UI Root (2D)"), GameButtonId.Common_Next);
+		});
+		UnityHost.RegisterPrefab ("scene_manager_map", MapScene);
+		UnityHost.RegisterPrefab ("PopupTutorial", pRoot => {
+			pRoot.AddComponent<GameUITutorialPopupData> ();
+			foreach (GameButtonId tId in new[] { GameButtonId.Tutorial_GoDance, GameButtonId.Tutorial_GoFace, GameButtonId.Tutorial_Colse })
+				Button (pRoot, tId).gameObject.AddComponent<UIPlaySound> ();
+		});
+		UnityHost.RegisterPrefab ("common_retaus", pRoot => {
+			pRoot.AddComponent<GameRetaus> ();
+			Sprite (pRoot, "Button - Rate", "retaus_rate");
+			Sprite (pRoot, "Button - Later", "retaus_later");
+		});
+		UnityHost.RegisterPrefab ("common_normal_store", pRoot => Store (pRoot.AddComponent<GameNormalStoreManager> ()));
+		UnityHost.RegisterPrefab ("common_mini_store", pRoot => {
+			Store (pRoot.AddComponent<GameMiniStoreManager> ());
+			Sprite (pRoot, "Button - EnterStore", "store_enter");
+		});
+		UnityHost.RegisterPrefab ("scene_manager_selectplace", pRoot => {
+			pRoot.AddComponent<GameSelectPlaceSceneManager> ();
+			GameObject tUi = Child (pRoot, "UI Root (2D)");
+			Button (tUi, GameButtonId.Common_Back);
+			Button (tUi, GameButtonId.Common_Next);
 		});
 		UnityHost.RegisterPrefab ("scene_manager_spa", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
 		UnityHost.RegisterPrefab ("scene_manager_photo", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());

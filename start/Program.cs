@@ -12,7 +12,8 @@ static class Program
 
 	static int Main ()
 	{
-		Console.WriteLine ("Commands: tap <name>, press <name> down|up, back, pause, resume, wait <seconds>, tree [name], quit");
+		Console.WriteLine ("Commands: tap <name>, press <name> down|up, drag <dx> <dy>, drag2 <dx> <dy>, pinch <delta>, tapat <name>,"
+			+ " gate pass|fail, back, pause, resume, wait <seconds>, tree [name], quit");
 		Boot.Start ();
 		Run (0.5f);
 		string tLine;
@@ -32,6 +33,26 @@ static class Program
 				string[] tPress = (tArgument ?? "").Split (' ');
 				Touch (tPress [0], "OnPress", tPress.Length < 2 || tPress [1] != "up");
 				break;
+			case "drag":
+			case "drag2":
+				string[] tMove = (tArgument ?? "0 0").Split (' ');
+				FingerGestures.Instance.Drag (ScreenCenter, new Vector2 (Number (tMove [0]), Number (tMove [1])), tWords [0] == "drag" ? 1 : 2);
+				break;
+			case "pinch":
+				FingerGestures.Instance.Pinch (ScreenCenter, Number (tArgument));
+				break;
+			case "tapat":
+				GameObject tTarget = Find (tArgument);
+				if (tTarget == null) {
+					Console.WriteLine ("Nothing named " + tArgument);
+					continue;
+				}
+				Vector3 tOnScreen = Camera.main.WorldToScreenPoint (tTarget.transform.position);
+				FingerGestures.Instance.Tap (new Vector2 (tOnScreen.x, tOnScreen.y));
+				break;
+			case "gate":
+				NativePlugins.ParentalGate.Answer (tArgument == "pass");
+				break;
 			case "back":
 				Input.SetKey (KeyCode.Escape, true);
 				Run (UnityHost.FrameTime);
@@ -44,7 +65,7 @@ static class Program
 				UnityHost.ApplicationPause (false);
 				break;
 			case "wait":
-				Run (float.Parse (tArgument ?? "1", CultureInfo.InvariantCulture));
+				Run (tArgument == null ? 1f : Number (tArgument));
 				break;
 			case "tree":
 				Console.Write (Tree (tArgument));
@@ -60,6 +81,10 @@ static class Program
 		return 0;
 	}
 
+	static Vector2 ScreenCenter { get { return new Vector2 (Screen.width / 2f, Screen.height / 2f); } }
+
+	static float Number (string pText) { return float.Parse (pText ?? "0", CultureInfo.InvariantCulture); }
+
 	// Frames until the time is up or the game quits, printing the scene when a new one is there.
 	static void Run (float pSeconds)
 	{
@@ -73,10 +98,28 @@ static class Program
 		}
 	}
 
+	// The active object of that name; "parent/name" picks the one under that parent.
+	static GameObject Find (string pPath)
+	{
+		string[] tNames = (pPath ?? "").Split ('/');
+		foreach (GameObject tRoot in UnityHost.Roots)
+			foreach (Transform tTrans in tRoot.GetComponentsInChildren<Transform> ()) {
+				Transform tAt = tTrans;
+				int i = tNames.Length - 1;
+				while (i >= 0 && tAt != null && tAt.name == tNames [i]) {
+					tAt = tAt.parent;
+					i--;
+				}
+				if (i < 0)
+					return tTrans.gameObject;
+			}
+		return null;
+	}
+
 	// A touch reaches an active object whose collider, if it has one, is on and not of zero size.
 	static bool Touch (string pName, string pMessage, object pValue)
 	{
-		GameObject tGo = GameObject.Find (pName ?? "");
+		GameObject tGo = Find (pName);
 		BoxCollider tCollider = tGo?.GetComponent<BoxCollider> ();
 		if (tGo == null || (tCollider != null && (!tCollider.enabled || tCollider.size == Vector3.zero))) {
 			Console.WriteLine ("Nothing to touch named " + pName);
@@ -86,7 +129,8 @@ static class Program
 		return true;
 	}
 
-	// The live objects, indented by depth, with their active state, sprites and texts.
+	// The live objects, indented by depth, with their active state, scale and place when not
+	// the default, sprites and texts.
 	static string Tree (string pName)
 	{
 		var tText = new StringBuilder ();
@@ -105,6 +149,11 @@ static class Program
 			UISprite tSprite = tGo.GetComponent<UISprite> ();
 			if (tSprite != null)
 				pText.Append (" sprite=").Append (tSprite.spriteName);
+			if (pTrans.localScale != Vector3.one)
+				pText.Append (" scale=").Append (pTrans.localScale.x.ToString ("0.##", CultureInfo.InvariantCulture));
+			if (pTrans.localPosition != Vector3.zero)
+				pText.Append (" at=").Append (pTrans.localPosition.x.ToString ("0", CultureInfo.InvariantCulture)).Append (',')
+					.Append (pTrans.localPosition.y.ToString ("0", CultureInfo.InvariantCulture));
 			UILabel tLabel = tGo.GetComponent<UILabel> ();
 			if (tLabel != null)
 				pText.Append (" text=\"").Append (tLabel.text).Append ('"');

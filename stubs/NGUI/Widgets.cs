@@ -6,6 +6,14 @@ public class UIWidget : MonoBehaviour
 {
 	public Color color = Color.white;
 	public int depth;
+	public int width = 100;
+	public int height = 100;
+
+	public void SetDimensions (int pWidth, int pHeight)
+	{
+		width = pWidth;
+		height = pHeight;
+	}
 }
 
 public class UILabel : UIWidget
@@ -16,9 +24,34 @@ public class UILabel : UIWidget
 public class UISprite : UIWidget
 {
 	public string spriteName;
+
+	// Art has no size here, so the widget keeps its own.
+	public void MakePixelPerfect () { }
 }
 
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
+	public Rect uvRect = new Rect (0, 0, 1, 1);
+}
+
+// An animated sprite: its frames are art, which is not shown here.
+public class UISpriteAnimation : MonoBehaviour { }
+
+public static class NGUIMath
+{
+	// The world-space box around every active widget at or below pTrans.
+	public static Bounds CalculateAbsoluteWidgetBounds (Transform pTrans)
+	{
+		bool tAny = false;
+		Vector3 tMin = Vector3.zero, tMax = Vector3.zero;
+		foreach (UIWidget tWidget in pTrans.GetComponentsInChildren<UIWidget> ()) {
+			Vector3 tHalf = Vector3.Scale (tWidget.transform.lossyScale, new Vector3 (tWidget.width, tWidget.height, 0f)) / 2f;
+			Vector3 tLow = tWidget.transform.position - tHalf, tHigh = tWidget.transform.position + tHalf;
+			tMin = tAny ? new Vector3 (Mathf.Min (tMin.x, tLow.x), Mathf.Min (tMin.y, tLow.y), 0f) : tLow;
+			tMax = tAny ? new Vector3 (Mathf.Max (tMax.x, tHigh.x), Mathf.Max (tMax.y, tHigh.y), 0f) : tHigh;
+			tAny = true;
+		}
+		return new Bounds ((tMin + tMax) / 2f, tMax - tMin);
+	}
 }

@@ -50,6 +50,12 @@ namespace UnityEngine
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 
+		public static Vector3 Lerp (Vector3 pA, Vector3 pB, float pT)
+		{
+			pT = Mathf.Clamp01 (pT);
+			return new Vector3 (pA.x + (pB.x - pA.x) * pT, pA.y + (pB.y - pA.y) * pT, pA.z + (pB.z - pA.z) * pT);
+		}
+
 		public static Vector3 Scale (Vector3 pA, Vector3 pB) { return new Vector3 (pA.x * pB.x, pA.y * pB.y, pA.z * pB.z); }
 
 		public void Scale (Vector3 pScale) { this = Scale (this, pScale); }
@@ -143,8 +149,36 @@ namespace UnityEngine
 		public override string ToString () { return "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")"; }
 	}
 
+	public struct Rect
+	{
+		public float x, y, width, height;
+
+		public Rect (float pX, float pY, float pWidth, float pHeight) { x = pX; y = pY; width = pWidth; height = pHeight; }
+	}
+
+	public struct Bounds
+	{
+		public Vector3 center;
+		public Vector3 size;
+
+		public Bounds (Vector3 pCenter, Vector3 pSize) { center = pCenter; size = pSize; }
+	}
+
 	public static class Mathf
 	{
+		public static float Clamp (float pValue, float pMin, float pMax) { return pValue < pMin ? pMin : pValue > pMax ? pMax : pValue; }
+
+		public static float Min (float pA, float pB) { return pA < pB ? pA : pB; }
+
+		public static float Max (params float[] pValues)
+		{
+			float tMax = pValues [0];
+			foreach (float tValue in pValues)
+				if (tValue > tMax)
+					tMax = tValue;
+			return tMax;
+		}
+
 		public static float Clamp01 (float pValue) { return pValue < 0f ? 0f : pValue > 1f ? 1f : pValue; }
 
 		public static float Lerp (float pA, float pB, float pT) { return pA + (pB - pA) * Clamp01 (pT); }

@@ -152,6 +152,14 @@ namespace UnityEngine
 			}
 		}
 
+		// The components of that kind on the active objects of the scene.
+		public static IEnumerable<T> SceneComponents<T> ()
+		{
+			foreach (GameObject tGo in SceneObjects (false))
+				foreach (T tComponent in tGo.GetComponents<T> ())
+					yield return tComponent;
+		}
+
 		public static IEnumerable<GameObject> Roots { get { return sRoots.ToArray (); } }
 
 		// Calls the behaviour's own method of that name, public or not, as Unity's messages do;

@@ -59,5 +59,12 @@ namespace RenreRia.DressOrganization
 		{
 			get { return mBasicDressIsReady; }
 		}
+
+		/// <summary>
+		/// Puts the style items chosen for the character on it.
+		/// </summary>
+		public void UpdateStyleItems(bool pShowSuitEffect, bool pPlayDressAnimation, bool pUpdateAll)
+		{
+		}
 	}
 }

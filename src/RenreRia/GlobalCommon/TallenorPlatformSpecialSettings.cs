@@ -32,5 +32,13 @@ namespace RenreRia.GlobalCommon
 		{
 			get { return SystemInfo.systemMemorySize >= 2048; }
 		}
+
+		/// <summary>
+		/// The resource made for this device's screen; the game ships one set for all.
+		/// </summary>
+		public static T LoadResourceMatchDevice<T>(string pName) where T : Object
+		{
+			return Resources.Load(pName, typeof(T)) as T;
+		}
 	}
 }
