@@ -20,6 +20,24 @@ public static class Boot
 			tRoot.SetActive (true);
 	}
 
+	// The active object of that name; "parent/name" picks the one under that parent.
+	public static GameObject Find (string pPath)
+	{
+		string[] tNames = (pPath ?? "").Split ('/');
+		foreach (GameObject tRoot in UnityHost.Roots)
+			foreach (Transform tTrans in tRoot.GetComponentsInChildren<Transform> ()) {
+				Transform tAt = tTrans;
+				int i = tNames.Length - 1;
+				while (i >= 0 && tAt != null && tAt.name == tNames [i]) {
+					tAt = tAt.parent;
+					i--;
+				}
+				if (i < 0)
+					return tTrans.gameObject;
+			}
+		return null;
+	}
+
 	// An object with a tag (or none), under pParent (or a root, built inactive), with components.
 	public static GameObject Tagged (string pName, string pTag, GameObject pParent, params Type[] pComponents)
 	{

@@ -42,7 +42,7 @@ static class Program
 				FingerGestures.Instance.Pinch (ScreenCenter, Number (tArgument));
 				break;
 			case "tapat":
-				GameObject tTarget = Find (tArgument);
+				GameObject tTarget = Boot.Find (tArgument);
 				if (tTarget == null) {
 					Console.WriteLine ("Nothing named " + tArgument);
 					continue;
@@ -98,28 +98,10 @@ static class Program
 		}
 	}
 
-	// The active object of that name; "parent/name" picks the one under that parent.
-	static GameObject Find (string pPath)
-	{
-		string[] tNames = (pPath ?? "").Split ('/');
-		foreach (GameObject tRoot in UnityHost.Roots)
-			foreach (Transform tTrans in tRoot.GetComponentsInChildren<Transform> ()) {
-				Transform tAt = tTrans;
-				int i = tNames.Length - 1;
-				while (i >= 0 && tAt != null && tAt.name == tNames [i]) {
-					tAt = tAt.parent;
-					i--;
-				}
-				if (i < 0)
-					return tTrans.gameObject;
-			}
-		return null;
-	}
-
 	// A touch reaches an active object whose collider, if it has one, is on and not of zero size.
 	static bool Touch (string pName, string pMessage, object pValue)
 	{
-		GameObject tGo = Find (pName);
+		GameObject tGo = Boot.Find (pName);
 		BoxCollider tCollider = tGo?.GetComponent<BoxCollider> ();
 		if (tGo == null || (tCollider != null && (!tCollider.enabled || tCollider.size == Vector3.zero))) {
 			Console.WriteLine ("Nothing to touch named " + pName);

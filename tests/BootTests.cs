@@ -121,6 +121,23 @@ public class BootTests : GameTest
 	}
 
 	[Fact]
+	public void AnimationSoundEventPlaysItsClipAndCleanFreesIt ()
+	{
+		GameObject tGo = Boot.Child (Controller.ScreenRootTrans.gameObject, "effect", typeof(AudioSource), typeof(Animation), typeof(GameUIAnimationScound));
+		AnimationClip tClip = Boot.Clip (tGo.GetComponent<Animation> (), "pop", 1f);
+		tClip.AddEvent (new AnimationEvent { functionName = "playAniSound", time = 0f });
+		tClip.AddEvent (new AnimationEvent { functionName = "clean", time = 1f });
+		AudioSource tSource = tGo.GetComponent<AudioSource> ();
+		tGo.SendMessage ("playAniSound", "3.1");
+		Assert.Equal ("3.1", tSource.clip.name);
+		Assert.False (tSource.loop);
+
+		tGo.GetComponent<Animation> ().Play ("pop");
+		UnityHost.Run (1.1f);
+		Assert.Null (tSource.clip);
+	}
+
+	[Fact]
 	public void SkinnedModelIsMovedOntoTheRigByBoneNames ()
 	{
 		UnityHost.RegisterPrefab ("model_dress_test", pRoot => {

@@ -22,7 +22,7 @@ public abstract class GameTest : EngineTest
 	// A touch as the start delivers it.
 	protected static void Tap (string pName)
 	{
-		GameObject tGo = GameObject.Find (pName);
+		GameObject tGo = Boot.Find (pName);
 		UICamera.Notify (tGo, "OnPress", true);
 		UICamera.Notify (tGo, "OnPress", false);
 		UICamera.Notify (tGo, "OnClick", null);
