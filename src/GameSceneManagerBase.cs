@@ -84,6 +84,23 @@ public class GameSceneManagerBase : TallenorSceneManagerBase
 		PlayEnd();
 	}
 
+	/// <summary>
+	/// Half of a background made of one picture and its mirror image, behind the scene's content
+	/// at the background distance: the left half shows the picture, the right half its mirror.
+	/// </summary>
+	protected UITexture GenerateMirrorBackgroundUiTexture(Vector3 pScale, int pDepth, bool pLeft, string pResourceName)
+	{
+		GameObject tHalf = new GameObject(pLeft ? "Background - Left" : "Background - Right");
+		tHalf.transform.SetParent(mBackgroundRootTrans, false);
+		tHalf.transform.localPosition = new Vector3(pLeft ? -0.5f : 0.5f, 0f, mBackgroundDistance);
+		tHalf.transform.localScale = pScale;
+		UITexture tTexture = tHalf.AddComponent<UITexture>();
+		tTexture.mainTexture = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<Texture>(pResourceName);
+		tTexture.depth = pDepth;
+		tTexture.uvRect = pLeft ? new Rect(0f, 0f, 1f, 1f) : new Rect(1f, 0f, -1f, 1f);
+		return tTexture;
+	}
+
 	public virtual void UpdateStoreProductItemPriceLabels()
 	{
 		if(mStoreController != null) mStoreController.UpdateStoreProductItemPriceLabels();

@@ -53,12 +53,17 @@ public class GameUISelectFaceButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Puts the chosen preset on the character once, after it was chosen.
+	/// Puts the chosen preset on the character once, after it was chosen, as soon as its face
+	/// can take it.
 	/// </summary>
 	public IEnumerator UpdateCharacterInfo()
 	{
 		if(GameData.SharedData.HasUpdateCharacterInfo) yield break;
 		GameData.SharedData.HasUpdateCharacterInfo = true;
-		yield return null;
+		while(GameFaceController.SharedController == null || GameFaceController.SharedController.mPlayStatus != GameFaceController.PlayStatus.Playing)
+		{
+			yield return null;
+		}
+		GameFaceController.SharedController.ChangeToSelectFaceMode();
 	}
 }

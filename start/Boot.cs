@@ -45,7 +45,7 @@ public static class Boot
 		if (pParent == null)
 			tGo.SetActive (false);
 		else
-			tGo.transform.parent = pParent.transform;
+			tGo.transform.SetParent (pParent.transform, false);
 		if (pTag != null)
 			tGo.tag = pTag;
 		foreach (Type tType in pComponents)
@@ -108,11 +108,23 @@ public static class Boot
 		Tagged ("Background", "Scene_Background_Root", tRoot);
 		GameObject tContent = Tagged ("Content", "Scene_Content_Root", tRoot);
 		GameObject tCharacterRoot = Tagged ("Character", "Scene_Character_Root", tContent);
-		GameObject tPlayer = Tagged ("Player", "Player", tCharacterRoot, typeof(Animation), typeof(AudioSource));
+		GameObject tPlayer = Tagged ("Player", "Player", tCharacterRoot, typeof(Animation), typeof(AudioSource),
+			typeof(RenreRia.DressOrganization.TallenorRoleIdleAnimationPlayer), typeof(GameFaceController));
+		foreach (string tClip in CharacterClips)
+			Clip (tPlayer.GetComponent<Animation> (), tClip, 1.5f);
 		Child (Child (tPlayer, "doll"), "doll Pelvis");
+		Child (tPlayer, "face", typeof(SkinnedMeshRenderer), typeof(MegaMorph));
 		Tagged ("Suit Effect", "Scene_Character_ParticleEffect", tCharacterRoot, typeof(ParticleSystem));
 		return tRoot;
 	}
+
+	// The clips of the character's model.
+	static readonly string[] CharacterClips = {
+		"breathe", "face_breathe", "dance", "entrance01", "entrance02", "entrance03", "entrance01circle", "entrance02circle", "entrance03circle",
+		"face_headdown", "face_headdown0", "face_headup", "face_headup0", "face_closeeyes", "face_openeyes", "face_look", "face_shakehead", "face_sing",
+		"spa_pain", "spa_perfume", "spa_look", "spa_zhengmian0", "spa_zhengmian", "facenod", "facelookhappy", "facehi",
+		"shangzhuangshow", "xiazhuangshow", "turn", "hi", "shakehead", "pose1", "pose2", "pose3", "pose4", "pose5", "angery", "qingzhu",
+	};
 
 	static GameObject Controller ()
 	{
@@ -144,6 +156,27 @@ public static class Boot
 		GameInvitationController tInvitation = pRoot.AddComponent<GameInvitationController> ();
 		tInvitation.invitationPopup = Child (tUi, "Popup - Invitation", typeof(UITexture));
 		Sprite (tInvitation.invitationPopup, "Button - Accept", "invitation_accept");
+	}
+
+	static void RoleScene (GameObject pRoot)
+	{
+		pRoot.AddComponent<GameRoleSceneManager> ().backgroundResourceName = "princess_role_background";
+		GameObject tUi = Child (pRoot, "UI Root (2D)");
+		Button (tUi, GameButtonId.Common_Next);
+		Button (tUi, GameButtonId.Role_Reset);
+		Button (tUi, GameButtonId.Role_Plastic).gameObject.AddComponent<GameUISelectFaceButton> ().selectFacePopup = FacePopup (tUi);
+		// The sliders stand in the right-hand strip of the screen, one under the other.
+		GameObject tPanel = Tagged ("UIPanel_Slider", "UIPanel_Slider", tUi);
+		tPanel.transform.localPosition = new Vector3 (380f, 300f, 0f);
+		string[] tNames = { "Hair Colour", "Skin Colour", "Face", "Eye Height", "Eye Width", "Nose Height", "Nose Width", "Nose Bridge", "Mouth", "Mouth Width", "Chin" };
+		for (int i = 0; i < tNames.Length; i++) {
+			GameObject tSlider = Child (tPanel, "Slider - " + tNames [i], typeof(UISlider), typeof(UISprite));
+			tSlider.transform.localPosition = new Vector3 (0f, -55f * i, 0f);
+			tSlider.AddComponent<GameChangeFace> ().index = i;
+			GameObject tKnob = Sprite (tSlider, "Knob - " + tNames [i], "slider_knob");
+			tKnob.AddComponent<GameSliderDrag> ();
+			tKnob.AddComponent<UIPlaySound> ();
+		}
 	}
 
 	// The face presets, one button each, hidden until shown.
@@ -210,6 +243,7 @@ public static class Boot
 			Button (tUi, GameButtonId.Common_Back);
 			Button (tUi, GameButtonId.Common_Next);
 		});
+		UnityHost.RegisterPrefab ("scene_manager_role", RoleScene);
 		UnityHost.RegisterPrefab ("scene_manager_spa", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
 		UnityHost.RegisterPrefab ("scene_manager_photo", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
 	}

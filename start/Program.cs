@@ -9,6 +9,7 @@ using UnityEngine;
 static class Program
 {
 	static GameSceneManagerBase sShownScene;
+	static GameObject sPressed;
 
 	static int Main ()
 	{
@@ -30,13 +31,15 @@ static class Program
 				}
 				break;
 			case "press":
-				string[] tPress = (tArgument ?? "").Split (' ');
-				Touch (tPress [0], "OnPress", tPress.Length < 2 || tPress [1] != "up");
+				int tSpace = (tArgument ?? "").LastIndexOf (' ');
+				bool tDown = tSpace < 0 || tArgument.Substring (tSpace + 1) != "up";
+				string tName = tSpace < 0 ? tArgument : tArgument.Substring (0, tSpace);
+				sPressed = Touch (tName, "OnPress", tDown) && tDown ? Boot.Find (tName) : null;
 				break;
 			case "drag":
 			case "drag2":
 				string[] tMove = (tArgument ?? "0 0").Split (' ');
-				FingerGestures.Instance.Drag (ScreenCenter, new Vector2 (Number (tMove [0]), Number (tMove [1])), tWords [0] == "drag" ? 1 : 2);
+				Drag (new Vector2 (Number (tMove [0]), Number (tMove [1])), tWords [0] == "drag" ? 1 : 2);
 				break;
 			case "pinch":
 				FingerGestures.Instance.Pinch (ScreenCenter, Number (tArgument));
@@ -79,6 +82,21 @@ static class Program
 			Run (0.5f);
 		}
 		return 0;
+	}
+
+	// A finger drags from the held object (NGUI gets OnDrag each step), or else from the centre.
+	static void Drag (Vector2 pMove, int pFingers)
+	{
+		Vector2 tStart = ScreenCenter;
+		if (sPressed != null) {
+			Vector3 tAt = GameObject.FindWithTag ("UI_Root").GetComponent<Camera> ().WorldToScreenPoint (sPressed.transform.position);
+			tStart = new Vector2 (tAt.x, tAt.y);
+		}
+		FingerGestures.Instance.Drag (tStart, pMove, pFingers);
+		for (int i = 0; i < FingerGestures.MoveFrames && sPressed != null; i++) {
+			Run (UnityHost.FrameTime);
+			UICamera.Notify (sPressed, "OnDrag", new Vector2 (pMove.x / FingerGestures.MoveFrames, pMove.y / FingerGestures.MoveFrames));
+		}
 	}
 
 	static Vector2 ScreenCenter { get { return new Vector2 (Screen.width / 2f, Screen.height / 2f); } }

@@ -74,7 +74,8 @@ public class FingerUpDetector : GestureRecognizerTS<FingerUpEvent> { }
 
 public class FingerGestures : MonoBehaviour
 {
-	const int MoveFrames = 5;
+	// A drag or pinch moves over this many frames.
+	public const int MoveFrames = 5;
 
 	public static FingerGestures Instance { get; private set; }
 
@@ -99,7 +100,8 @@ public class FingerGestures : MonoBehaviour
 		var tStep = new Vector2 (pMove.x / MoveFrames, pMove.y / MoveFrames);
 		Vector2 tPosition = pStart;
 		Raise<FingerDownEvent> (0, new FingerDownEvent { Position = pStart });
-		Raise<DragGesture> (pFingers, new DragGesture { Phase = ContinuousGesturePhase.Started, Position = tPosition });
+		// The drag starts with its first movement's direction, as a recognizer sees it.
+		Raise<DragGesture> (pFingers, new DragGesture { Phase = ContinuousGesturePhase.Started, Position = tPosition, DeltaMove = tStep });
 		for (int i = 0; i < MoveFrames; i++) {
 			yield return null;
 			tPosition = new Vector2 (tPosition.x + tStep.x, tPosition.y + tStep.y);

@@ -35,6 +35,12 @@ public class UITexture : UIWidget
 	public Rect uvRect = new Rect (0, 0, 1, 1);
 }
 
+// A slider: its value, 0 to 1, moved by the game's own knob.
+public class UISlider : MonoBehaviour
+{
+	public float value;
+}
+
 // An animated sprite: its frames are art, which is not shown here.
 public class UISpriteAnimation : MonoBehaviour { }
 

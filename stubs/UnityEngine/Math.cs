@@ -154,6 +154,8 @@ namespace UnityEngine
 		public float x, y, width, height;
 
 		public Rect (float pX, float pY, float pWidth, float pHeight) { x = pX; y = pY; width = pWidth; height = pHeight; }
+
+		public bool Contains (Vector2 pPoint) { return pPoint.x >= x && pPoint.x < x + width && pPoint.y >= y && pPoint.y < y + height; }
 	}
 
 	public struct Bounds
@@ -167,6 +169,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static float Clamp (float pValue, float pMin, float pMax) { return pValue < pMin ? pMin : pValue > pMax ? pMax : pValue; }
+
+		public static float Abs (float pValue) { return pValue < 0f ? -pValue : pValue; }
 
 		public static float Min (float pA, float pB) { return pA < pB ? pA : pB; }
 

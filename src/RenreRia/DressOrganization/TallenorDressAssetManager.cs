@@ -65,6 +65,14 @@ namespace RenreRia.DressOrganization
 		}
 
 		/// <summary>
+		/// The character's idle while it is being dressed.
+		/// </summary>
+		public TallenorRoleIdleAnimPlayerData RoleAnimPlayerData
+		{
+			get { return mRoleAnimPlayerData; }
+		}
+
+		/// <summary>
 		/// A pack with no configuration is free.
 		/// </summary>
 		public bool DressModelPackIsLocked(string pModelPack)
