@@ -33,10 +33,16 @@ namespace UnityEngine
 		}
 	}
 
+	public class Mesh : Object { }
+
 	public class SkinnedMeshRenderer : Renderer
 	{
 		public Transform[] bones = new Transform[0];
 		public bool updateWhenOffscreen;
+		public Mesh sharedMesh;
+
+		// The mesh as posed now; here it has no vertices to copy.
+		public void BakeMesh (Mesh pMesh) { }
 	}
 
 	public class ParticleSystem : Component

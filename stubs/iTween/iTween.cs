@@ -1,6 +1,6 @@
 // Stand-in for iTween, the tweening add-on: MoveTo and ScaleTo move the object's position or
-// scale to the target over "time" seconds of the simulated clock (evenly; the ease type is kept
-// but not shaped), then the tween removes itself.
+// scale to the target (MoveFrom and ScaleFrom from it back) over "time" seconds of the simulated
+// clock (evenly; the ease type is kept but not shaped), then the tween removes itself.
 using System.Collections;
 using UnityEngine;
 
@@ -39,7 +39,20 @@ public class iTween : MonoBehaviour
 
 	public static void ScaleTo (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, true, "scale"); }
 
-	static void Launch (GameObject pTarget, Hashtable pArgs, bool pScale, string pKey)
+	// From the given value back to where the object is now.
+	public static void ScaleFrom (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, true, "scale").Reverse (); }
+
+	public static void MoveFrom (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, false, "position").Reverse (); }
+
+	void Reverse ()
+	{
+		Vector3 tTarget = mFrom;
+		mFrom = mTo;
+		mTo = tTarget;
+		Value = mFrom;
+	}
+
+	static iTween Launch (GameObject pTarget, Hashtable pArgs, bool pScale, string pKey)
 	{
 		// A new tween of the same kind replaces the running one, as in iTween.
 		foreach (iTween tRunning in pTarget.GetComponents<iTween> ())
@@ -54,6 +67,7 @@ public class iTween : MonoBehaviour
 		tTween.mDuration = pArgs ["time"] is float tTime ? tTime : 1f;
 		tTween.mFrom = tTween.Value;
 		tTween.mTo = (Vector3)pArgs [pKey];
+		return tTween;
 	}
 
 	Vector3 Value {

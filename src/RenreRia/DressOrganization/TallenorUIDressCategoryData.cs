@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace RenreRia.DressOrganization
 {
 	/// <summary>
@@ -8,6 +10,34 @@ namespace RenreRia.DressOrganization
 		public string Name;
 		public object UIItemData;
 		public string[] Categories;
+		/// <summary>
+		/// The packs of items the tab shows, filled when the dress data is loaded.
+		/// </summary>
+		public List<TallenorDressCategoryItemPackData> CategoryItemPackDatas = new List<TallenorDressCategoryItemPackData>();
+
+		public bool ShouldShowInPanel
+		{
+			get { return CategoryItemPackDatas.Count > 0; }
+		}
+
+		/// <summary>
+		/// The tab holds an item newly unlocked by a purchase that has not been tried yet.
+		/// </summary>
+		public bool IsNew
+		{
+			get
+			{
+				foreach(TallenorDressCategoryItemPackData tPack in CategoryItemPackDatas)
+				{
+					foreach(TallenorDressIconCategoryItemData tItem in tPack.ItemDatas.Values)
+					{
+						TallenorDressStyleCategoryItemData tStyle = tItem as TallenorDressStyleCategoryItemData;
+						if(tStyle != null && TallenorDressAssetManager.SharedManager.DressStylePackIsItemNewUnlocked(tStyle.linkedIconPackBundleData.IconPackInfo, tStyle.StyleItemInfo.id)) return true;
+					}
+				}
+				return false;
+			}
+		}
 
 		public TallenorUIDressCategoryData(string pName, object pUIItemData, string[] pCategories)
 		{
