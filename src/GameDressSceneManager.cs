@@ -242,7 +242,7 @@ public class GameDressSceneManager : GameSceneManagerBase
             Debug.Log(mCharacterAutoYaw);
             if(mCharacterAutoYaw != null){
                 mCharacterAutoYaw.enabled = true;
-                mCharacterAutoYaw.xawAmount = 6.5f;
+                mCharacterAutoYaw.yawAmount = 6.5f;
             }
             MakeCharacterFaceToCamera();
             mRoleShadow = mCharacterRootTrans.gameObject.GetComponentInChildren<TallenorSceneObjectShadow>();
@@ -276,7 +276,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 
         if (mCharacterAutoYaw != null){
             mCharacterAutoYaw.enabled = true;
-            mCharacterAutoYaw.xawAmount = 0.0f;
+            mCharacterAutoYaw.yawAmount = 0.0f;
         }
 
         if(mStickEffectClone){
@@ -1170,11 +1170,6 @@ public class GameDressSceneManager : GameSceneManagerBase
                 tempIconItem.onWidgetClicked += this.OnDressIconItemClicked;
                 tempIconItem.onWidgetPressed += this.OnDressIconItemPressed;
                 tempIconItem.ItemData = tempCategoryItemData;
-                // An unlocked item is named with a leading "_" so it sorts before locked items.
-                // The click handler strips the "_" again to get the style item name. At this point
-                // Locked still reflects the default state before ItemData was set, not the value
-                // assigned a few lines below.
-                tempIconItemObj.name = (tempIconItem.Locked? string.Empty : "_") + tempCategoryItemData.itemInfo.name;
 
                 if (tempCategoryItemData is TallenorDressStyleCategoryItemData)
                 {
@@ -1188,6 +1183,9 @@ public class GameDressSceneManager : GameSceneManagerBase
                 {
                     tempIconItem.Selected = mDressController.StyleItemIsSkinned(tempCategoryItemData.itemInfo.name);
                 }
+                // An unlocked item is named with a leading "_" so it sorts before locked items.
+                // The click handler strips the "_" again to get the style item name.
+                tempIconItemObj.name = (tempIconItem.Locked? string.Empty : "_") + tempCategoryItemData.itemInfo.name;
 
                 UIPlaySound tempPlaySound = tempIconItem.GetComponent<UIPlaySound>();
                 if (tempPlaySound != null)

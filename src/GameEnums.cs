@@ -96,3 +96,14 @@ public enum GameSelectFaceType
 	Face3,
 	Face4,
 }
+
+/// <summary>
+/// The scenes that have a score.
+/// </summary>
+public enum GameSceneNames
+{
+	None,
+	DressUp,
+	MakeUp,
+	SPA,
+}

@@ -118,6 +118,16 @@ public class GameSliderDrag : MonoBehaviour
 {
 	public float mDragDisValue;
 
+	/// <summary>
+	/// A finger holds the knob.
+	/// </summary>
+	public bool IsDragging { get; private set; }
+
+	void OnPress(bool pIsDown)
+	{
+		IsDragging = pIsDown;
+	}
+
 	void OnDrag(Vector2 pDelta)
 	{
 		mDragDisValue = Mathf.Clamp(mDragDisValue + pDelta.x, 12f, 292f);

@@ -78,10 +78,42 @@ public class GameSceneManagerBase : TallenorSceneManagerBase
 		pButton.Pressed = pIsDown;
 	}
 
+	/// <summary>
+	/// A switch button turns over and, like the others, leads to ProcessButtonClick.
+	/// </summary>
+	protected void OnSwitchSpriteButtonClicked(TallenorUIWidget<GameUISwitchSpriteButtonData> pButton)
+	{
+		if(!AllowUITouch) return;
+		GameUISwitchSpriteIDButton tSwitch = (GameUISwitchSpriteIDButton)pButton;
+		tSwitch.IsOn = !tSwitch.IsOn;
+		ProcessButtonClick(tSwitch);
+	}
+
+	protected void OnSwitchSpriteButtonPressed(TallenorUIWidget<GameUISwitchSpriteButtonData> pButton, bool pIsDown)
+	{
+		pButton.Pressed = pIsDown;
+	}
+
 	protected void EnterGameScene(GameSceneId pSceneId)
 	{
 		mGameMainController.WillSwitchNextScene(pSceneId);
 		PlayEnd();
+	}
+
+	/// <summary>
+	/// A background picture behind the scene's content at the background distance: a copy of
+	/// the background prefab given, or else of the game's "common_background" (which holds the
+	/// anchors overlays follow), showing the picture.
+	/// </summary>
+	protected UITexture GenerateBackgroundUiTexture(Vector3 pScale, int pDepth, GameObject pBackgroundPrefab, string pResourceName)
+	{
+		GameObject tBackground = mBackgroundRootTrans.gameObject.AddChild(pBackgroundPrefab ?? Resources.Load("common_background", typeof(GameObject)) as GameObject);
+		tBackground.transform.localPosition = new Vector3(0f, 0f, mBackgroundDistance);
+		tBackground.transform.localScale = pScale;
+		UITexture tTexture = tBackground.GetComponent<UITexture>();
+		tTexture.mainTexture = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<Texture>(pResourceName);
+		tTexture.depth = pDepth;
+		return tTexture;
 	}
 
 	/// <summary>

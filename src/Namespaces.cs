@@ -15,3 +15,7 @@ namespace TallenorPlay
 namespace TallenorPalette
 {
 }
+
+namespace SamDoll
+{
+}

@@ -18,6 +18,7 @@ public static class Boot
 		};
 		foreach (GameObject tRoot in tRoots)
 			tRoot.SetActive (true);
+		GameObject.FindWithTag ("Scene_Character_Root").GetComponent<WindowAutoYaw> ().uiCamera = tRoots [1].GetComponent<Camera> ();
 	}
 
 	// The active object of that name; "parent/name" picks the one under that parent.
@@ -115,6 +116,9 @@ public static class Boot
 		Child (Child (tPlayer, "doll"), "doll Pelvis");
 		Child (tPlayer, "face", typeof(SkinnedMeshRenderer), typeof(MegaMorph));
 		Tagged ("Suit Effect", "Scene_Character_ParticleEffect", tCharacterRoot, typeof(ParticleSystem));
+		tCharacterRoot.AddComponent<CapsuleCollider> ();
+		tCharacterRoot.AddComponent<WindowAutoYaw> ().uiCamera = null;
+		Child (tCharacterRoot, "Shadow", typeof(TallenorSceneObjectShadow));
 		return tRoot;
 	}
 
@@ -179,6 +183,58 @@ public static class Boot
 		}
 	}
 
+	static void DressScene (GameObject pRoot)
+	{
+		GameDressSceneManager tDress = pRoot.AddComponent<GameDressSceneManager> ();
+		GameObject tUi = Child (pRoot, "UI Root (2D)");
+		Button (tUi, GameButtonId.Common_Back);
+		Button (tUi, GameButtonId.Common_Next);
+		// The category buttons down the left, in a panel that slides.
+		GameObject tCategories = Child (tUi, "Category Panel", typeof(TallenorUITransitionPlayer), typeof(GameSceneContentAutoEvade));
+		Tagged ("UIPanel_DressCategory", "UIPanel_DressCategory", tCategories, typeof(UIPanel));
+		Child (tCategories.transform.FindChild ("UIPanel_DressCategory").gameObject, "Grid", typeof(UIGrid)).GetComponent<UIGrid> ().maxPerLine = 1;
+		// The item icons on the right, in a scrolling panel.
+		GameObject tIcons = Tagged ("UIPanel_DressIcon", "UIPanel_DressIcon", tUi, typeof(TallenorUITransitionPlayer), typeof(UIScrollView), typeof(UIPanel));
+		Child (tIcons, "Grid", typeof(UIGrid)).GetComponent<UIGrid> ().maxPerLine = 2;
+		GameObject tColour = Child (tUi, "Slider - Dress Colour", typeof(UISlider), typeof(UISprite), typeof(GameDressColorController));
+		Sprite (tColour, "Knob - Dress Colour", "slider_knob").AddComponent<GameSliderDrag> ();
+		tDress.uiCategoryButtonObjectPrefab = Resources.Load ("dress_category_button") as GameObject;
+		tDress.uiIconItemObjectPrefab = Resources.Load ("dress_icon_button") as GameObject;
+		tDress.uiIconItemEmptyObjectPrefab = Resources.Load ("dress_icon_empty") as GameObject;
+		tDress.uiIconClearItemObjectPrefab = Resources.Load ("dress_icon_clear") as GameObject;
+		tDress.unlockEffectPrefab = Resources.Load ("dress_unlock_effect") as GameObject;
+	}
+
+	static void DressPrefabs ()
+	{
+		UnityHost.RegisterPrefab ("dress_category_button", pRoot => {
+			pRoot.AddComponent<BoxCollider> ();
+			pRoot.AddComponent<UIPlaySound> ();
+			GameUIDressCategoryFrameSpriteButton tButton = pRoot.AddComponent<GameUIDressCategoryFrameSpriteButton> ();
+			tButton.target = Child (pRoot, "Icon", typeof(UISprite)).GetComponent<UISprite> ();
+			tButton.frameTarget = Child (pRoot, "Frame", typeof(UISprite)).GetComponent<UISprite> ();
+			tButton.contentData = new TallenorUIFrameSpriteButtonData ("", "", "");
+		});
+		UnityHost.RegisterPrefab ("dress_icon_button", pRoot => {
+			pRoot.AddComponent<UISprite> ();
+			pRoot.AddComponent<BoxCollider> ();
+			pRoot.AddComponent<UIPlaySound> ();
+			pRoot.AddComponent<GameUIDressIconSpriteButton> ();
+			foreach (string tFlag in new[] { "Lock", "Free", "New", "Selected" })
+				Sprite (pRoot, "Sprite - " + tFlag, "icon_" + tFlag.ToLowerInvariant ()).SetActive (false);
+		});
+		UnityHost.RegisterPrefab ("dress_icon_empty", pRoot => pRoot.AddComponent<UISprite> ().spriteName = "icon_empty");
+		UnityHost.RegisterPrefab ("dress_icon_clear", pRoot => {
+			pRoot.AddComponent<UISprite> ().spriteName = "icon_clear";
+			pRoot.AddComponent<BoxCollider> ();
+			pRoot.AddComponent<GameUIDressIconSpriteButton> ();
+		});
+		UnityHost.RegisterPrefab ("dress_unlock_effect", pRoot => {
+			pRoot.AddComponent<ParticleSystem> ();
+			pRoot.AddComponent<PimpleUiSignAutoDestory> ().continueTime = 1f;
+		});
+	}
+
 	// The face presets, one button each, hidden until shown.
 	public static GameObject FacePopup (GameObject pParent)
 	{
@@ -210,6 +266,7 @@ public static class Boot
 
 	static void RegisterPrefabs ()
 	{
+		DressPrefabs ();
 		UnityHost.RegisterPrefab ("UI Root (2D) - Transition", pRoot => {
 			Animation tAnimation = pRoot.AddComponent<Animation> ();
 			Clip (tAnimation, "in", 1f);
@@ -244,6 +301,16 @@ public static class Boot
 			Button (tUi, GameButtonId.Common_Next);
 		});
 		UnityHost.RegisterPrefab ("scene_manager_role", RoleScene);
+		UnityHost.RegisterPrefab ("scene_manager_dress", DressScene);
+		UnityHost.RegisterPrefab ("common_background", pRoot => {
+			pRoot.AddComponent<UITexture> ();
+			Child (pRoot, "follower");
+		});
+		UnityHost.RegisterPrefab ("CpButton", pRoot => {
+			GameObject tButton = Child (pRoot, "Cross Promotion", typeof(BoxCollider), typeof(UnityEngine.UI.Button), typeof(CrossPromoButton), typeof(UpdateCrossButtonPos));
+			tButton.GetComponent<UnityEngine.UI.Button> ().onClickTarget = tButton.GetComponent<CrossPromoButton> ();
+			tButton.GetComponent<UnityEngine.UI.Button> ().onClickMethod = "CrossPromoButtonClick";
+		});
 		UnityHost.RegisterPrefab ("scene_manager_spa", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
 		UnityHost.RegisterPrefab ("scene_manager_photo", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
 	}

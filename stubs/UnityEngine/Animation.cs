@@ -113,6 +113,9 @@ namespace UnityEngine
 			return true;
 		}
 
+		// Here a cross-fade is a plain switch to the clip.
+		public void CrossFade (string pName) { Play (pName); }
+
 		public bool isPlaying { get { return mPlaying != null && mPlaying.normalizedTime < 1f; } }
 
 		internal void AutoPlay ()

@@ -17,6 +17,19 @@ namespace UnityEngine
 			return new Vector3 (tOffset.x * PixelsPerUnit + Screen.width / 2f, tOffset.y * PixelsPerUnit + Screen.height / 2f, tOffset.z);
 		}
 
+		public Vector3 WorldToViewportPoint (Vector3 pPosition)
+		{
+			Vector3 tScreen = WorldToScreenPoint (pPosition);
+			return new Vector3 (tScreen.x / Screen.width, tScreen.y / Screen.height, tScreen.z);
+		}
+
+		public Ray ScreenPointToRay (Vector3 pPosition)
+		{
+			Vector3 tOrigin = ScreenToWorldPoint (pPosition);
+			tOrigin.z = transform.position.z;
+			return new Ray (tOrigin, new Vector3 (0f, 0f, 1f));
+		}
+
 		public Vector3 ScreenToWorldPoint (Vector3 pPosition)
 		{
 			return transform.position + new Vector3 ((pPosition.x - Screen.width / 2f) / PixelsPerUnit, (pPosition.y - Screen.height / 2f) / PixelsPerUnit, pPosition.z);

@@ -11,6 +11,10 @@ namespace UnityEngine
 
 		public static Vector2 zero { get { return new Vector2 (0, 0); } }
 
+		public static Vector2 operator + (Vector2 pA, Vector2 pB) { return new Vector2 (pA.x + pB.x, pA.y + pB.y); }
+
+		public static Vector2 operator - (Vector2 pA, Vector2 pB) { return new Vector2 (pA.x - pB.x, pA.y - pB.y); }
+
 		public static explicit operator Vector3 (Vector2 pV) { return new Vector3 (pV.x, pV.y, 0); }
 
 		public override string ToString () { return "(" + x + ", " + y + ")"; }
@@ -50,6 +54,8 @@ namespace UnityEngine
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
 
+		public static float Distance (Vector3 pA, Vector3 pB) { return (float)Math.Sqrt ((pA - pB).sqrMagnitude); }
+
 		public static Vector3 Lerp (Vector3 pA, Vector3 pB, float pT)
 		{
 			pT = Mathf.Clamp01 (pT);
@@ -61,6 +67,13 @@ namespace UnityEngine
 		public void Scale (Vector3 pScale) { this = Scale (this, pScale); }
 
 		public override string ToString () { return "(" + x + ", " + y + ", " + z + ")"; }
+	}
+
+	public struct Vector4
+	{
+		public float x, y, z, w;
+
+		public Vector4 (float pX, float pY, float pZ, float pW) { x = pX; y = pY; z = pZ; w = pW; }
 	}
 
 	public struct Quaternion
@@ -168,6 +181,8 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
+		public const float Infinity = float.PositiveInfinity;
+
 		public static float Clamp (float pValue, float pMin, float pMax) { return pValue < pMin ? pMin : pValue > pMax ? pMax : pValue; }
 
 		public static float Abs (float pValue) { return pValue < 0f ? -pValue : pValue; }

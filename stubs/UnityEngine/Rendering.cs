@@ -4,7 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Texture : Object { }
+	// Art placeholders are blank and of one screen's size.
+	public class Texture : Object
+	{
+		public virtual int width { get { return 1366; } }
+
+		public virtual int height { get { return 768; } }
+	}
 
 	public class Texture2D : Texture { }
 
@@ -13,6 +19,8 @@ namespace UnityEngine
 		readonly Dictionary<string, Texture> mTextures = new Dictionary<string, Texture> ();
 
 		public Vector2 mainTextureOffset { get; set; }
+
+		public Color color { get; set; } = Color.white;
 
 		public void SetTexture (string pName, Texture pTexture) { mTextures [pName] = pTexture; }
 

@@ -10,6 +10,8 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
+
+		public override string ToString () { return text; }
 	}
 
 	public class AsyncOperation : YieldInstruction { }

@@ -1,10 +1,12 @@
-using System.Collections.Generic;
+using System;
+using System.Collections;
 using TabTale.Plugins.PSDK;
 
 namespace RenreRia.GlobalCommon
 {
 	/// <summary>
-	/// The game's ads through the PSDK: interstitials between scenes and the app shelf.
+	/// The game's ads through the PSDK: interstitials between scenes, rewarded videos and the
+	/// app shelf.
 	/// </summary>
 	public class TallenorAdRewardController
 	{
@@ -44,6 +46,7 @@ namespace RenreRia.GlobalCommon
 				mInterstitialLocation = null;
 				mInterstitialEnd = true;
 			}
+			if(pLocation == RewardedVideoLocation) mRewardedVideoEnd = true;
 		}
 
 		/// <summary>
@@ -55,6 +58,37 @@ namespace RenreRia.GlobalCommon
 			mInterstitialLocation = pLocation;
 			mLocationManager.Show(pLocation);
 			return true;
+		}
+
+		private const string RewardedVideoLocation = "rewardedVideo";
+		private bool mRewardedVideoEnd;
+
+		/// <summary>
+		/// Whether a rewarded video can be shown now.
+		/// </summary>
+		public bool IsAdReady()
+		{
+			return mLocationManager.IsLocationReady(RewardedVideoLocation);
+		}
+
+		/// <summary>
+		/// Shows a rewarded video and waits for it to close; pOnFinished gets whether it was
+		/// watched, which a video that could not be shown was not.
+		/// </summary>
+		public IEnumerator PlayRewardVideo(Action<bool> pOnFinished)
+		{
+			if(!IsAdReady())
+			{
+				pOnFinished(false);
+				yield break;
+			}
+			mRewardedVideoEnd = false;
+			mLocationManager.Show(RewardedVideoLocation);
+			while(!mRewardedVideoEnd)
+			{
+				yield return null;
+			}
+			pOnFinished(true);
 		}
 
 		public bool AppShelfLocationIsReady(string pLocation)

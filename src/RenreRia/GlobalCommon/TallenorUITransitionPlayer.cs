@@ -19,9 +19,19 @@ namespace RenreRia.GlobalCommon
 
 		private bool mIsHided = true;
 
+		private bool mIsShowed;
+
 		public bool IsHided
 		{
 			get { return mIsHided; }
+		}
+
+		/// <summary>
+		/// Fully on the screen: it has appeared and is not moving away.
+		/// </summary>
+		public bool IsShowed
+		{
+			get { return mIsShowed; }
 		}
 
 		public void Appear()
@@ -29,12 +39,14 @@ namespace RenreRia.GlobalCommon
 			gameObject.SetActive(true);
 			StartCoroutine(Transition(appearCoroutneFunc, () => {
 				mIsHided = false;
+				mIsShowed = true;
 				if(onUIAppeared != null) onUIAppeared(this);
 			}));
 		}
 
 		public void Disappear()
 		{
+			mIsShowed = false;
 			StartCoroutine(Transition(disappearCoroutneFunc, () => {
 				mIsHided = true;
 				if(onUIDisappeared != null) onUIDisappeared(this);
