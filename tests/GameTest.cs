@@ -7,10 +7,18 @@ public abstract class GameTest : EngineTest
 {
 	protected GameTest ()
 	{
-		// GameData is one object for the whole run of the game; each test is a new run.
-		typeof(GameData).GetField ("mSharedInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
+		// These are one object for the whole run of the game; each test is a new run.
+		Forget (typeof(GameData), "mSharedInstance");
+		Forget (typeof(GameScoreManager), "mSharedInstance");
+		Forget (typeof(RenreRia.DressOrganization.TallenorDressController), "mSharedController");
+		Forget (typeof(RenreRia.DressOrganization.TallenorDressAssetManager), "mSharedManager");
 		Boot.Start ();
 		UnityHost.Run (1.5f);
+	}
+
+	static void Forget (System.Type pType, string pField)
+	{
+		pType.GetField (pField, BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
 	}
 
 	protected static GameMainController Controller { get { return GameMainController.SharedController; } }
