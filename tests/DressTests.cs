@@ -8,12 +8,7 @@ public class DressTests : GameTest
 {
 	public DressTests ()
 	{
-		GameData.SharedData.isFristOpenGame = 1;
-		Tap ("Common_Next");
-		UnityHost.Run (4f);
-		Tap ("Map_Dressup");
-		UnityHost.Run (8f);
-		Assert.Equal (GameSceneId.Dress, Controller.CurSceneId);
+		EnterFromMap ("Map_Dressup", GameSceneId.Dress);
 	}
 
 	static Transform Character { get { return Controller.SceneCharacterTrans; } }

@@ -37,6 +37,17 @@ public abstract class GameTest : EngineTest
 		UnityHost.Run (0.5f);
 	}
 
+	// A returning player goes from home to the map, then through an area button to its scene.
+	protected static void EnterFromMap (string pButton, GameSceneId pScene)
+	{
+		GameData.SharedData.isFristOpenGame = 1;
+		Tap ("Common_Next");
+		UnityHost.Run (4f);
+		Tap (pButton);
+		UnityHost.Run (8f);
+		Xunit.Assert.Equal (pScene, Controller.CurSceneId);
+	}
+
 	protected static void Back ()
 	{
 		Input.SetKey (KeyCode.Escape, true);

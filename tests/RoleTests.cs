@@ -7,12 +7,7 @@ public class RoleTests : GameTest
 {
 	public RoleTests ()
 	{
-		GameData.SharedData.isFristOpenGame = 1;
-		Tap ("Common_Next");
-		UnityHost.Run (4f);
-		Tap ("Map_Role");
-		UnityHost.Run (8f);
-		Assert.Equal (GameSceneId.Role, Controller.CurSceneId);
+		EnterFromMap ("Map_Role", GameSceneId.Role);
 	}
 
 	static UISlider Slider (string pName) { return GameObject.Find ("Slider - " + pName).GetComponent<UISlider> (); }
