@@ -183,6 +183,8 @@ namespace UnityEngine
 	{
 		public const float Infinity = float.PositiveInfinity;
 
+		public static int Clamp (int pValue, int pMin, int pMax) { return pValue < pMin ? pMin : pValue > pMax ? pMax : pValue; }
+
 		public static float Clamp (float pValue, float pMin, float pMax) { return pValue < pMin ? pMin : pValue > pMax ? pMax : pValue; }
 
 		public static float Abs (float pValue) { return pValue < 0f ? -pValue : pValue; }

@@ -4,15 +4,52 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	// Art placeholders are blank and of one screen's size.
+	// Art placeholders are small blank squares: opaque white.
 	public class Texture : Object
 	{
-		public virtual int width { get { return 1366; } }
+		public virtual int width { get { return 64; } }
 
-		public virtual int height { get { return 768; } }
+		public virtual int height { get { return 64; } }
 	}
 
-	public class Texture2D : Texture { }
+	// A texture whose pixels can be read and written; one made with a size starts clear.
+	public class Texture2D : Texture
+	{
+		readonly int mWidth = 64, mHeight = 64;
+		readonly Color[] mPixels;
+
+		public Texture2D () { }
+
+		public Texture2D (int pWidth, int pHeight)
+		{
+			mWidth = pWidth;
+			mHeight = pHeight;
+			mPixels = new Color[pWidth * pHeight];
+		}
+
+		public override int width { get { return mWidth; } }
+
+		public override int height { get { return mHeight; } }
+
+		public Color GetPixel (int pX, int pY)
+		{
+			if (mPixels == null)
+				return Color.white;
+			return mPixels [Mathf.Clamp (pY, 0, mHeight - 1) * mWidth + Mathf.Clamp (pX, 0, mWidth - 1)];
+		}
+
+		public void SetPixel (int pX, int pY, Color pColor)
+		{
+			if (mPixels != null && pX >= 0 && pY >= 0 && pX < mWidth && pY < mHeight)
+				mPixels [pY * mWidth + pX] = pColor;
+		}
+
+		// The pixel nearest to a point given as 0 to 1 across the texture.
+		public Color GetPixelBilinear (float pU, float pV) { return GetPixel ((int)(pU * mWidth), (int)(pV * mHeight)); }
+
+		// Pixels set go to the graphics card here; nothing to do.
+		public void Apply () { }
+	}
 
 	public class Material : Object
 	{

@@ -1,0 +1,92 @@
+using RenreRia.MakeupSalon;
+using UnityEngine;
+using Xunit;
+
+// Make-up painting and the spa props (K2 painting, A1 in JOBS.md).
+public class MakeupTests : EngineTest
+{
+	static readonly Color Red = new Color (1f, 0f, 0f, 1f);
+
+	static TallenorMakeupPaintKit Kit ()
+	{
+		var tFace = new GameObject ("face");
+		tFace.AddComponent<Renderer> ();
+		return new TallenorMakeupPaintKit (tFace);
+	}
+
+	static Texture2D Layer (TallenorMakeupPaintKit pKit, int pLayer)
+	{
+		return (Texture2D)pKit.Target.GetComponent<Renderer> ().material.GetTexture ("_PaintLayer" + pLayer);
+	}
+
+	// A texture whose colour at each pixel the test chooses.
+	static Texture2D Texture (int pSize, System.Func<int, int, Color> pColor)
+	{
+		var tTexture = new Texture2D (pSize, pSize);
+		for (int y = 0; y < pSize; y++)
+			for (int x = 0; x < pSize; x++)
+				tTexture.SetPixel (x, y, pColor (x, y));
+		return tTexture;
+	}
+
+	[Fact]
+	public void StrokePaintsInsideTheMaskOnlyAndEraseClearsIt ()
+	{
+		TallenorMakeupPaintKit tKit = Kit ();
+		tKit.CurrentBrush = new TallenorMakeupBrush (null) { Size = 32 };
+		tKit.CurrentPaintMask = new TallenorMakeupMask (Texture (256, (x, y) => x < 128 ? Color.white : Color.clear));
+		tKit.CurrentPattern = new TallenorMakeupPattern (Texture (4, (x, y) => Red), TallenorMakeupPattern.FillMode.CanvasArea);
+		tKit.Paint (new Vector2 (0.5f, 0.5f));
+		tKit.PaintEnd ();
+		Texture2D tLayer = Layer (tKit, 0);
+		Assert.Equal (Red, tLayer.GetPixel (120, 128));
+		Assert.Equal (Color.clear, tLayer.GetPixel (136, 128));
+		Assert.Equal (Color.clear, tLayer.GetPixel (120, 100));
+
+		tKit.IsEraseMode = true;
+		tKit.Paint (new Vector2 (0.47f, 0.5f));
+		Assert.Equal (Color.clear, tLayer.GetPixel (120, 128));
+	}
+
+	[Fact]
+	public void PatternSpreadsOverTheCanvasOrOverEachDab ()
+	{
+		Texture2D tHalves = Texture (2, (x, y) => x == 0 ? Red : Color.blue);
+		TallenorMakeupPaintKit tKit = Kit ();
+		tKit.CurrentBrush = new TallenorMakeupBrush (null) { Size = 16 };
+		tKit.CurrentPattern = new TallenorMakeupPattern (tHalves, TallenorMakeupPattern.FillMode.CanvasArea);
+		tKit.Paint (new Vector2 (0.25f, 0.5f));
+		Assert.Equal (Red, Layer (tKit, 0).GetPixel (70, 128));
+
+		tKit.SetCurrentCanvasLayer (1);
+		tKit.CurrentPattern = new TallenorMakeupPattern (tHalves, TallenorMakeupPattern.FillMode.BrushArea);
+		tKit.Paint (new Vector2 (0.25f, 0.5f));
+		Assert.Equal (Color.blue, Layer (tKit, 1).GetPixel (70, 128));
+		Assert.Equal (Red, Layer (tKit, 1).GetPixel (58, 128));
+		Assert.Equal (Color.clear, Layer (tKit, 0).GetPixel (58, 140));
+	}
+
+	[Fact]
+	public void SpaPropsComeFromTheirConfigurationAndSetUpAPaintKit ()
+	{
+		var tProps = new SpaPropManager ();
+		Assert.Equal (8, tProps.SpaCategoryPropModels ().Count);
+		Assert.Equal (2, tProps.CategoryItemNum ("cleanser"));
+		Assert.Equal (0, tProps.CategoryItemNum ("lipstick"));
+
+		SpaItemPropModel tEraser = tProps.SpaCategoryPropModels () [0].Items [1];
+		Assert.Equal (OperateMode.delete, tEraser.operateMode);
+		tEraser.InitPaintKitDates ();
+		TallenorMakeupPaintKit tKit = Kit ();
+		tEraser.InitPaintKit (tKit);
+		Assert.Same (tKit, tEraser.PaintKit);
+		Assert.True (tKit.IsEraseMode);
+		Assert.Equal (tKit.CurrentBrush.MaskWidth * 0.5f, tKit.CurrentBrush.Size);
+		Assert.NotNull (Layer (tKit, 1));
+		Assert.Equal (TallenorMakeupPattern.FillMode.BrushArea, tProps.SpaCategoryPropModels () [1].Items [0].mFillMode);
+
+		tEraser.DestoryPaintKit ();
+		Assert.Null (tEraser.PaintKit);
+		Assert.Null (tEraser.mTallenorMakeupBrush);
+	}
+}
