@@ -126,6 +126,11 @@ public class GameUIDressIconSpriteButton : TallenorUISpriteButton, ITallenorUIDr
 
 	public bool Selected
 	{
+		get
+		{
+			Transform tChild = transform.FindChild("Sprite - Selected");
+			return tChild != null && tChild.gameObject.activeSelf;
+		}
 		set { ShowChild("Sprite - Selected", value); }
 	}
 

@@ -1319,7 +1319,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
         }
         else
         {
-            if (mCurrItemDataName == "facepainting")
+            if (mCurrItemDataName == "painting")
             {
                 // Stop the coroutine by name before starting it, so only one pose animation waits
                 // to restore the idle player.
@@ -1645,8 +1645,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 GameObject tButtonObject = TallenorGlobalDefs.AddChild(tGrid.gameObject, uiIconClearItemObjectPrefab);
                 tButtonObject.name = "__Clear";
                 GameUIDressIconSpriteButton tButtonItem = tButtonObject.GetComponent<GameUIDressIconSpriteButton>();
-                Vector3 tPanelPosition = tButtonObject.transform.position;
-                tPanelPosition.y = 50f;
+                Vector3 tButtonPosition = tButtonObject.transform.position;
+                tButtonPosition.y = 50f;
                 tButtonItem.onWidgetClicked += OnDressIconClearItemClicked;
                 tButtonItem.onWidgetPressed += OnDressIconClearItemPressed;
                 UIPlaySound tPlaySound = tButtonItem.GetComponent<UIPlaySound>();
@@ -1714,10 +1714,6 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 tButtonItem.onWidgetClicked += OnDressIconItemClicked;
                 tButtonItem.onWidgetPressed += OnDressIconItemPressed;
                 tButtonItem.ItemData = tIconItemData;
-                // Unlocked items get a "_" prefix. The grid sorts alphabetically (set below), so
-                // this prefix changes where unlocked items appear relative to locked ones.
-                // OnDressIconItemClicked strips it to recover the model item name.
-                tButtonObject.name = (tButtonItem.Locked ? String.Empty : "_") + tIconItemData.itemInfo.name;
 
                 // check selected status
                 if (tIconItemData is TallenorDressStyleCategoryItemData)
@@ -1771,6 +1767,10 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                     tButtonItem.Selected = mDressController.StyleItemIsSkinned(tIconItemData.itemInfo.name);
                 }
+                // Unlocked items get a "_" prefix. The grid sorts alphabetically (set below), so
+                // this prefix changes where unlocked items appear relative to locked ones.
+                // OnDressIconItemClicked strips it to recover the model item name.
+                tButtonObject.name = (tButtonItem.Locked ? String.Empty : "_") + tIconItemData.itemInfo.name;
                 //button size
                 BoxCollider t_collider = tButtonItem.gameObject.GetComponent<BoxCollider>();
                 t_collider.center = new Vector3(0, 0, 0);

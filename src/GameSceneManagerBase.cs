@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using RenreRia.DressOrganization;
 using RenreRia.GlobalCommon;
 using RenreRia.SceneManagement;
 
@@ -131,6 +132,18 @@ public class GameSceneManagerBase : TallenorSceneManagerBase
 		tTexture.depth = pDepth;
 		tTexture.uvRect = pLeft ? new Rect(0f, 0f, 1f, 1f) : new Rect(1f, 0f, -1f, 1f);
 		return tTexture;
+	}
+
+	/// <summary>
+	/// Plays a clip's sound on the character, when sounds are on.
+	/// </summary>
+	protected void PlayAudio(TallenorRoleIdleAnimAudioData pAudioData)
+	{
+		AudioSource tAudio = mGameMainController.SceneCharacterTrans.GetComponent<AudioSource>();
+		if(pAudioData == null || tAudio == null || !TallenorGlobalDefs.Settings_MusicIsOn) return;
+		tAudio.clip = Resources.Load(pAudioData.AudioResourceName, typeof(AudioClip)) as AudioClip;
+		tAudio.loop = pAudioData.AudioIsLoop;
+		tAudio.Play();
 	}
 
 	public virtual void UpdateStoreProductItemPriceLabels()

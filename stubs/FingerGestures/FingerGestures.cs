@@ -18,7 +18,16 @@ public class Gesture
 	public Vector2 Position;
 }
 
-public class TapGesture : Gesture { }
+// What lay under the finger when the gesture was recognized.
+public class ScreenRaycastData
+{
+	public RaycastHit Hit3D;
+}
+
+public class TapGesture : Gesture
+{
+	public ScreenRaycastData Raycast = new ScreenRaycastData ();
+}
 
 public class DragGesture : Gesture
 {
@@ -53,6 +62,7 @@ public abstract class GestureRecognizerTS<T> : GestureRecognizer where T : Gestu
 
 	internal void Raise (T pGesture)
 	{
+		Input.mousePosition = new Vector3 (pGesture.Position.x, pGesture.Position.y, 0f);
 		if (OnGesture != null && enabled)
 			OnGesture (pGesture);
 	}
@@ -85,7 +95,10 @@ public class FingerGestures : MonoBehaviour
 	public void Tap (Vector2 pPosition)
 	{
 		Raise<FingerDownEvent> (0, new FingerDownEvent { Position = pPosition });
-		Raise<TapGesture> (0, new TapGesture { Position = pPosition });
+		var tTap = new TapGesture { Position = pPosition };
+		if (Camera.main != null)
+			Physics.Raycast (Camera.main.ScreenPointToRay (new Vector3 (pPosition.x, pPosition.y, 0f)), out tTap.Raycast.Hit3D, Mathf.Infinity, -1);
+		Raise<TapGesture> (0, tTap);
 		Raise<FingerUpEvent> (0, new FingerUpEvent { Position = pPosition });
 	}
 

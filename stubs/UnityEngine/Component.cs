@@ -110,6 +110,12 @@ namespace UnityEngine
 			return UnityHost.StartCoroutine (this, tRoutine, pMethodName);
 		}
 
+		public Coroutine StartCoroutine (string pMethodName, object pValue)
+		{
+			var tRoutine = (IEnumerator)UnityHost.SendMessage (this, pMethodName, pValue);
+			return UnityHost.StartCoroutine (this, tRoutine, pMethodName);
+		}
+
 		public void StopCoroutine (string pMethodName) { UnityHost.StopCoroutines (this, pMethodName); }
 	}
 

@@ -14,6 +14,9 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<KeyCode, int> sKeys = new Dictionary<KeyCode, int> ();
 
+		// Where the finger last touched the screen, as Unity reports a touch on a phone.
+		public static Vector3 mousePosition { get; internal set; }
+
 		public static bool GetKey (KeyCode pKey) { return sKeys.ContainsKey (pKey); }
 
 		// True in the first frame that runs after the key went down.

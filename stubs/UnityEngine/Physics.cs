@@ -67,6 +67,8 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
+		// Kept for the game; the box stands on its object's position here.
+		public Vector3 center = Vector3.zero;
 
 		internal override Vector3 Size { get { return size; } }
 	}

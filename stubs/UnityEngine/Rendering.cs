@@ -59,6 +59,8 @@ namespace UnityEngine
 
 		public Color color { get; set; } = Color.white;
 
+		public Texture mainTexture { get; set; }
+
 		public void SetTexture (string pName, Texture pTexture) { mTextures [pName] = pTexture; }
 
 		public Texture GetTexture (string pName)

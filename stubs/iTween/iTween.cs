@@ -66,7 +66,8 @@ public class iTween : MonoBehaviour
 		tTween.mIgnoreTimeScale = pArgs ["ignoretimescale"] is bool tIgnore && tIgnore;
 		tTween.mDuration = pArgs ["time"] is float tTime ? tTime : 1f;
 		tTween.mFrom = tTween.Value;
-		tTween.mTo = (Vector3)pArgs [pKey];
+		// A path goes to its last point.
+		tTween.mTo = pArgs [pKey] is Vector3 tTarget ? tTarget : ((Vector3[])pArgs ["path"]) [((Vector3[])pArgs ["path"]).Length - 1];
 		return tTween;
 	}
 

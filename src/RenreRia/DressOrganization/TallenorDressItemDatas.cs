@@ -23,6 +23,31 @@ namespace RenreRia.DressOrganization
 	}
 
 	/// <summary>
+	/// A pack of dress models and the textures its items use; a texture is let go once nothing
+	/// uses it.
+	/// </summary>
+	public class TallenorDressModelPackBundleRefData : TallenorAssetBundleRefData
+	{
+		private Dictionary<string, int> mTextureUsers = new Dictionary<string, int>();
+
+		public Texture UseTexture(string pName)
+		{
+			int tUsers;
+			mTextureUsers.TryGetValue(pName, out tUsers);
+			mTextureUsers[pName] = tUsers + 1;
+			return Resources.Load(pName, typeof(Texture2D)) as Texture;
+		}
+
+		public void UnuseTexture(string pName)
+		{
+			int tUsers;
+			if(!mTextureUsers.TryGetValue(pName, out tUsers)) return;
+			if(tUsers <= 1) mTextureUsers.Remove(pName);
+			else mTextureUsers[pName] = tUsers - 1;
+		}
+	}
+
+	/// <summary>
 	/// An item as an icon: its name and its icon in the icon atlas.
 	/// </summary>
 	public class TallenorDressIconItemInfo
@@ -51,12 +76,23 @@ namespace RenreRia.DressOrganization
 		public string[] inSuits = new string[0];
 	}
 
+	public class TallenorDressMaterialPropertyInfo
+	{
+		public string[] textures;
+	}
+
+	public class TallenorDressMaterialInfo
+	{
+		public TallenorDressMaterialPropertyInfo commonPropertyInfo;
+	}
+
 	/// <summary>
-	/// The model of a style item.
+	/// The model of a style item and the textures of its materials.
 	/// </summary>
 	public class TallenorDressModelItemInfo
 	{
 		public string name;
+		public List<TallenorDressMaterialInfo> materialInfos = new List<TallenorDressMaterialInfo>();
 	}
 
 	/// <summary>
@@ -74,6 +110,7 @@ namespace RenreRia.DressOrganization
 	{
 		public TallenorDressStyleItemInfo StyleItemInfo;
 		public TallenorDressModelItemInfo linkedModelItemInfo;
+		public TallenorDressModelPackBundleRefData linkedModelPackBundleData;
 		public ITallenorUIDressItemWidget linkedUiIconItem;
 	}
 
