@@ -29,7 +29,6 @@ public class GameFaceController : MonoBehaviour
 
 	public PlayStatus mPlayStatus = PlayStatus.None;
 
-	private MegaMorph mFaceMorph;
 
 	public SelectFaceModes SelectFaceMode
 	{
@@ -43,7 +42,6 @@ public class GameFaceController : MonoBehaviour
 
 	void Start()
 	{
-		mFaceMorph = GetComponentInChildren<MegaMorph>();
 		float[] tValues = GameData.SharedData.mUisliderValue;
 		for(int i = 0; i < tValues.Length; i++)
 		{
@@ -62,10 +60,13 @@ public class GameFaceController : MonoBehaviour
 		{
 			GameMainController.SharedController.RoleHairColorValue = pValue;
 		}
-		else if(pIndex >= 2 && pIndex <= 10 && mFaceMorph != null)
+
+		// The face is the first morphing model the character wears.
+		MegaMorph tFaceMorph = GetComponentInChildren<MegaMorph>();
+		if(pIndex >= 2 && pIndex <= 10 && tFaceMorph != null)
 		{
-			mFaceMorph.SetPercent(2 * pIndex - 4, Mathf.Max(0f, (0.5f - pValue) * 200f));
-			mFaceMorph.SetPercent(2 * pIndex - 3, Mathf.Max(0f, (pValue - 0.5f) * 200f));
+			tFaceMorph.SetPercent(2 * pIndex - 4, Mathf.Max(0f, (0.5f - pValue) * 200f));
+			tFaceMorph.SetPercent(2 * pIndex - 3, Mathf.Max(0f, (pValue - 0.5f) * 200f));
 		}
 	}
 

@@ -14,15 +14,30 @@ public static class Boot
 		RegisterPrefabs ();
 		GameObject[] tRoots = {
 			ScreenRoot (), Tagged ("UI Root (2D)", "UI_Root", null, typeof(Camera)), SceneRoot (),
-			Tagged ("Main Camera", "MainCamera", null, typeof(Camera), typeof(AntialiasingAsPostEffect)), Controller (),
+			MainCamera (), Controller (),
 		};
 		foreach (GameObject tRoot in tRoots)
 			tRoot.SetActive (true);
 		GameObject.FindWithTag ("Scene_Character_Root").GetComponent<WindowAutoYaw> ().uiCamera = tRoots [1].GetComponent<Camera> ();
 	}
 
-	// The active object of that name; "parent/name" picks the one under that parent.
+	// The active object of that name; "parent/name" picks the one under that parent. A name
+	// that no object has may be a sprite's: then the touchable object showing it.
 	public static GameObject Find (string pPath)
+	{
+		GameObject tFound = FindByPath (pPath);
+		if (tFound != null)
+			return tFound;
+		foreach (GameObject tRoot in UnityHost.Roots)
+			foreach (UISprite tSprite in tRoot.GetComponentsInChildren<UISprite> ())
+				if (tSprite.spriteName == pPath)
+					for (Transform tTrans = tSprite.transform; tTrans != null; tTrans = tTrans.parent)
+						if (tTrans.GetComponent<BoxCollider> () != null)
+							return tTrans.gameObject;
+		return null;
+	}
+
+	static GameObject FindByPath (string pPath)
 	{
 		string[] tNames = (pPath ?? "").Split ('/');
 		foreach (GameObject tRoot in UnityHost.Roots)
@@ -114,7 +129,7 @@ public static class Boot
 		foreach (string tClip in CharacterClips)
 			Clip (tPlayer.GetComponent<Animation> (), tClip, 1.5f);
 		Child (Child (tPlayer, "doll"), "doll Pelvis");
-		Child (tPlayer, "face", typeof(SkinnedMeshRenderer), typeof(MegaMorph));
+
 		Tagged ("Suit Effect", "Scene_Character_ParticleEffect", tCharacterRoot, typeof(ParticleSystem));
 		tCharacterRoot.AddComponent<CapsuleCollider> ();
 		tCharacterRoot.AddComponent<WindowAutoYaw> ().uiCamera = null;
@@ -129,6 +144,15 @@ public static class Boot
 		"spa_pain", "spa_perfume", "spa_look", "spa_zhengmian0", "spa_zhengmian", "facenod", "facelookhappy", "facehi",
 		"shangzhuangshow", "xiazhuangshow", "turn", "hi", "shakehead", "pose1", "pose2", "pose3", "pose4", "pose5", "angery", "qingzhu",
 	};
+
+	// It looks at the character from in front, the screen 1 high around its middle.
+	static GameObject MainCamera ()
+	{
+		GameObject tCamera = Tagged ("Main Camera", "MainCamera", null, typeof(Camera), typeof(AntialiasingAsPostEffect));
+		tCamera.transform.position = new Vector3 (0f, 0.4f, -10f);
+		tCamera.GetComponent<Camera> ().orthographicSize = 0.5f;
+		return tCamera;
+	}
 
 	static GameObject Controller ()
 	{
@@ -203,6 +227,26 @@ public static class Boot
 		tDress.uiIconItemEmptyObjectPrefab = Resources.Load ("dress_icon_empty") as GameObject;
 		tDress.uiIconClearItemObjectPrefab = Resources.Load ("dress_icon_clear") as GameObject;
 		tDress.unlockEffectPrefab = Resources.Load ("dress_unlock_effect") as GameObject;
+	}
+
+	static void MakeUpScene (GameObject pRoot)
+	{
+		GameMakeUpSceneManager tMakeUp = pRoot.AddComponent<GameMakeUpSceneManager> ();
+		Tagged ("Props", "Scene_Prop_Root", pRoot);
+		GameObject tUi = Child (pRoot, "UI Root (2D)");
+		Button (tUi, GameButtonId.Common_Back);
+		Button (tUi, GameButtonId.Common_Next);
+		GameObject tCategories = Tagged ("UIPanel_DressCategory", "UIPanel_DressCategory", tUi, typeof(UIPanel));
+		Child (tCategories, "Grid", typeof(UIGrid)).GetComponent<UIGrid> ().maxPerLine = 1;
+		GameObject tIcons = Tagged ("UIPanel_DressIcon", "UIPanel_DressIcon", tUi, typeof(TallenorUITransitionPlayer), typeof(UIScrollView), typeof(UIPanel));
+		Child (tIcons, "Grid", typeof(UIGrid)).GetComponent<UIGrid> ().maxPerLine = 2;
+		tMakeUp.uiCategoryButtonObjectPrefab = Resources.Load ("dress_category_button") as GameObject;
+		var tIcon = Resources.Load ("dress_icon_button") as GameObject;
+		tMakeUp.uiIconItemObjectPrefab_eyebrows_shap = tMakeUp.uiIconItemObjectPrefab_eyelash = tMakeUp.uiIconItemObjectPrefab_eyeline = tIcon;
+		tMakeUp.uiIconItemObjectPrefab_eyeshadow = tMakeUp.uiIconItemObjectPrefab_lip_gloss = tMakeUp.uiIconItemObjectPrefab_lipstick = tIcon;
+		tMakeUp.uiIconItemObjectPrefab_painting = tMakeUp.uiIconItemObjectPrefab_pupil = tMakeUp.uiIconItemObjectPrefab_rouge = tIcon;
+		tMakeUp.uiIconClearItemObjectPrefab = Resources.Load ("dress_icon_clear") as GameObject;
+		tMakeUp.unlockEffectPrefab = Resources.Load ("dress_unlock_effect") as GameObject;
 	}
 
 	static void DressPrefabs ()
@@ -302,6 +346,19 @@ public static class Boot
 		});
 		UnityHost.RegisterPrefab ("scene_manager_role", RoleScene);
 		UnityHost.RegisterPrefab ("scene_manager_dress", DressScene);
+		UnityHost.RegisterPrefab ("scene_manager_makeup", MakeUpScene);
+		// The models that change shape: the face and, following it, the eyes and eyelashes.
+		foreach (string tModel in new[] { "face_001", "eyecolor_001", "eyecolor_002", "eyelash_001", "eyelash_002" })
+			UnityHost.RegisterPrefab ("Model/" + tModel, pRoot => pRoot.AddComponent<SkinnedMeshRenderer> ().gameObject.AddComponent<MegaMorph> ());
+		foreach (string tProp in new[] { "Prop/cleanser", "Prop/lipsticks", "Prop/lip_gloss", "Prop/blushbrush", "Prop/eyeliner", "Prop/eyeshadowbrush" })
+			UnityHost.RegisterPrefab (tProp, pRoot => {
+				pRoot.AddComponent<Renderer> ();
+				pRoot.AddComponent<BoxCollider> ();
+				pRoot.AddComponent<AudioSource> ();
+				Tagged ("Res_Point", "Res_Point", pRoot);
+			});
+		foreach (string tGuide in new[] { "Prop/spa@yanxian", "Prop/spa@yanying", "Prop/spa@saihong" })
+			UnityHost.RegisterPrefab (tGuide, pRoot => Clip (pRoot.AddComponent<Animation> (), "guide", 2f));
 		UnityHost.RegisterPrefab ("common_background", pRoot => {
 			pRoot.AddComponent<UITexture> ();
 			Child (pRoot, "follower");

@@ -90,3 +90,63 @@ public class MakeupTests : EngineTest
 		Assert.Null (tEraser.mTallenorMakeupBrush);
 	}
 }
+
+// The make-up scene (K1, K2, K5 in JOBS.md).
+public class MakeUpSceneTests : GameTest
+{
+	public MakeUpSceneTests () { EnterFromMap ("Map_Makeup", GameSceneId.MakeUp); }
+
+	static void TapSprite (string pSprite)
+	{
+		Tap (pSprite);
+		UnityHost.Run (2f);
+	}
+
+	static int PaintedPixels (GameObject pFace)
+	{
+		int tCount = 0;
+		for (int tLayer = 0; tLayer < 16; tLayer++) {
+			var tCanvas = pFace.GetComponent<Renderer> ().material.GetTexture ("_PaintLayer" + tLayer) as Texture2D;
+			for (int y = 0; tCanvas != null && y < tCanvas.height; y++)
+				for (int x = 0; x < tCanvas.width; x++)
+					if (tCanvas.GetPixel (x, y).a > 0f)
+						tCount++;
+		}
+		return tCount;
+	}
+
+	[Fact]
+	public void EnterShowsTheFaceCloseAndItsCategories ()
+	{
+		Assert.Equal (new Vector3 (0.13f, -3.2f, 0f), Controller.SceneCharacterRootTrans.position);
+		Assert.NotNull (Controller.SceneCharacterTrans.FindChild ("face_001").GetComponent<MeshCollider> ());
+		Assert.NotNull (Boot.Find ("party_makeup_ui_lipstick"));
+		Assert.NotNull (Boot.Find ("_eyebrow_001"));
+	}
+
+	[Fact]
+	public void ChosenLipstickPaintsWhereTheToolIsDragged ()
+	{
+		GameObject tFace = Controller.SceneCharacterTrans.FindChild ("face_001").gameObject;
+		TapSprite ("party_makeup_ui_lipstick");
+		TapSprite ("_lipstick_001");
+		Assert.Equal (0, PaintedPixels (tFace));
+		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (60f, 20f), 1);
+		UnityHost.Run (1f);
+		Assert.True (PaintedPixels (tFace) > 0);
+	}
+
+	[Fact]
+	public void BackEntersDressNextPhotoAndTheKeyTheMap ()
+	{
+		Tap ("Common_Back");
+		UnityHost.Run (6f);
+		Assert.Equal (GameSceneId.Dress, Controller.CurSceneId);
+		Tap ("Common_Next");
+		UnityHost.Run (6f);
+		Assert.Equal (GameSceneId.MakeUp, Controller.CurSceneId);
+		Tap ("Common_Next");
+		UnityHost.Run (6f);
+		Assert.Equal (GameSceneId.Photo, Controller.CurSceneId);
+	}
+}

@@ -111,6 +111,7 @@ namespace RenreRia.DressOrganization
 			foreach(XmlElement tPack in tDocument.SelectNodes("/dress_config/pack"))
 			{
 				var tIcons = new TallenorIconPackBundleRefData { IconPackInfo = tPack.GetAttribute("icons") };
+				var tModels = new TallenorDressModelPackBundleRefData();
 				foreach(XmlElement tItem in tPack.SelectNodes("item|skin"))
 				{
 					TallenorDressIconCategoryItemData tData;
@@ -126,7 +127,10 @@ namespace RenreRia.DressOrganization
 						tData = new TallenorDressStyleCategoryItemData {
 							StyleItemInfo = new TallenorDressStyleItemInfo { id = tItem.GetAttribute("id"), category = tCategory, modelItem = tName,
 								modelPack = tPack.GetAttribute("name"), inSuits = tSuits == "" ? new string[0] : tSuits.Split(',') },
-							linkedModelItemInfo = new TallenorDressModelItemInfo { name = tName } };
+							linkedModelItemInfo = new TallenorDressModelItemInfo { name = tName },
+							linkedModelPackBundleData = tModels };
+						((TallenorDressStyleCategoryItemData)tData).linkedModelItemInfo.materialInfos.Add(new TallenorDressMaterialInfo {
+							commonPropertyInfo = new TallenorDressMaterialPropertyInfo { textures = new string[] { tItem.GetAttribute("texture") } } });
 					}
 					tData.itemInfo = new TallenorDressIconItemInfo { name = tName, icon = "icon_" + tName, iconInUiAtlas = tIcons.IconPackInfo };
 					tData.linkedIconPackBundleData = tIcons;

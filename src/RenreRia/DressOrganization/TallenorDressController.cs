@@ -254,12 +254,14 @@ namespace RenreRia.DressOrganization
 		private void PutOn(TallenorDressStyleCategoryItemData pItem)
 		{
 			string tCategory = pItem.StyleItemInfo.category;
-			GameObject tGarment = new GameObject(pItem.itemInfo.name);
+			GameObject tModel = Resources.Load("Model/" + pItem.StyleItemInfo.modelItem, typeof(GameObject)) as GameObject;
+			GameObject tGarment = tModel != null ? Object.Instantiate(tModel) as GameObject : new GameObject();
+			tGarment.name = pItem.itemInfo.name;
 			tGarment.transform.SetParent(mCharacterTrans, false);
 			tGarment.transform.localPosition = new Vector3(0f, TallenorDressAssetManager.SharedManager.GetDressCategoryInfo(tCategory).height, 0f);
-			tGarment.transform.localScale = new Vector3(0.5f, 0.2f, 0.2f);
+			tGarment.transform.localScale = new Vector3(0.25f, 0.1f, 0.1f);
 			tGarment.layer = mCharacterTrans.gameObject.layer;
-			SkinnedMeshRenderer tRenderer = tGarment.AddComponent<SkinnedMeshRenderer>();
+			SkinnedMeshRenderer tRenderer = tGarment.GetComponent<SkinnedMeshRenderer>() ?? tGarment.AddComponent<SkinnedMeshRenderer>();
 			tRenderer.sharedMesh = new Mesh { name = pItem.linkedModelItemInfo.name };
 			mDressed.renderers[tCategory] = tRenderer;
 			mDressed.items[tCategory] = pItem;
