@@ -137,7 +137,25 @@ public class MakeUpSceneTests : GameTest
 	}
 
 	[Fact]
-	public void BackEntersDressNextPhotoAndTheKeyTheMap ()
+	public void LockedMakeUpUnlocksForARewardedAd ()
+	{
+		TapSprite ("party_makeup_ui_lipstick");
+		Assert.True (Boot.Find ("lipstick_002").GetComponent<GameUIDressIconSpriteButton> ().Locked);
+		TapSprite ("lipstick_002");
+		Assert.False (Boot.Find ("lipstick_002").GetComponent<GameUIDressIconSpriteButton> ().Locked);
+	}
+
+	[Fact]
+	public void SidewaysDragWithoutAToolTurnsTheCharacter ()
+	{
+		float tAngle = Controller.SceneCharacterTrans.localEulerAngles.y;
+		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (100f, 0f), 1);
+		UnityHost.Run (1f);
+		Assert.Equal ((tAngle + 310f) % 360f, Controller.SceneCharacterTrans.localEulerAngles.y, 1);
+	}
+
+	[Fact]
+	public void BackButtonEntersDressAndNextPhoto ()
 	{
 		Tap ("Common_Back");
 		UnityHost.Run (6f);
@@ -148,5 +166,22 @@ public class MakeUpSceneTests : GameTest
 		Tap ("Common_Next");
 		UnityHost.Run (6f);
 		Assert.Equal (GameSceneId.Photo, Controller.CurSceneId);
+	}
+
+	[Fact]
+	public void BackKeyReturnsToTheMapAndTheMakeUpScoreIsKept ()
+	{
+		TapSprite ("party_makeup_ui_eyeliner");
+		TapSprite ("_eyeliner_001");
+		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (40f, 0f), 1);
+		UnityHost.Run (1f);
+		TapSprite ("party_makeup_ui_lipstick");
+		TapSprite ("_lipstick_001");
+		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (40f, 0f), 1);
+		UnityHost.Run (1f);
+		Back ();
+		UnityHost.Run (5f);
+		Assert.Equal (GameSceneId.Map, Controller.CurSceneId);
+		Assert.Equal (5 + 4, GameScoreManager.SharedScore.SceneScore (GameSceneNames.MakeUp));
 	}
 }
