@@ -18,6 +18,7 @@ public static class Boot
 		};
 		foreach (GameObject tRoot in tRoots)
 			tRoot.SetActive (true);
+		// The character turns with the view of the UI camera, in another root.
 		GameObject.FindWithTag ("Scene_Character_Root").GetComponent<WindowAutoYaw> ().uiCamera = tRoots [1].GetComponent<Camera> ();
 	}
 
@@ -132,7 +133,7 @@ public static class Boot
 
 		Tagged ("Suit Effect", "Scene_Character_ParticleEffect", tCharacterRoot, typeof(ParticleSystem));
 		tCharacterRoot.AddComponent<CapsuleCollider> ();
-		tCharacterRoot.AddComponent<WindowAutoYaw> ().uiCamera = null;
+		tCharacterRoot.AddComponent<WindowAutoYaw> ();
 		Child (tCharacterRoot, "Shadow", typeof(TallenorSceneObjectShadow));
 		return tRoot;
 	}
