@@ -6,7 +6,7 @@ using RenreRia.GlobalCommon;
 using UnityEngine;
 using ZenmeNia;
 
-public static class Boot
+public static partial class Boot
 {
 	// Builds the boot scene and registers the prefabs; the game starts on the next frame.
 	public static void Start ()
@@ -127,9 +127,10 @@ public static class Boot
 		GameObject tCharacterRoot = Tagged ("Character", "Scene_Character_Root", tContent);
 		GameObject tPlayer = Tagged ("Player", "Player", tCharacterRoot, typeof(Animation), typeof(AudioSource),
 			typeof(RenreRia.DressOrganization.TallenorRoleIdleAnimationPlayer), typeof(GameFaceController));
-		foreach (string tClip in CharacterClips)
-			Clip (tPlayer.GetComponent<Animation> (), tClip, 1.5f);
-		Child (Child (tPlayer, "doll"), "doll Pelvis");
+		DancerClips (tPlayer.GetComponent<Animation> ());
+		GameObject tDoll = Child (tPlayer, "doll");
+		foreach (string tBone in new[] { "doll Pelvis", "doll L Finger4", "doll R Finger4" })
+			Child (tDoll, tBone);
 
 		Tagged ("Suit Effect", "Scene_Character_ParticleEffect", tCharacterRoot, typeof(ParticleSystem));
 		tCharacterRoot.AddComponent<CapsuleCollider> ();
@@ -312,6 +313,7 @@ public static class Boot
 	static void RegisterPrefabs ()
 	{
 		DressPrefabs ();
+		DancePrefabs ();
 		UnityHost.RegisterPrefab ("UI Root (2D) - Transition", pRoot => {
 			Animation tAnimation = pRoot.AddComponent<Animation> ();
 			Clip (tAnimation, "in", 1f);

@@ -25,9 +25,11 @@ static class Program
 			string tArgument = tWords.Length > 1 ? tWords [1] : null;
 			switch (tWords [0]) {
 			case "tap":
+				// The release and the click go to the pressed object, whatever its collider is now.
+				GameObject tTapped = Boot.Find (tArgument);
 				if (Touch (tArgument, "OnPress", true)) {
-					Touch (tArgument, "OnPress", false);
-					Touch (tArgument, "OnClick", null);
+					UICamera.Notify (tTapped, "OnPress", false);
+					UICamera.Notify (tTapped, "OnClick", null);
 				}
 				break;
 			case "press":

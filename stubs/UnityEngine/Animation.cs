@@ -63,10 +63,24 @@ namespace UnityEngine
 	{
 		internal AnimationClip mClip;
 		internal float mStartTime;
+		internal bool mTimeSet;
 
 		public float length { get { return mClip.length; } }
 
-		public float normalizedTime { get { return length > 0 ? (Time.time - mStartTime) / length : 1f; } }
+		// A time set here is where the next Play starts the clip.
+		public float normalizedTime {
+			get { return length > 0 ? (Time.time - mStartTime) / length : 1f; }
+			set {
+				mStartTime = Time.time - value * length;
+				mTimeSet = true;
+			}
+		}
+	}
+
+	public enum AnimationCullingType
+	{
+		AlwaysAnimate,
+		BasedOnRenderers,
 	}
 
 	public class Animation : Behaviour
@@ -79,6 +93,7 @@ namespace UnityEngine
 		// The default clip, played when the object becomes active.
 		public AnimationClip clip;
 		public bool playAutomatically = true;
+		public AnimationCullingType cullingType;
 
 		public void AddClip (AnimationClip pClip, string pName)
 		{
@@ -105,13 +120,22 @@ namespace UnityEngine
 			AnimationState tState = this [pName];
 			if (tState == null)
 				return false;
-			tState.mStartTime = Time.time;
+			if (!tState.mTimeSet)
+				tState.mStartTime = Time.time;
+			tState.mTimeSet = false;
 			mPlaying = tState;
 			mSampledTime = -1f;
 			Sample ();
 			UnityHost.sAnimations.Add (this);
 			return true;
 		}
+
+		// Plays the default clip.
+		public bool Play () { return clip != null && Play (clip.name); }
+
+		public void Stop () { mPlaying = null; }
+
+		public bool IsPlaying (string pName) { return isPlaying && mPlaying.mClip.name == pName; }
 
 		// Here a cross-fade is a plain switch to the clip.
 		public void CrossFade (string pName) { Play (pName); }

@@ -109,6 +109,14 @@ namespace UnityEngine
 
 		public static Quaternion Euler (Vector3 pAngles) { return Euler (pAngles.x, pAngles.y, pAngles.z); }
 
+		// Looks along the direction with y up (no roll).
+		public static Quaternion LookRotation (Vector3 pForward)
+		{
+			double tYaw = Math.Atan2 (pForward.x, pForward.z);
+			double tPitch = -Math.Atan2 (pForward.y, Math.Sqrt (pForward.x * pForward.x + pForward.z * pForward.z));
+			return Euler (Degrees (tPitch), Degrees (tYaw), 0);
+		}
+
 		static Quaternion AngleAxis (float pDegrees, float pX, float pY, float pZ)
 		{
 			double tHalf = pDegrees * Math.PI / 360.0;

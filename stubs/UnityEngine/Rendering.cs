@@ -78,6 +78,8 @@ namespace UnityEngine
 			get { return mMaterial ?? (mMaterial = new Material { name = name + " (Instance)" }); }
 			set { mMaterial = value; }
 		}
+
+		public Material[] materials { get { return new [] { material }; } }
 	}
 
 	public class Mesh : Object { }
@@ -97,5 +99,7 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 
 		public void Play () { isPlaying = true; }
+
+		public void Stop () { isPlaying = false; }
 	}
 }

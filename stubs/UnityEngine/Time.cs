@@ -12,8 +12,8 @@ namespace UnityEngine
 
 		public static float timeScale { get; set; } = 1f;
 
-		// The frame's time with no timeScale, which NGUI's tweens and iTween's "ignoretimescale" use.
-		internal static float unscaledDeltaTime { get; private set; }
+		// The frame's time with no timeScale.
+		public static float unscaledDeltaTime { get; private set; }
 
 		internal static void Advance (float pDeltaTime)
 		{

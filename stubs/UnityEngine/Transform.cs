@@ -121,5 +121,7 @@ namespace UnityEngine
 		public void Rotate (float pX, float pY, float pZ) { mLocalRotation = mLocalRotation * Quaternion.Euler (pX, pY, pZ); }
 
 		public void Rotate (Vector3 pEulerAngles) { Rotate (pEulerAngles.x, pEulerAngles.y, pEulerAngles.z); }
+
+		public void LookAt (Transform pTarget) { rotation = Quaternion.LookRotation (pTarget.position - position); }
 	}
 }

@@ -22,6 +22,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, Action<GameObject>> sPrefabBuilders = new Dictionary<string, Action<GameObject>> ();
 		static readonly Dictionary<string, GameObject> sPrefabs = new Dictionary<string, GameObject> ();
 		static readonly Dictionary<string, MethodInfo> sMethods = new Dictionary<string, MethodInfo> ();
+		static readonly Dictionary<string, Action> sLevelBuilders = new Dictionary<string, Action> ();
+		static readonly List<GameObject> sLevelRoots = new List<GameObject> ();
 
 		internal static bool BuildingAsset;
 		static string sDataFolder = Path.Combine (Path.GetTempPath (), "dressup-game");
@@ -37,6 +39,9 @@ namespace UnityEngine
 
 		// The game's Resources folder, copied beside the program by the build.
 		public static string ResourcesFolder { get; set; } = Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Resources");
+
+		// The game's StreamingAssets folder, copied beside the program by the build.
+		public static string StreamingAssetsFolder { get; set; } = Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "StreamingAssets");
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -54,6 +59,8 @@ namespace UnityEngine
 			NativePlugins.StoreBilling.Forget ();
 			sPrefabBuilders.Clear ();
 			sPrefabs.Clear ();
+			sLevelBuilders.Clear ();
+			sLevelRoots.Clear ();
 			Resources.Forget ();
 			Time.Reset ();
 			Input.sKeys.Clear ();
@@ -65,6 +72,23 @@ namespace UnityEngine
 		{
 			sPrefabBuilders [pPath] = pBuild;
 			sPrefabs.Remove (pPath);
+		}
+
+		// A level is the set of scene objects its builder makes; the root objects it adds are
+		// destroyed when the next level loads.
+		public static void RegisterLevel (string pName, Action pBuild) { sLevelBuilders [pName] = pBuild; }
+
+		internal static void LoadLevel (string pName)
+		{
+			RunNextFrame (() => {
+				foreach (GameObject tRoot in sLevelRoots)
+					tRoot.DestroyNow ();
+				sLevelRoots.Clear ();
+				var tBefore = new HashSet<GameObject> (sRoots);
+				if (sLevelBuilders.TryGetValue (pName, out Action tBuild))
+					tBuild ();
+				sLevelRoots.AddRange (sRoots.FindAll (pRoot => !tBefore.Contains (pRoot)));
+			});
 		}
 
 		internal static GameObject LoadPrefab (string pPath)

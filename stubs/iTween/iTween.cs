@@ -1,6 +1,7 @@
 // Stand-in for iTween, the tweening add-on: MoveTo and ScaleTo move the object's position or
 // scale to the target (MoveFrom and ScaleFrom from it back) over "time" seconds of the simulated
 // clock (evenly; the ease type is kept but not shaped), then the tween removes itself.
+// MoveUpdate and LookUpdate act once per call.
 using System.Collections;
 using UnityEngine;
 
@@ -43,6 +44,19 @@ public class iTween : MonoBehaviour
 	public static void ScaleFrom (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, true, "scale").Reverse (); }
 
 	public static void MoveFrom (GameObject pTarget, Hashtable pArgs) { Launch (pTarget, pArgs, false, "position").Reverse (); }
+
+	// Called every frame: the object closes part of the gap to the point, so it arrives in
+	// about "time" seconds.
+	public static void MoveUpdate (GameObject pTarget, Vector3 pPosition, float pTime)
+	{
+		pTarget.transform.position = Vector3.Lerp (pTarget.transform.position, pPosition, Time.deltaTime / pTime);
+	}
+
+	// Turns the object straight to the point.
+	public static void LookUpdate (GameObject pTarget, Vector3 pLookAt, float pTime)
+	{
+		pTarget.transform.rotation = Quaternion.LookRotation (pLookAt - pTarget.transform.position);
+	}
 
 	void Reverse ()
 	{

@@ -24,10 +24,13 @@ namespace RenreRia.GlobalCommon
 			}
 		}
 
+		/// <summary>
+		/// Fades on unscaled time, so the mask also fades in over a paused game.
+		/// </summary>
 		public IEnumerator FadeMask(Color pToColor, float pDuration)
 		{
 			Color tFrom = MaskColor;
-			for(float tTime = 0f; tTime < pDuration; tTime += Time.deltaTime)
+			for(float tTime = 0f; tTime < pDuration; tTime += Time.unscaledDeltaTime)
 			{
 				float tFactor = tTime / pDuration;
 				MaskColor = new Color(Mathf.Lerp(tFrom.r, pToColor.r, tFactor), Mathf.Lerp(tFrom.g, pToColor.g, tFactor),
