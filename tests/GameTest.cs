@@ -12,6 +12,8 @@ public abstract class GameTest : EngineTest
 		Forget (typeof(GameScoreManager), "mSharedInstance");
 		Forget (typeof(RenreRia.DressOrganization.TallenorDressController), "mSharedController");
 		Forget (typeof(RenreRia.DressOrganization.TallenorDressAssetManager), "mSharedManager");
+		// The beat buttons' score event, which a dance left unfinished is still subscribed to.
+		Forget (typeof(DanceSceneButton), "sendScore");
 		Boot.Start ();
 		UnityHost.Run (1.5f);
 	}
@@ -46,6 +48,20 @@ public abstract class GameTest : EngineTest
 		Tap (pButton);
 		UnityHost.Run (8f);
 		Xunit.Assert.Equal (pScene, Controller.CurSceneId);
+	}
+
+	// What the game prints while the action runs.
+	protected static string Printed (System.Action pAction)
+	{
+		var tOutput = new System.IO.StringWriter ();
+		System.IO.TextWriter tConsole = System.Console.Out;
+		System.Console.SetOut (tOutput);
+		try {
+			pAction ();
+		} finally {
+			System.Console.SetOut (tConsole);
+		}
+		return tOutput.ToString ();
 	}
 
 	protected static void Back ()

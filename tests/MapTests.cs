@@ -23,19 +23,6 @@ public class MapTests : GameTest
 
 	static string SpriteOf (string pName) { return GameObject.Find (pName).GetComponent<UISprite> ().spriteName; }
 
-	static string Printed (Action pAction)
-	{
-		var tOutput = new StringWriter ();
-		TextWriter tConsole = Console.Out;
-		Console.SetOut (tOutput);
-		try {
-			pAction ();
-		} finally {
-			Console.SetOut (tConsole);
-		}
-		return tOutput.ToString ();
-	}
-
 	[Fact]
 	public void NextEntersTheMapThroughTheLoadingScreen ()
 	{

@@ -120,6 +120,9 @@ namespace UnityEngine
 			AnimationState tState = this [pName];
 			if (tState == null)
 				return false;
+			// As in Unity, a clip that is playing goes on without rewinding.
+			if (tState == mPlaying && isPlaying && !tState.mTimeSet)
+				return true;
 			if (!tState.mTimeSet)
 				tState.mStartTime = Time.time;
 			tState.mTimeSet = false;
