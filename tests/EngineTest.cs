@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 // The engine stand-in is one static world: tests run one at a time, each on a fresh scene and
@@ -14,6 +15,8 @@ public abstract class EngineTest : IDisposable
 	{
 		UnityHost.Reset ();
 		UnityHost.DataFolder = mDataFolder;
+		// The beat buttons' static score event, which a dance left unfinished is still subscribed to.
+		typeof(DanceSceneButton).GetField ("sendScore", BindingFlags.NonPublic | BindingFlags.Static).SetValue (null, null);
 	}
 
 	// The four score effects of a beat button, each with the clip the code plays.

@@ -12,8 +12,6 @@ public abstract class GameTest : EngineTest
 		Forget (typeof(GameScoreManager), "mSharedInstance");
 		Forget (typeof(RenreRia.DressOrganization.TallenorDressController), "mSharedController");
 		Forget (typeof(RenreRia.DressOrganization.TallenorDressAssetManager), "mSharedManager");
-		// The beat buttons' score event, which a dance left unfinished is still subscribed to.
-		Forget (typeof(DanceSceneButton), "sendScore");
 		Boot.Start ();
 		UnityHost.Run (1.5f);
 	}
