@@ -79,10 +79,7 @@ namespace UnityEngine
 	{
 		public Mesh sharedMesh;
 	}
-}
 
-namespace UnityEngine
-{
 	// The navigation mesh agent: named by a field only, so it holds nothing.
 	public class NavMeshAgent : Behaviour { }
 }
