@@ -26,8 +26,8 @@ static class Program
 			switch (tWords [0]) {
 			case "tap":
 				// The release and the click go to the pressed object, whatever its collider is now.
-				GameObject tTapped = Boot.Find (tArgument);
-				if (Touch (tArgument, "OnPress", true)) {
+				GameObject tTapped = Touch (tArgument, "OnPress", true);
+				if (tTapped != null) {
 					UICamera.Notify (tTapped, "OnPress", false);
 					UICamera.Notify (tTapped, "OnClick", null);
 				}
@@ -36,7 +36,8 @@ static class Program
 				int tSpace = (tArgument ?? "").LastIndexOf (' ');
 				bool tDown = tSpace < 0 || tArgument.Substring (tSpace + 1) != "up";
 				string tName = tSpace < 0 ? tArgument : tArgument.Substring (0, tSpace);
-				sPressed = Touch (tName, "OnPress", tDown) && tDown ? Boot.Find (tName) : null;
+				GameObject tTouched = Touch (tName, "OnPress", tDown);
+				sPressed = tDown ? tTouched : null;
 				break;
 			case "drag":
 			case "drag2":
@@ -118,17 +119,18 @@ static class Program
 		}
 	}
 
-	// A touch reaches an active object whose collider, if it has one, is on and not of zero size.
-	static bool Touch (string pName, string pMessage, object pValue)
+	// A touch reaches an active object whose collider, if it has one, is on and not of zero size;
+	// returns the object touched, or null.
+	static GameObject Touch (string pName, string pMessage, object pValue)
 	{
 		GameObject tGo = Boot.Find (pName);
 		BoxCollider tCollider = tGo?.GetComponent<BoxCollider> ();
 		if (tGo == null || (tCollider != null && (!tCollider.enabled || tCollider.size == Vector3.zero))) {
 			Console.WriteLine ("Nothing to touch named " + pName);
-			return false;
+			return null;
 		}
 		UICamera.Notify (tGo, pMessage, pValue);
-		return true;
+		return tGo;
 	}
 
 	// The live objects, indented by depth, with their active state, scale and place when not
