@@ -220,5 +220,15 @@ public class MapTests : GameTest
 		GameObject tStore = GameObject.Find ("common_mini_store(Clone)");
 		Assert.True (tStore.transform.FindChild ("SceneLimitation_Dance").gameObject.activeSelf);
 		Assert.False (tStore.transform.FindChild ("Unlock_All").gameObject.activeSelf);
+
+		// A purchase closes the mini store, and Back is the scene's again.
+		NativePlugins.StoreBilling.RecordPurchase (GamePluginManager.ShareManager.StoreProductBundleIdentifier (GameStoreProductId.SceneLimitation_Dance));
+		Tap ("SceneLimitation_Dance/Button - Buy");
+		UnityHost.Run (0.5f);
+		Assert.Null (GameObject.Find ("common_mini_store(Clone)"));
+		Assert.False (Controller.ScreenPopupIsShowing);
+		Back ();
+		UnityHost.Run (8f);
+		Assert.Equal (GameSceneId.Map, Controller.CurSceneId);
 	}
 }

@@ -108,7 +108,6 @@ namespace ZenmeNia
 		public void ProcessBackEvent()
 		{
 			if(mIsDisappearing) return;
-			RaiseStoreEvent(GameStoreController.EventState.Closed);
 			StartDisappear();
 		}
 
@@ -116,6 +115,7 @@ namespace ZenmeNia
 		{
 			if(mIsDisappearing) return;
 			mIsDisappearing = true;
+			RaiseStoreEvent(GameStoreController.EventState.Closed);
 			StartCoroutine(Disappear());
 		}
 
