@@ -371,7 +371,7 @@ public static partial class Boot
 			tButton.GetComponent<UnityEngine.UI.Button> ().onClickTarget = tButton.GetComponent<CrossPromoButton> ();
 			tButton.GetComponent<UnityEngine.UI.Button> ().onClickMethod = "CrossPromoButtonClick";
 		});
-		UnityHost.RegisterPrefab ("scene_manager_spa", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
-		UnityHost.RegisterPrefab ("scene_manager_photo", pRoot => pRoot.AddComponent<GameSceneManagerBase> ());
+		UnityHost.RegisterPrefab ("scene_manager_spa", pRoot => pRoot.AddComponent<GameBlankSceneManager> ());
+		UnityHost.RegisterPrefab ("scene_manager_photo", pRoot => pRoot.AddComponent<GameBlankSceneManager> ());
 	}
 }

@@ -83,7 +83,7 @@ public class RoleTests : GameTest
 	}
 
 	[Fact]
-	public void NextEntersSpaAndBackReturnsToTheMap ()
+	public void NextEntersSpaAndBackReturnsToTheSceneBefore ()
 	{
 		Back ();
 		UnityHost.Run (4f);
@@ -94,5 +94,9 @@ public class RoleTests : GameTest
 		UnityHost.Run (6f);
 		Assert.Equal (GameSceneId.Spa, Controller.CurSceneId);
 		Assert.False (Character.gameObject.activeSelf);
+		// The blank Spa returns to the scene before it.
+		Back ();
+		UnityHost.Run (6f);
+		Assert.Equal (GameSceneId.Role, Controller.CurSceneId);
 	}
 }
