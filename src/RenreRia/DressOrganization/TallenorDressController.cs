@@ -177,20 +177,29 @@ namespace RenreRia.DressOrganization
 		}
 
 		/// <summary>
-		/// The item's category is emptied with the next update.
+		/// The item's category is emptied with the next update, or wears its basic item again.
 		/// </summary>
 		public void PrepareRemoveStyleItem(string pKey, TallenorDressStyleCategoryItemData pData)
 		{
-			mWillAddItems.Remove(pData.StyleItemInfo.category);
-			mWillRemoveCategories.Add(pData.StyleItemInfo.category);
+			PrepareRemoveCategory(pData.StyleItemInfo.category);
 		}
 
 		public void PrepareRemoveStyleItemsByUICategory(TallenorUIDressCategoryData pUICategoryData)
 		{
 			foreach(string tCategory in pUICategoryData.Categories)
 			{
-				mWillAddItems.Remove(tCategory);
-				mWillRemoveCategories.Add(tCategory);
+				PrepareRemoveCategory(tCategory);
+			}
+		}
+
+		private void PrepareRemoveCategory(string pCategory)
+		{
+			mWillAddItems.Remove(pCategory);
+			mWillRemoveCategories.Add(pCategory);
+			foreach(string tName in TallenorDressAssetManager.SharedManager.BasicDressItems)
+			{
+				TallenorDressStyleCategoryItemData tData = TallenorDressAssetManager.SharedManager.DressItemData(tName) as TallenorDressStyleCategoryItemData;
+				if(tData != null && tData.StyleItemInfo.category == pCategory) PrepareAddStyleItem(tName, tData);
 			}
 		}
 
