@@ -269,7 +269,10 @@ public static partial class Boot
 			foreach (string tFlag in new[] { "Lock", "Free", "New", "Selected" })
 				Sprite (pRoot, "Sprite - " + tFlag, "icon_" + tFlag.ToLowerInvariant ()).SetActive (false);
 		});
-		UnityHost.RegisterPrefab ("dress_icon_empty", pRoot => pRoot.AddComponent<UISprite> ().spriteName = "icon_empty");
+		UnityHost.RegisterPrefab ("dress_icon_empty", pRoot => {
+			pRoot.AddComponent<UISprite> ().spriteName = "icon_empty";
+			pRoot.AddComponent<GameUIDressIconSpriteButton> ();
+		});
 		UnityHost.RegisterPrefab ("dress_icon_clear", pRoot => {
 			pRoot.AddComponent<UISprite> ().spriteName = "icon_clear";
 			pRoot.AddComponent<BoxCollider> ();

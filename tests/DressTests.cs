@@ -52,6 +52,8 @@ public class DressTests : GameTest
 		UnityHost.Run (2f);
 		Assert.True (tTops.Selected);
 		Assert.NotNull (Icon ("tops_001"));
+		// The first category's padding cells went with it.
+		Assert.Equal (8, GameObject.FindWithTag ("UIPanel_DressIcon").GetComponentInChildren<UIGrid> ().transform.Cast<Transform> ().Count (pCell => pCell.name == "zEmpty"));
 
 		TapIcon ("tops_001");
 		Assert.True (Wears ("tops_001"));
