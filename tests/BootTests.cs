@@ -125,15 +125,13 @@ public class BootTests : GameTest
 	{
 		GameObject tGo = Boot.Child (Controller.ScreenRootTrans.gameObject, "effect", typeof(AudioSource), typeof(Animation), typeof(GameUIAnimationScound));
 		AnimationClip tClip = Boot.Clip (tGo.GetComponent<Animation> (), "pop", 1f);
-		tClip.AddEvent (new AnimationEvent { functionName = "playAniSound", time = 0f });
+		tClip.AddEvent (new AnimationEvent { functionName = "playAniSound", stringParameter = "3.1", time = 0f });
 		tClip.AddEvent (new AnimationEvent { functionName = "clean", time = 1f });
 		AudioSource tSource = tGo.GetComponent<AudioSource> ();
-		tGo.SendMessage ("playAniSound", "3.1");
-		Assert.Equal ("3.1", tSource.clip.name);
-		Assert.False (tSource.loop);
-
 		tGo.GetComponent<Animation> ().Play ("pop");
-		UnityHost.Run (1.1f);
+		UnityHost.Run (0.5f);
+		Assert.Equal ("3.1", tSource.clip.name);
+		UnityHost.Run (0.6f);
 		Assert.Null (tSource.clip);
 	}
 

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's legacy animation (Animation, AnimationState, AnimationClip,
 // AnimationCurve, AnimationEvent): named clips that play for their length on the simulated
 // clock. A clip may carry what the prefab's clip does: linear curves on a child's local scale
-// or position, and events that call a method of the object's behaviours at their time.
+// or position, and events that call a method of the object's behaviours at their time, with
+// their string.
 using System;
 using System.Collections.Generic;
 
@@ -10,6 +11,7 @@ namespace UnityEngine
 	public sealed class AnimationEvent
 	{
 		public string functionName;
+		public string stringParameter;
 		public float time;
 	}
 
@@ -165,7 +167,7 @@ namespace UnityEngine
 			mSampledTime = tTime;
 			foreach (AnimationEvent tEvent in tClip.mEvents.ToArray ())
 				if (tEvent.time > tPrevious && tEvent.time <= tTime && mPlaying?.mClip == tClip)
-					gameObject.SendMessage (tEvent.functionName, null);
+					gameObject.SendMessage (tEvent.functionName, tEvent.stringParameter);
 			return isPlaying;
 		}
 	}
