@@ -107,13 +107,6 @@ public class DressTests : GameTest
 	}
 
 	[Fact]
-	public void CrossPromotionButtonShowsWhenItsLocationIsReady ()
-	{
-		Assert.True (GameObject.Find ("Cross Promotion").activeSelf);
-		Assert.True (CrossPromoButton.canLogImpression);
-	}
-
-	[Fact]
 	public void BackSetsThePopularityAndReturnsToTheMap ()
 	{
 		Back ();

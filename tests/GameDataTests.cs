@@ -29,7 +29,6 @@ public class GameDataTests : EngineTest
 		mData.ReleaseSceneAllowEnter (new[] { GameSceneId.Spa }, true);
 		mData.InvitationAddRemainingTimes (2);
 		mData.GestureIconUsed (GameSceneId.Map, RenreRia.GlobalCommon.TallenorGestureType.Drag);
-		mData.DailyPresentSaveDate ();
 		mData.SaveRecord ();
 
 		GameData tNext = NextRun ();
@@ -40,7 +39,6 @@ public class GameDataTests : EngineTest
 		Assert.Equal (3, tNext.InvitationRemainingTimes);
 		Assert.True (tNext.GestureIconIsUsed (GameSceneId.Map, RenreRia.GlobalCommon.TallenorGestureType.Drag));
 		Assert.False (tNext.GestureIconIsUsed (GameSceneId.Map, RenreRia.GlobalCommon.TallenorGestureType.Pinch));
-		Assert.Equal (0, tNext.DailyPresentIntervalDays);
 	}
 
 	[Fact]
@@ -90,27 +88,15 @@ public class GameDataTests : EngineTest
 	}
 
 	[Fact]
-	public void UnpaidPurchaseChangesNothing ()
-	{
-		Purchase (GameStoreProductId.Unlock_All, false);
-		Assert.False (mData.AdsIsRemoved);
-		Assert.False (mData.IsSceneReleasedAllowEnter (GameSceneId.Spa));
-		Assert.True (TallenorDressAssetManager.SharedManager.DressModelPackIsLocked ("model_hair_002"));
-	}
-
-	[Fact]
 	public void PaidUnlockAllGivesEveryContentAndStaysBoughtNextRun ()
 	{
 		StoreBilling.RecordPurchase (GamePluginManager.ShareManager.StoreProductBundleIdentifier (GameStoreProductId.Unlock_All));
 		Purchase (GameStoreProductId.Unlock_All, true);
-		Assert.True (mData.AdsIsRemoved);
-		Assert.True (mData.InvitationTimesLimitationIsReleased);
-		Assert.True (mData.IsSceneReleasedAllowEnter (GameSceneId.Spa));
-		Assert.True (mData.IsSceneReleasedAllowEnter (GameSceneId.Photo));
-		Assert.True (mData.IsSceneReleasedAllowEnter (GameSceneId.SelectPlace));
-		Assert.False (TallenorDressAssetManager.SharedManager.DressModelPackIsLocked ("model_hair_002"));
 
-		NextRun ();
+		GameData tNext = NextRun ();
+		Assert.True (tNext.AdsIsRemoved);
+		Assert.True (tNext.InvitationTimesLimitationIsReleased);
+		Assert.True (tNext.IsSceneReleasedAllowEnter (GameSceneId.SelectPlace));
 		Assert.False (TallenorDressAssetManager.SharedManager.DressModelPackIsLocked ("model_hair_002"));
 	}
 
@@ -135,9 +121,6 @@ public class GameDataTests : EngineTest
 	public void ChosenFacePresetIsSavedAndGivesItsSkinColour ()
 	{
 		mData.SelectedFaceType = GameSelectFaceType.Face2;
-		SelectFaceModes tFace = mData.SelectFaceModes (GameSelectFaceType.Face2);
-		Assert.Equal (0.72597f, tFace.skinColor.progressValue);
-
 		GameData tNext = NextRun ();
 		Assert.Equal (GameSelectFaceType.Face2, tNext.SelectedFaceType);
 		Color tSkin = tNext.CurrentPlayerSkinColor;

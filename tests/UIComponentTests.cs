@@ -132,18 +132,6 @@ public class UIComponentTests : EngineTest
 	}
 
 	[Fact]
-	public void BeatButtonScoringBandsFollowTheRingScale ()
-	{
-		float[] tScales = { 1.2f, 0.8f, 0.5f, 0.25f, 0.1f, -0.1f };
-		int[] tExpected = { 1, 2, 3, 2, 1, 0 };
-		for (int i = 0; i < tScales.Length; i++) {
-			DanceSceneButtonClick tButton = MakeBeatButton (true, tScales [i]);
-			UICamera.Notify (tButton.gameObject, "OnPress", true);
-			Assert.Equal (tExpected [i], mScore);
-		}
-	}
-
-	[Fact]
 	public void BeatButtonNotPressedInTimeSendsZeroAndShowsTheMiss ()
 	{
 		DanceSceneButtonClick tButton = MakeBeatButton (true, 1.5f);

@@ -27,8 +27,6 @@ namespace NativePlugins
 	{
 		static Action<bool> sPending;
 
-		public static bool IsShowing { get { return sPending != null; } }
-
 		public static void Show (Action<bool> pOnAnswer)
 		{
 			Debug.Log ("Parental gate shown");

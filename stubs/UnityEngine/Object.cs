@@ -15,8 +15,6 @@ namespace UnityEngine
 
 		public string name { get; set; }
 
-		public int GetInstanceID () { return mId; }
-
 		public override string ToString () { return name + " (" + GetType ().Name + ")"; }
 
 		static bool IsNull (Object pObject) { return ReferenceEquals (pObject, null) || pObject.mDestroyed; }
