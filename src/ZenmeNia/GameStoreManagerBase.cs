@@ -107,7 +107,6 @@ namespace ZenmeNia
 		/// </summary>
 		public void ProcessBackEvent()
 		{
-			if(mIsDisappearing) return;
 			StartDisappear();
 		}
 
