@@ -145,8 +145,7 @@ public class MakeUpSceneTests : GameTest
 		Assert.False (Boot.Find ("lipstick_002").GetComponent<GameUIDressIconSpriteButton> ().Locked);
 	}
 
-	[Fact]
-	public void SidewaysDragWithoutAToolTurnsTheCharacter ()
+	static void AssertASidewaysDragTurnsTheCharacter ()
 	{
 		float tAngle = Controller.SceneCharacterTrans.localEulerAngles.y;
 		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (100f, 0f), 1);
@@ -155,15 +154,18 @@ public class MakeUpSceneTests : GameTest
 	}
 
 	[Fact]
+	public void SidewaysDragWithoutAToolTurnsTheCharacter ()
+	{
+		AssertASidewaysDragTurnsTheCharacter ();
+	}
+
+	[Fact]
 	public void TakingOffTheWornEyelashPutsTheBasicOneBackAndDragsStillTurn ()
 	{
 		TapSprite ("party_makeup_ui_eyelash");
 		TapSprite ("_eyelash_001");
 		Assert.NotNull (Controller.SceneCharacterTrans.FindChild ("eyelash_001"));
-		float tAngle = Controller.SceneCharacterTrans.localEulerAngles.y;
-		FingerGestures.Instance.Drag (new Vector2 (683f, 384f), new Vector2 (100f, 0f), 1);
-		UnityHost.Run (1f);
-		Assert.Equal ((tAngle + 310f) % 360f, Controller.SceneCharacterTrans.localEulerAngles.y, 1);
+		AssertASidewaysDragTurnsTheCharacter ();
 	}
 
 	[Fact]
