@@ -19,10 +19,11 @@ public class ClickButton : MonoBehaviour {
 	// Update is called once per frame
 	void Update () 
 	{
-		// GetKey is true on every frame the key is held, so effects restart each frame.
-		if(Input.GetKey(KeyCode.A))
+		if(Input.GetKeyDown(KeyCode.A))
 		{
-		    StartCoroutine(showClickEffects());
+		    // The last press keeps its effect for the whole second.
+		    StopCoroutine("showClickEffects");
+		    StartCoroutine("showClickEffects");
 		}
 	}
 	
@@ -60,7 +61,6 @@ public class ClickButton : MonoBehaviour {
 		}
 		//等待一秒钟
 		yield return new WaitForSeconds(1);
-		// All four are hidden together, so an earlier press can hide a later press's effect early.
 		mScorePerfect.SetActive(false);
 		mScoreCool.SetActive(false);
 		mScoreGood.SetActive(false);

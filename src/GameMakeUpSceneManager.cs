@@ -802,7 +802,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
             }
         }
 
-        if (mMakeUpMode)
+        // A category with no tool on the face (once-only, or nothing chosen yet) has no prop to move.
+        if (mMakeUpMode && resTarget != null)
         {
             RaycastHit hit = pTapGesture.Raycast.Hit3D;
             if (hit.collider == null || hit.collider.gameObject != (MakeupKit.Target))

@@ -82,14 +82,22 @@ public class ComponentTests : EngineTest
 		UnityHost.Frame (UnityHost.FrameTime);
 		Assert.DoesNotContain (tEffects, tEffect => tEffect.activeSelf);
 
+		// Held for half a second: one effect, not a new one each frame.
 		Input.SetKey (KeyCode.A, true);
-		UnityHost.Frame (UnityHost.FrameTime);
+		UnityHost.Run (0.5f);
 		Input.SetKey (KeyCode.A, false);
 		GameObject tShown = Assert.Single (tEffects, tEffect => tEffect.activeSelf);
 		Assert.True (tShown.GetComponent<Animation> ().isPlaying);
 		Assert.True (tParticles.isPlaying);
 
-		UnityHost.Run (1.1f);
+		// A second press keeps its effect for its whole second.
+		UnityHost.Run (0.2f);
+		Input.SetKey (KeyCode.A, true);
+		UnityHost.Frame (UnityHost.FrameTime);
+		Input.SetKey (KeyCode.A, false);
+		UnityHost.Run (0.5f);
+		Assert.Contains (tEffects, tEffect => tEffect.activeSelf);
+		UnityHost.Run (0.6f);
 		Assert.DoesNotContain (tEffects, tEffect => tEffect.activeSelf);
 	}
 }

@@ -169,6 +169,18 @@ public class MakeUpSceneTests : GameTest
 	}
 
 	[Fact]
+	public void TapOnTheFaceInAMakeUpCategoryWithNoToolOutIsHarmless ()
+	{
+		TapSprite ("party_makeup_ui_lipstick");
+		TapSprite ("_lipstick_001");
+		TapSprite ("party_makeup_ui_eyeliner");
+		// Beside the UI buttons, which the start leaves at the screen's centre.
+		Vector3 tOnScreen = Camera.main.WorldToScreenPoint (Controller.SceneCharacterTrans.FindChild ("face_001").position + new Vector3 (0.6f, 0f, 0f));
+		FingerGestures.Instance.Tap (new Vector2 (tOnScreen.x, tOnScreen.y));
+		AssertASidewaysDragTurnsTheCharacter ();
+	}
+
+	[Fact]
 	public void BackButtonEntersDressAndNextPhoto ()
 	{
 		Tap ("Common_Back");
