@@ -12,6 +12,8 @@ public class GameSceneScore
 {
 	private GameSceneNames mSceneName;
 	private int mSceneScore;
+	// The score set directly (setModelWithoutItem); worn items add to it.
+	private int mSetScore;
 	private List<string> mSceneCategory;
 	private List<string> mSceneItem;
 	private List<GameSuitNum> mSuitNum;
@@ -20,6 +22,7 @@ public class GameSceneScore
 	{
 		mSceneName = pSceneName;
 		mSceneScore = pSceneScore;
+		mSetScore = pSceneScore;
 		mSceneCategory = new List<string>();
 		mSceneItem = new List<string>();
 		mSuitNum = new List<GameSuitNum>();
@@ -72,9 +75,9 @@ public class GameSceneScore
 		}
 		else
 		{
-			// Reset before summing so repeated calls on the same instance do not keep adding to
-			// the last result.
-			mSceneScore = 0;
+			// Start again from the score set directly, so repeated calls on the same instance do
+			// not keep adding to the last result.
+			mSceneScore = mSetScore;
 		}
 
 		foreach(string item in mSceneCategory)
@@ -128,11 +131,12 @@ public class GameSceneScore
 
 	public int SceneScore
 	{
-		set { mSceneScore = value; }	 
+		get { return mSetScore; }
+		set { mSceneScore = value; mSetScore = value; }	 
 	}
 
 	/// <summary>
-	/// True only for scores built from worn items; a score set directly has no items.
+	/// True for scores built from worn items, which are rebuilt; a score set directly has none.
 	/// </summary>
 	public bool hasItem
 	{
@@ -286,7 +290,7 @@ public class GameScoreManager : System.Object
 	public int SceneScore(GameSceneNames pGameScemeName)
 	{
 		// Item-based scene scores are dropped and rebuilt from what is worn now, so items taken
-		// off no longer count; scores set without items survive.
+		// off no longer count; scores set directly survive.
 		List<GameSceneNames> needToRemove = new List<GameSceneNames>();
 		foreach(KeyValuePair<GameSceneNames, GameSceneScore> item in mSceneScores)
 		{
@@ -298,7 +302,7 @@ public class GameScoreManager : System.Object
 
 		foreach(GameSceneNames item in needToRemove)
 		{
-			mSceneScores.Remove(item);
+			mSceneScores[item] = new GameSceneScore(item, mSceneScores[item].SceneScore);
 		}
 
 		// Only items that currently have a linked renderer are scored.
@@ -338,7 +342,7 @@ public class GameScoreManager : System.Object
 		
 		foreach(GameSceneNames item in needToRemove)
 		{
-			mSceneScores.Remove(item);
+			mSceneScores[item] = new GameSceneScore(item, mSceneScores[item].SceneScore);
 		}
 
 		foreach(KeyValuePair<string, SkinnedMeshRenderer> kv in mDressController.mDressedSytleItemLinkedRenderers)

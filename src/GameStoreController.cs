@@ -146,8 +146,6 @@ public class GameStoreController : MonoBehaviour {
 	/// </summary>
 	private IEnumerator ShowStore( bool pNormalStore, GameStoreProductId pProductId, bool pCheckScenePopup )
 	{
-		mShouldCheckScenePopup = pCheckScenePopup;
-		
 		// 等待 mStoreManager 有所回到確定為 null 時, 才進行下一步
 		while( mStoreManager != null )
 		{
@@ -178,12 +176,14 @@ public class GameStoreController : MonoBehaviour {
 			}
 
 			mStoreIsProcessing = true;
+			// Set only by the request that opens its store, so one waiting does not change it.
+			mShouldCheckScenePopup = pCheckScenePopup;
 		
 			Vector3 savedScreenMaskPos = Vector3.zero;
 		
 			// The mask is shown only after any scene popup has gone, and is hidden below under the
 			// same flag so show and hide stay paired.
-			if( mShouldCheckScenePopup == true )
+			if( pCheckScenePopup == true )
 			{
 				while( mMainController.ScreenPopupIsShowing == true )
 				{
@@ -242,7 +242,7 @@ public class GameStoreController : MonoBehaviour {
 			// 刪除商店
 			Object.Destroy( storeManagerObject );
 		
-			if( mShouldCheckScenePopup == true )
+			if( pCheckScenePopup == true )
 			{
 				// 隱藏螢幕遮罩
 				mMainController.ShowScreenMask( false );

@@ -85,8 +85,11 @@ public class DressTests : GameTest
 		tDress.UpdateStyleItems (false, false, true);
 		Assert.Equal (10 + 8 + 5 + 20, tScores.SceneScore (GameSceneNames.DressUp));
 
+		// A score set directly for the scene stays under its worn items, call after call.
+		tScores.setModelWithoutItem (GameSceneNames.DressUp, 7);
+		Assert.Equal (10 + 8 + 5 + 20 + 7, tScores.SceneScore (GameSceneNames.DressUp));
 		tScores.setModelWithoutItem (GameSceneNames.MakeUp, 12);
-		Assert.Equal (10 + 8 + 5 + 20 + 12, tScores.TotalScore ());
+		Assert.Equal (10 + 8 + 5 + 20 + 7 + 12, tScores.TotalScore ());
 	}
 
 	[Fact]

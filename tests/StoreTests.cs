@@ -21,10 +21,15 @@ public class StoreTests : GameTest
 		Assert.NotNull (FullStore);
 		Assert.True (Controller.ScreenPopupIsShowing);
 		Assert.True (GameStoreController.SharedController.StoreIsProcessing);
+		// A store asked for meanwhile with no popup check waits, and leaves the mask to this one.
+		Controller.StartCoroutine (GameStoreController.SharedController.UpdateProductInfosAndShowMiniStore (GameStoreProductId.Dresses, false));
 		Tap ("Button - Close");
 		UnityHost.Run (0.5f);
 		Assert.Null (FullStore);
 		Assert.False (Controller.ScreenPopupIsShowing);
+		Assert.NotNull (GameObject.Find ("common_mini_store(Clone)"));
+		Tap ("Button - Close");
+		UnityHost.Run (0.5f);
 		Assert.False (GameStoreController.SharedController.StoreIsProcessing);
 	}
 
