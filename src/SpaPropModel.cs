@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 using RenreRia.MakeupSalon;
 
@@ -130,7 +131,7 @@ public class SpaItemPropModel
 	private bool hasInitPaintKitData;
 
 	/// <summary>
-	/// Paint resources are built once per item and only when a paint mask path is set; a missing
+	/// Paint resources are built once per item (again after DestoryPaintKit) and only when a paint mask path is set; a missing
 	/// attribute loads as an empty string, which passes this check.
 	/// </summary>
 	public void InitPaintKitDates()
@@ -182,6 +183,7 @@ public class SpaItemPropModel
 		if(PaintKit != null)
 		{
 		    PaintKit = null;
+		    hasInitPaintKitData = false;
 	
 		    mTallenorMakeupBrush = null;
 		    mTallenorMakeupMask = null;
@@ -212,7 +214,7 @@ public static class SpaPropModelKit
 	
 	public static float FloatNodeValue(XmlNode pNode, string pAttribute)
 	{
-		return pNode.Attributes[pAttribute] != null ? Convert.ToSingle(pNode.Attributes[pAttribute].Value) : 0;
+		return pNode.Attributes[pAttribute] != null ? Convert.ToSingle(pNode.Attributes[pAttribute].Value, CultureInfo.InvariantCulture) : 0;
 	}
 
 	public static bool BoolNodeValue(XmlNode pNode, string pAttribute)
@@ -296,11 +298,11 @@ public static class SpaPropModelKit
 			
 			string[] valueArray = temp.Split (new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
 			
-			tempPos.x = float.Parse (valueArray [0]);
+			tempPos.x = float.Parse (valueArray [0], CultureInfo.InvariantCulture);
 			
-			tempPos.y = float.Parse (valueArray [1]);
+			tempPos.y = float.Parse (valueArray [1], CultureInfo.InvariantCulture);
 			
-			tempPos.z = float.Parse (valueArray [2]);
+			tempPos.z = float.Parse (valueArray [2], CultureInfo.InvariantCulture);
 			
 			return tempPos;
 		}

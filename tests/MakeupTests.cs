@@ -69,7 +69,16 @@ public class MakeupTests : EngineTest
 	[Fact]
 	public void SpaPropsComeFromTheirConfigurationAndSetUpAPaintKit ()
 	{
-		var tProps = new SpaPropManager ();
+		// Read on a device whose numbers take a decimal comma.
+		System.Globalization.CultureInfo tCulture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo ("de-DE");
+		SpaPropManager tProps;
+		try {
+			tProps = new SpaPropManager ();
+		} finally {
+			System.Threading.Thread.CurrentThread.CurrentCulture = tCulture;
+		}
+		Assert.Equal (new Vector3 (0f, 0.1f, 0f), tProps.SpaCategoryPropModels () [0].Items [0].texturePos);
 		Assert.Equal (8, tProps.SpaCategoryPropModels ().Count);
 		Assert.Equal (2, tProps.CategoryItemNum ("cleanser"));
 		Assert.Equal (0, tProps.CategoryItemNum ("lipstick"));
@@ -88,6 +97,12 @@ public class MakeupTests : EngineTest
 		tEraser.DestoryPaintKit ();
 		Assert.Null (tEraser.PaintKit);
 		Assert.Null (tEraser.mTallenorMakeupBrush);
+
+		// Chosen again, the item builds its resources anew.
+		tEraser.InitPaintKitDates ();
+		tEraser.InitPaintKit (tKit);
+		Assert.Same (tKit, tEraser.PaintKit);
+		Assert.Equal (tKit.CurrentBrush.MaskWidth * 0.5f, tKit.CurrentBrush.Size);
 	}
 }
 

@@ -47,6 +47,13 @@ public class UIComponentTests : EngineTest
 		Assert.True (RunUntil (() => tTexture.mainTexture == tIcons [0], 6.7f));
 		UnityHost.Run (0.4f);
 		Assert.Null (tGo.GetComponent<TweenColor> ());
+
+		// An icon that already shows the first one at the start goes on to the second.
+		var tShown = new GameObject ("shown icon");
+		UITexture tShownTexture = tShown.AddComponent<UITexture> ();
+		tShownTexture.mainTexture = tIcons [0];
+		tShown.AddComponent<TallenorAppShelfFadeDisplay> ().GameIcons = tIcons;
+		Assert.True (RunUntil (() => tShownTexture.mainTexture == tIcons [1], 6.4f));
 	}
 
 	[Fact]

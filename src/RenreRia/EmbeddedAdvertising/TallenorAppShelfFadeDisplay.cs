@@ -58,9 +58,14 @@ namespace RenreRia.EmbeddedAdvertising
 			if ( _lastShownIconIndex >= GameIcons.Length )		_lastShownIconIndex = 0;
 			
 			if ( mIconUITexture == null )    yield break;
-			// Either check ends the cycle for good, because the restart at the bottom is then
-			// never reached. With a single icon this happens on the second pass.
-			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == _pNewTexture )     yield break;
+			// An icon already shown (set in the editor, or the only one) stays for a while, then
+			// the cycle goes on to the next.
+			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == _pNewTexture )
+			{
+				yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
+				StartCoroutine( DisplayGameImage() );
+				yield break;
+			}
 			
 			float pDurationTime = Random.Range( 1f, 3f );
 			yield return new WaitForSeconds( pDurationTime );
