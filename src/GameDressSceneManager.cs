@@ -544,7 +544,8 @@ public class GameDressSceneManager : GameSceneManagerBase
     /// <summary>
     /// Builds temporary mesh colliders from the current pose of each recolourable garment, hides
     /// the character's capsule collider, and picks under the tap. The nearest hit can then be a
-    /// garment rather than the whole body. Colliders added here are removed right after the pick.
+    /// garment rather than the whole body. Colliders added here are removed, with their baked
+    /// mesh, right after the pick.
     /// Colliders that already existed are kept, but their baked mesh is replaced on every tap.
     /// </summary>
     protected override bool ProcessSceneTapAfterBase(TapGesture pTapGesture)
@@ -598,6 +599,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 
         foreach (var tempCollider in tempAddedMeshColliders)
         {
+            Destroy(tempCollider.sharedMesh);
             Destroy(tempCollider);
         }
 
@@ -1216,10 +1218,9 @@ public class GameDressSceneManager : GameSceneManagerBase
             if (pUICategoryData.IsNew)
             {
                 // Number of grid rows, rounded up. For example, 7 items at 3 per line gives 3
-                // rows. The panel offset here is rows × cell height × rows, so it grows with the
-                // square of the row count.
+                // rows. The panel offset is rows × cell height, the height of the content.
                 int hNum = (tempAllCompatibleIconItemDatas.Count + tempUIGrid.maxPerLine - 1) / tempUIGrid.maxPerLine;
-                float hh = hNum * tempUIGrid.cellHeight * hNum;
+                float hh = hNum * tempUIGrid.cellHeight;
                 // Moving the panel and shifting the clip offset by the same amount keeps the
                 // visible region in place while the content scrolls.
                 pUIPanel.transform.localPosition += new Vector3(0, hh, 0);
@@ -1392,7 +1393,7 @@ public class GameDressSceneManager : GameSceneManagerBase
     }
 
     /// <summary>
-    /// Finds which step and UI category hold the tapped garment, makes them current, and sets up a
+    /// Finds which step reached so far and UI category hold the tapped garment, makes them current, and sets up a
     /// panel reload. The category panel is fully reloaded only when the step changes; otherwise
     /// only the selected category button is refreshed.
     /// </summary>
@@ -1401,6 +1402,8 @@ public class GameDressSceneManager : GameSceneManagerBase
         bool tIsFinded = false, tNeedRefresh = false;
         for (int i = 0; i < mData.DressCategoryStepOrders.Length; ++i)
         {
+            // A step not reached yet has no panel data to show.
+            if (mDressUICategoryStepDatas[i] == null) { continue; }
             var tempUISubCategoryInfos = mData.DressUISubCategoryInfos(mData.DressCategoryStepOrders[i]);
             foreach (var tempUISubCategory in tempUISubCategoryInfos.Values)
             {

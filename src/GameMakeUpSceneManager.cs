@@ -287,7 +287,6 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
         // the renderer.
         if (mData.mMakeupTexture == null)
         {
-            mData.mMakeupTexture = new Texture();
             mData.mMakeupTexture = tGetMeshRenderer.material.mainTexture;
         }
         else
@@ -1798,7 +1797,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
             {
                 // determine the lines first
                 int tLinesCount = (tIconItemDatas.Count + tGrid.maxPerLine - 1) / tGrid.maxPerLine; ;
-                float tVerticalOffset = tLinesCount * tGrid.cellHeight * tLinesCount;
+                float tVerticalOffset = tLinesCount * tGrid.cellHeight;
                 pUIPanel.transform.localPosition += new Vector3(0f, tVerticalOffset, 0f);
                 pUIPanel.clipOffset -= new Vector2(0f, tVerticalOffset);
             }

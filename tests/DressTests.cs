@@ -102,7 +102,10 @@ public class DressTests : GameTest
 
 		Vector3 tOnScreen = Camera.main.WorldToScreenPoint (Character.FindChild ("hair_001").position);
 		FingerGestures.Instance.Tap (new Vector2 (tOnScreen.x, tOnScreen.y));
+		// The collider made for the pick goes at the frame's end, and its baked mesh with it.
+		Mesh tBaked = Character.FindChild ("hair_001").GetComponent<MeshCollider> ().sharedMesh;
 		UnityHost.Run (2f);
+		Assert.False (tBaked);
 		Assert.Equal ("hair_001", GameDressColorController.SharedController.ItemData.itemInfo.name);
 		FingerGestures.Instance.Pinch (new Vector2 (683f, 384f), 10000f);
 		UnityHost.Run (0.5f);

@@ -7,6 +7,9 @@ namespace UnityEngine
 	// Art placeholders are small blank squares: opaque white.
 	public class Texture : Object
 	{
+		// As in Unity, only the kinds of texture are made.
+		protected Texture () { }
+
 		public virtual int width { get { return 64; } }
 
 		public virtual int height { get { return 64; } }

@@ -37,7 +37,7 @@ namespace UnityEngine
 				if (File.Exists (tFile) && pType.IsAssignableFrom (typeof(TextAsset)))
 					return sLoaded [tKey] = new TextAsset { name = Path.GetFileName (pPath), text = File.ReadAllText (tFile) };
 			}
-			if (pType == typeof(Object))
+			if (pType == typeof(Object) || pType == typeof(Texture))
 				pType = typeof(Texture2D);
 			if (pType == typeof(GameObject) || pType == typeof(TextAsset) || !typeof(Object).IsAssignableFrom (pType))
 				return null;
