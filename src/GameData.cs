@@ -44,6 +44,7 @@ public class GameData
 		InitSceneAnimFlowInfos();
 		InitSceneSignAnimInfos();
 		InitSelectFaceMode();
+		InitAwardSceneNpcNameInfo();
 		//====加载游戏数据记录===
 		LoadRecord();			
 	}

@@ -1089,7 +1089,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 
     public bool BgMusicIsPlaying(GameBgMusicContentInfo pBgMusicName)
     {
-        if (this.GetComponent<AudioSource>() == null) return false;
+        if (this.GetComponent<AudioSource>() == null || this.GetComponent<AudioSource>().clip == null) return false;
         if (this.GetComponent<AudioSource>().clip.name 
                 != pBgMusicName.BgMusicName) return false;
         return this.GetComponent<AudioSource>().isPlaying;

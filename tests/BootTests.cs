@@ -14,6 +14,7 @@ public class BootTests : GameTest
 		Assert.True (SceneController.IsReadyForScenePlay);
 		Assert.Equal (0f, Controller.MainScreenMask.MaskColor.a);
 		Assert.Equal ("map", Controller.GetComponent<AudioSource> ().clip.name);
+		Assert.NotEmpty (GameData.SharedData.CharacterNpcNames);
 	}
 
 	[Fact]
@@ -39,6 +40,9 @@ public class BootTests : GameTest
 	{
 		AudioSource tMusic = Controller.GetComponent<AudioSource> ();
 		var tTrack = new GameBgMusicContentInfo ("dance_music", 1f);
+		// With no clip loaded, no track is playing.
+		tMusic.clip = null;
+		Assert.False (Controller.BgMusicIsPlaying (tTrack));
 		Controller.PlayBgMusic (tTrack, false);
 		Controller.PlayBgMusic (tTrack, false);
 		Assert.False (tMusic.loop);
