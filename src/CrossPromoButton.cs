@@ -25,7 +25,7 @@ public class CrossPromoButton : MonoBehaviour
 	{
 		// Logs an impression only when the placement is ready and canLogImpression has been set to
 		// true.
-		if(_locationManager.IsLocationReady(CROSS_PROMO_LOCATION) && canLogImpression)
+		if(_locationManager != null && _locationManager.IsLocationReady(CROSS_PROMO_LOCATION) && canLogImpression)
 		    LogEvent(GetCpButtonFlurryName () + "_cp_button_Imp", null);
 	}
 	
@@ -80,7 +80,8 @@ public class CrossPromoButton : MonoBehaviour
 	public void CrossPromoButtonClick()
 	{
 		// Reported before the readiness check, so every click is reported even when nothing is
-		// shown.
+		// shown. Without a location manager there is nothing to report or show.
+		if(_locationManager == null) return;
 		_locationManager.ReportLocation(CROSS_PROMO_LOCATION);
 		if(_locationManager.IsLocationReady(CROSS_PROMO_LOCATION))
 		{

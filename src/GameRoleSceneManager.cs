@@ -314,8 +314,10 @@ public class GameRoleSceneManager : GameSceneManagerBase{
         if (base.ProcessSceneDragAfterBase(pDragGesture)) return true;
 
         // Each drag phase inside the UI strip is left unhandled, so the sliders there get the
-        // finger instead of the character.
-        if (uiRect.Contains(pDragGesture.Position))
+        // finger instead of the character; only the end of a drag that began a pose is taken,
+        // so the pose returns wherever the finger is released.
+        if (uiRect.Contains(pDragGesture.Position)
+            && !(pDragGesture.Phase == ContinuousGesturePhase.Ended && mAniPlayed))
         {
             return false;
         }
@@ -374,6 +376,7 @@ public class GameRoleSceneManager : GameSceneManagerBase{
                         StartCoroutine(PalyOperationAnimation(mData.mCharacterReBow.AnimName));
                     }
                 }
+                mAniPlayed = false;
                 break;
         }       
 
