@@ -1393,9 +1393,9 @@ public class GameDressSceneManager : GameSceneManagerBase
     }
 
     /// <summary>
-    /// Finds which step reached so far and UI category hold the tapped garment, makes them current, and sets up a
-    /// panel reload. The category panel is fully reloaded only when the step changes; otherwise
-    /// only the selected category button is refreshed.
+    /// Finds which step reached so far and UI category hold the tapped garment, makes them
+    /// current, and sets up a panel reload. The category panel is fully reloaded only when the
+    /// step changes; otherwise only the selected category button is refreshed.
     /// </summary>
     protected void SelectDressIconCategoryItemIcon(TallenorDressStyleCategoryItemData pItemData)
     {

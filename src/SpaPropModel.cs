@@ -131,8 +131,8 @@ public class SpaItemPropModel
 	private bool hasInitPaintKitData;
 
 	/// <summary>
-	/// Paint resources are built once per item (again after DestoryPaintKit) and only when a paint mask path is set; a missing
-	/// attribute loads as an empty string, which passes this check.
+	/// Paint resources are built once per item (again after DestoryPaintKit) and only when a paint
+	/// mask path is set; a missing attribute loads as an empty string, which passes this check.
 	/// </summary>
 	public void InitPaintKitDates()
 	{
