@@ -60,12 +60,12 @@ public class GameSceneScore
 	/// get the scores , it is usually called when calculate the score
 	/// </summary>
 	/// <returns>The scene score.</returns>
-	/// <param name="mCategorys">M categorys.</param>
-	/// <param name="mSuits">M suits.</param>
-	/// <param name="mSuitItems">M suit items.</param>
-	public int GetSceneScore(Dictionary<string, GameCategoryModel> mCategorys, 
-	                         Dictionary<string, GameSuitModel> mSuits, 
-	                         Dictionary<string, GameSuitItemModel> mSuitItems)
+	/// <param name="pCategorys">P categorys.</param>
+	/// <param name="pSuits">P suits.</param>
+	/// <param name="pSuitItems">P suit items.</param>
+	public int GetSceneScore(Dictionary<string, GameCategoryModel> pCategorys, 
+	                         Dictionary<string, GameSuitModel> pSuits, 
+	                         Dictionary<string, GameSuitItemModel> pSuitItems)
 	{
 		// With nothing recorded (the makeup path via setModelWithoutItem), the stored score is
 		// returned unchanged instead of being recomputed.
@@ -82,31 +82,31 @@ public class GameSceneScore
 
 		foreach(string item in mSceneCategory)
 		{
-			if (mCategorys.ContainsKey(item))
+			if (pCategorys.ContainsKey(item))
 			{
-				mSceneScore += mCategorys[item].Score;
+				mSceneScore += pCategorys[item].Score;
 			}
 		}
 
 		foreach(string item in mSceneItem)
 		{
-			if (mSuitItems.ContainsKey(item))
+			if (pSuitItems.ContainsKey(item))
 			{
-				// flag counts matching suit entries; zero means this suit has not been seen yet in
-				// this scene.
-				int flag = 0;
+				// matchCount counts matching suit entries; zero means this suit has not been seen yet
+				// in this scene.
+				int matchCount = 0;
 				foreach(GameSuitNum suitNum in mSuitNum)
 				{
-					if (suitNum.name == mSuitItems[item].SuitName)
+					if (suitNum.name == pSuitItems[item].SuitName)
 					{
 						suitNum.count ++;
-						flag ++;
+						matchCount ++;
 					}
 				}
-				if (flag == 0)
+				if (matchCount == 0)
 				{
 					// A new suit entry starts at count 1 for the item that created it.
-					mSuitNum.Add( new GameSuitNum(mSuitItems[item].SuitName, mSuitItems[item]) );
+					mSuitNum.Add( new GameSuitNum(pSuitItems[item].SuitName, pSuitItems[item]) );
 				}
 			}
 		}
@@ -117,7 +117,7 @@ public class GameSceneScore
 		{
 			if (suitNum.count >= suitNum.model.Limit)
 			{
-				mSceneScore += (int)suitNum.model.Score;
+				mSceneScore += suitNum.model.Score;
 			}
 		}
 
@@ -140,7 +140,7 @@ public class GameSceneScore
 	/// </summary>
 	public bool hasItem
 	{
-		get{ return (mSceneItem.Count > 0) ? true : false; }
+		get{ return mSceneItem.Count > 0; }
 	}
 }
 
@@ -215,18 +215,16 @@ public class GameScoreManager : System.Object
 
 		Debug.Log ("pPath: " + pPath);
 		
-		TextAsset tex = (TextAsset)Resources.Load(pPath);
+		TextAsset configAsset = (TextAsset)Resources.Load(pPath);
 		
 		XmlDocument doc = new XmlDocument();
-		doc.LoadXml(tex.ToString());
+		doc.LoadXml(configAsset.ToString());
 
-		XmlElement root = null;
-		root = doc.DocumentElement;
+		XmlElement root = doc.DocumentElement;
 		
-		XmlNodeList nodes = null;
 		// Category names are dictionary keys, so a duplicate category_name in the XML throws on
 		// Add.
-		nodes = root.SelectNodes ("/score_config/categorys/category");
+		XmlNodeList nodes = root.SelectNodes ("/score_config/categorys/category");
 		
 		foreach(XmlNode node in nodes)
 		{
@@ -254,8 +252,7 @@ public class GameScoreManager : System.Object
 			// A duplicate suit_name throws here.
 			mSuits.Add(suitName, suitModel);
 
-			XmlNodeList itemList = null;
-			itemList = node.SelectNodes ("item");
+			XmlNodeList itemList = node.SelectNodes ("item");
 
 			foreach(XmlNode item in itemList)
 			{
@@ -308,8 +305,7 @@ public class GameScoreManager : System.Object
 		// Only items that currently have a linked renderer are scored.
 		foreach(KeyValuePair<string, SkinnedMeshRenderer> kv in mDressController.mDressedSytleItemLinkedRenderers)
 		{
-			string cID = kv.Key;
-			TallenorDressStyleCategoryItemData styleCategoryItem = mDressController.CurrStyleItemData(cID);
+			TallenorDressStyleCategoryItemData styleCategoryItem = mDressController.CurrStyleItemData(kv.Key);
 			if(styleCategoryItem != null)
 			{
 				setModelItem(styleCategoryItem);
@@ -318,8 +314,7 @@ public class GameScoreManager : System.Object
 
 		if (mSceneScores.ContainsKey(pGameScemeName))
 		{
-			int score = mSceneScores[pGameScemeName].GetSceneScore(mCategorys, mSuits, mSuitItems);
-			return score;
+			return mSceneScores[pGameScemeName].GetSceneScore(mCategorys, mSuits, mSuitItems);
 		}
 		
 		// A scene with no worn items and no directly set score scores 0.
@@ -347,8 +342,7 @@ public class GameScoreManager : System.Object
 
 		foreach(KeyValuePair<string, SkinnedMeshRenderer> kv in mDressController.mDressedSytleItemLinkedRenderers)
 		{
-			string cID = kv.Key;
-			TallenorDressStyleCategoryItemData styleCategoryItem = mDressController.CurrStyleItemData(cID);
+			TallenorDressStyleCategoryItemData styleCategoryItem = mDressController.CurrStyleItemData(kv.Key);
 			if(styleCategoryItem != null)
 			{
 				setModelItem(styleCategoryItem);
@@ -367,7 +361,7 @@ public class GameScoreManager : System.Object
 
 	//private方法区;
 
-	//根据CocoDressStyleCategoryItemData 获取 分类、模型物件
+	//根据TallenorDressStyleCategoryItemData 获取 分类、模型物件
 	private bool setModelItem(TallenorDressStyleCategoryItemData pStyleCategoryItemData)
 	{
 		// Returns false, recording nothing, when the category is unknown or maps to no known
@@ -393,10 +387,10 @@ public class GameScoreManager : System.Object
 		}
 		else
 		{
-			GameSceneScore temp = new GameSceneScore(sceneName, 0);
-			temp.AddSceneCategary = category;
-			temp.AddSceneItem = modelItem;
-			mSceneScores.Add(sceneName, temp);
+			GameSceneScore sceneScore = new GameSceneScore(sceneName, 0);
+			sceneScore.AddSceneCategary = category;
+			sceneScore.AddSceneItem = modelItem;
+			mSceneScores.Add(sceneName, sceneScore);
 		}
 
 		return true;
@@ -411,8 +405,7 @@ public class GameScoreManager : System.Object
 		}
 		else
 		{
-			GameSceneScore temp = new GameSceneScore(pSceneName, pScore);
-			mSceneScores.Add(pSceneName, temp);
+			mSceneScores.Add(pSceneName, new GameSceneScore(pSceneName, pScore));
 		}
 	}
 

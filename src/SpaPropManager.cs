@@ -19,9 +19,9 @@ public class SpaPropManager
 	//传入xml文件的地址，XML文件的地址都是从资源文件那边获取
 	private void LoadSpaRootPropInfoDataFromXmlFile (string pPath)
 	{
-		TextAsset tex = (TextAsset)Resources.Load (pPath);
+		TextAsset configAsset = (TextAsset)Resources.Load (pPath);
 		XmlDocument doc = new XmlDocument ();
-		doc.LoadXml (tex.ToString ());
+		doc.LoadXml (configAsset.ToString ());
 		
 		if (doc == null) 
 		{
@@ -29,12 +29,10 @@ public class SpaPropManager
 			return;
 		}
 		
-		XmlElement root = null;
-		root = doc.DocumentElement;
+		XmlElement root = doc.DocumentElement;
 		
-		XmlNode node = null;
 		// The absolute path means the document element must be categorys.
-		node = root.SelectSingleNode ("/categorys");
+		XmlNode node = root.SelectSingleNode ("/categorys");
 		
 		SpaPropModelKit.LoadSpaCategoryPropInfoDataFromXmlFile (mSpaCategoryPropModels, node);
 	}
@@ -48,16 +46,13 @@ public class SpaPropManager
 	//返回某一品类下物品的数目:例如 眼影下的物品数量 
 	public int CategoryItemNum(string pCategoty)
 	{
-		int num = 0;
-
 		foreach (SpaCategoryPropModel item in mSpaCategoryPropModels) {
 			if(item.category == pCategoty)
 			{
-				num = item.mItems.Count;
-				return num;
+				return item.mItems.Count;
 			}
 		}
 
-		return num;
+		return 0;
 	}
 }

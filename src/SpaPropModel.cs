@@ -284,30 +284,30 @@ public static class SpaPropModelKit
 	//x y z 三个坐标都是按照比例来的
 	public static Vector3 Vector3NodeValue(XmlNode pNode, string pAttribute)
 	{
-		Vector3 tempPos = Vector3.zero;
+		Vector3 position = Vector3.zero;
 
 		if (pNode.Attributes[pAttribute] == null) 
 		{
-			return tempPos;	
+			return position;	
 		}
 
-		string temp = pNode.Attributes[pAttribute].Value;
+		string value = pNode.Attributes[pAttribute].Value;
 		
-		if (temp != null) 
+		if (value != null) 
 		{
 			
-			string[] valueArray = temp.Split (new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
+			string[] valueArray = value.Split (new char[]{ ',' }, StringSplitOptions.RemoveEmptyEntries);
 			
-			tempPos.x = float.Parse (valueArray [0], CultureInfo.InvariantCulture);
+			position.x = float.Parse (valueArray [0], CultureInfo.InvariantCulture);
 			
-			tempPos.y = float.Parse (valueArray [1], CultureInfo.InvariantCulture);
+			position.y = float.Parse (valueArray [1], CultureInfo.InvariantCulture);
 			
-			tempPos.z = float.Parse (valueArray [2], CultureInfo.InvariantCulture);
+			position.z = float.Parse (valueArray [2], CultureInfo.InvariantCulture);
 			
-			return tempPos;
+			return position;
 		}
 		
-		return tempPos;
+		return position;
 	}
 
 	//当有多个图片组合的时候这个样填充
@@ -330,53 +330,52 @@ public static class SpaPropModelKit
 		}
 	}
 
-	public static void LoadSpaItemPropInfoDataFromXmlFile(SpaCategoryPropModel pSCPM, XmlNode pNode)
+	public static void LoadSpaItemPropInfoDataFromXmlFile(SpaCategoryPropModel pCategoryModel, XmlNode pNode)
 	{
 		XmlNodeList nodeList = pNode.SelectNodes("item");
 		foreach(XmlNode item in nodeList)
 		{
-			SpaItemPropModel temp = new SpaItemPropModel();
-			temp.name = StringNodeValue(item, "name");
-			temp.propPath = StringNodeValue(item, "path");
-			temp.operateMode = OperateModeNodeValue(item, "operateMode");
-			temp.brushSize = FloatNodeValue(item, "brushSize");
-			temp.brushMask = StringNodeValue(item, "brushMaskPath");
+			SpaItemPropModel itemModel = new SpaItemPropModel();
+			itemModel.name = StringNodeValue(item, "name");
+			itemModel.propPath = StringNodeValue(item, "path");
+			itemModel.operateMode = OperateModeNodeValue(item, "operateMode");
+			itemModel.brushSize = FloatNodeValue(item, "brushSize");
+			itemModel.brushMask = StringNodeValue(item, "brushMaskPath");
 			// The attribute is read as "panitMaskPath", so the XML must use that spelling.
-			temp.paintMask = StringNodeValue(item, "panitMaskPath");
-			temp.eraseMode = BoolNodeValue(item, "IsEraseMode");
-			temp.eraseLayer = IntNodeValue(item, "eraseLayer");
-			temp.atlasUI = AtlasTypeNodeValue(item, "atlasUI");
-			temp.atlasProp = AtlasTypeNodeValue(item, "atlasProp");
-			temp.textureUI = StringNodeValue(item, "UITexture");
-			temp.textureProp = StringNodeValue(item, "PropTexture");
-			temp.texturePos = Vector3NodeValue(item, "texturePos");
-			temp.resPointPos = Vector3NodeValue(item, "ResPointPos");
-			temp.voice = StringNodeValue(item, "voice");
-			temp.layer = IntNodeValue(item, "layer");
-			temp.texLayer = IntNodeValue(item, "tex_layer");
-			temp.mFillMode = FillModeNodeValue(item, "fillMode");
-			temp.mSpaCategoryPropModel = pSCPM;
-			pSCPM.mItems.Add(temp);
+			itemModel.paintMask = StringNodeValue(item, "panitMaskPath");
+			itemModel.eraseMode = BoolNodeValue(item, "IsEraseMode");
+			itemModel.eraseLayer = IntNodeValue(item, "eraseLayer");
+			itemModel.atlasUI = AtlasTypeNodeValue(item, "atlasUI");
+			itemModel.atlasProp = AtlasTypeNodeValue(item, "atlasProp");
+			itemModel.textureUI = StringNodeValue(item, "UITexture");
+			itemModel.textureProp = StringNodeValue(item, "PropTexture");
+			itemModel.texturePos = Vector3NodeValue(item, "texturePos");
+			itemModel.resPointPos = Vector3NodeValue(item, "ResPointPos");
+			itemModel.voice = StringNodeValue(item, "voice");
+			itemModel.layer = IntNodeValue(item, "layer");
+			itemModel.texLayer = IntNodeValue(item, "tex_layer");
+			itemModel.mFillMode = FillModeNodeValue(item, "fillMode");
+			itemModel.mSpaCategoryPropModel = pCategoryModel;
+			pCategoryModel.mItems.Add(itemModel);
 		}
 	}
 	
-	public static void LoadSpaCategoryPropInfoDataFromXmlFile(List<SpaCategoryPropModel> pListSCPM, XmlNode pNode)
+	public static void LoadSpaCategoryPropInfoDataFromXmlFile(List<SpaCategoryPropModel> pCategoryModels, XmlNode pNode)
 	{
-		XmlNodeList nodeList = null;
-		nodeList = pNode.SelectNodes ("category");
+		XmlNodeList nodeList = pNode.SelectNodes ("category");
 
 		foreach (XmlNode item in nodeList) 
 		{
-			SpaCategoryPropModel temp = new SpaCategoryPropModel ();
-			temp.category = StringNodeValue (item, "name");
-			temp.layer = IntNodeValue (item, "layer");
-			temp.texLayer = IntNodeValue (item, "tex_layer");
-			temp.startMaskPath = StringNodeValue (item, "startMaskPath");
-			temp.endMaskPath = StringNodeValue (item, "endMaskPath");
+			SpaCategoryPropModel categoryModel = new SpaCategoryPropModel ();
+			categoryModel.category = StringNodeValue (item, "name");
+			categoryModel.layer = IntNodeValue (item, "layer");
+			categoryModel.texLayer = IntNodeValue (item, "tex_layer");
+			categoryModel.startMaskPath = StringNodeValue (item, "startMaskPath");
+			categoryModel.endMaskPath = StringNodeValue (item, "endMaskPath");
 
-			LoadSpaItemPropInfoDataFromXmlFile (temp, item);
+			LoadSpaItemPropInfoDataFromXmlFile (categoryModel, item);
 
-			pListSCPM.Add (temp);
+			pCategoryModels.Add (categoryModel);
 		}
 	}
 }
