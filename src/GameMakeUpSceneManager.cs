@@ -243,8 +243,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
     protected override void InitBackground()
     {
         base.InitBackground();
-        mLeftBgTexture = GenerateMirrorBackgroundUiTexture(new Vector3(1f, 1f, 1f), 0, true, backgroundResourceName);
-        mRightBgTexture = GenerateMirrorBackgroundUiTexture(new Vector3(1f, 1f, 1f), 0, false, backgroundResourceName);
+        mLeftBgTexture = GenerateMirrorBackgroundUiTexture(Vector3.one, 0, true, backgroundResourceName);
+        mRightBgTexture = GenerateMirrorBackgroundUiTexture(Vector3.one, 0, false, backgroundResourceName);
 
     }
 
@@ -296,9 +296,9 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
         // The makeup target uses a SkinnedMeshRenderer, so a MeshCollider built from its shared
         // mesh is what lets raycasts return texture coordinates. CleanContent destroys it.
         mMeshCollider = makeupTarget.AddComponent<MeshCollider>();
-        SkinnedMeshRenderer t_SMR = makeupTarget.GetComponent<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer t_skinnedMeshRenderer = makeupTarget.GetComponent<SkinnedMeshRenderer>();
         MeshCollider t_collider = makeupTarget.GetComponent<MeshCollider>();
-        t_collider.sharedMesh = t_SMR.sharedMesh;
+        t_collider.sharedMesh = t_skinnedMeshRenderer.sharedMesh;
 
         mMakeupKit = new TallenorMakeupPaintKit(makeupTarget);
         MakeupKit = mMakeupKit;
@@ -406,7 +406,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
         if (mCharacterRootTrans != null)
         {
             mCharacterRootTrans.transform.position = Vector3.zero;
-			mCharacterRootTrans.transform.localScale = new Vector3(1f, 1f, 1f);
+			mCharacterRootTrans.transform.localScale = Vector3.one;
             mCharacterRootTrans.gameObject.SetActive(false);
         }
 
@@ -699,8 +699,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
         }
         if (mData.DressUICategoryAllowOnceMakeup(mCurrUICategoryData.Name))
         {
-            Vector2 p = new Vector2(0.4f, 0.3f);
-            MakeupKit.Paint(p);
+            MakeupKit.Paint(new Vector2(0.4f, 0.3f));
             MakeupKit.PaintEnd();
 
         }
@@ -811,8 +810,8 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
             }
 
             Vector3 orgPos = resTarget.transform.position;
-            Vector3 broPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pTapGesture.Position, orgPos.z);
-            resTarget.transform.position = broPos;
+            Vector3 fingerPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pTapGesture.Position, orgPos.z);
+            resTarget.transform.position = fingerPos;
         }
         return true;
     }
@@ -848,18 +847,18 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                     // Eyelash alpha drops to 0.3 while painting eyes and is restored to 1.0 in
                     // Ended.
-                    Color aniColor = eyeLashMaterial.color;
-                    aniColor.a = 0.3f;
-                    eyeLashMaterial.color = aniColor;
+                    Color lashColor = eyeLashMaterial.color;
+                    lashColor.a = 0.3f;
+                    eyeLashMaterial.color = lashColor;
                 }
                 else if (mCurrItemDataName == "eyeshadow")
                 {
                     mCharacterAnimationPlayer.enabled = true;
                     Destroy(mEyeshadowAni);
 
-                    Color aniColor = eyeLashMaterial.color;
-                    aniColor.a = 0.3f;
-                    eyeLashMaterial.color = aniColor;
+                    Color lashColor = eyeLashMaterial.color;
+                    lashColor.a = 0.3f;
+                    eyeLashMaterial.color = lashColor;
                 }
                 else if (mCurrItemDataName == "cheek")
                 {
@@ -879,23 +878,23 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                     {
                         mIsMakeuping = true;
                         Vector3 orgPos = resTarget.transform.position;
-                        Vector3 broPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pDragGesture.Position, orgPos.z);
-                        mResTargetOffestX = broPos.x - orgPos.x;
-                        mResTargetOffestY = broPos.y - orgPos.y;
+                        Vector3 fingerPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pDragGesture.Position, orgPos.z);
+                        mResTargetOffestX = fingerPos.x - orgPos.x;
+                        mResTargetOffestY = fingerPos.y - orgPos.y;
                         // The grab offset is taken from the current finger position and then
                         // subtracted again, so the prop does not jump on touch-down. Later Updated
                         // frames keep this same finger-to-prop offset.
-                        resTarget.transform.position = new Vector3(broPos.x - mResTargetOffestX, broPos.y - mResTargetOffestY, broPos.z);
+                        resTarget.transform.position = new Vector3(fingerPos.x - mResTargetOffestX, fingerPos.y - mResTargetOffestY, fingerPos.z);
 
                         // Paint at the prop's "Res_Point" child projected to the screen, not at
                         // the finger, so the tip of the tool is what draws.
                         Vector3 t_dragResPos = resPoint.transform.position;
                         Vector3 t_dragResScreenPos = mMainCamera.WorldToScreenPoint(t_dragResPos);
-                        MeshCollider t_maleCollider = makeupTarget.GetComponent<MeshCollider>();
+                        MeshCollider t_faceCollider = makeupTarget.GetComponent<MeshCollider>();
                         Ray t_dragRay = Camera.main.ScreenPointToRay(t_dragResScreenPos);
                         // Only a hit on the face MeshCollider gives a usable textureCoord. A miss
                         // paints nothing.
-                        if (t_maleCollider.Raycast(t_dragRay, out tHit, Mathf.Infinity))
+                        if (t_faceCollider.Raycast(t_dragRay, out tHit, Mathf.Infinity))
                         {
                             MakeupKit.Paint(tHit.textureCoord);
                         }
@@ -934,16 +933,16 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 if (mMakeUpMode && mIsMakeuping)
                 {
                     Vector3 orgPos = resTarget.transform.position;
-                    Vector3 broPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pDragGesture.Position, orgPos.z);
-                    resTarget.transform.position = new Vector3(broPos.x - mResTargetOffestX, broPos.y - mResTargetOffestY, broPos.z);
+                    Vector3 fingerPos = TallenorGlobalDefs.GetWorldPos(mMainCamera, pDragGesture.Position, orgPos.z);
+                    resTarget.transform.position = new Vector3(fingerPos.x - mResTargetOffestX, fingerPos.y - mResTargetOffestY, fingerPos.z);
 
                     Vector3 t_dragResPos = resPoint.transform.position;
                     Vector3 t_dragResScreenPos = mMainCamera.WorldToScreenPoint(t_dragResPos);
                     RaycastHit tHit;
                     // tiao
-                    MeshCollider t_maleCollider = makeupTarget.GetComponent<MeshCollider>();
+                    MeshCollider t_faceCollider = makeupTarget.GetComponent<MeshCollider>();
                     Ray t_dragRay = Camera.main.ScreenPointToRay(t_dragResScreenPos);
-                    if (t_maleCollider.Raycast(t_dragRay, out tHit, Mathf.Infinity))
+                    if (t_faceCollider.Raycast(t_dragRay, out tHit, Mathf.Infinity))
                     {
                         MakeupKit.Paint(tHit.textureCoord);
                     }
@@ -992,16 +991,16 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                 if (mCurrItemDataName == "eyeliner")
                 {
-                    Color aniColor = eyeLashMaterial.color;
-                    aniColor.a = 1.0f;
-                    eyeLashMaterial.color = aniColor;
+                    Color lashColor = eyeLashMaterial.color;
+                    lashColor.a = 1.0f;
+                    eyeLashMaterial.color = lashColor;
 
                 }
                 else if (mCurrItemDataName == "eyeshadow")
                 {
-                    Color aniColor = eyeLashMaterial.color;
-                    aniColor.a = 1.0f;
-                    eyeLashMaterial.color = aniColor;
+                    Color lashColor = eyeLashMaterial.color;
+                    lashColor.a = 1.0f;
+                    eyeLashMaterial.color = lashColor;
                 }
 
 
@@ -1254,8 +1253,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
         if (mData.DressUICategoryAllowMakeup(mCurrItemDataName))
         {
-            int ind = mData.GetDressMakeUpIndex(mCurrItemDataName);
-            SwitchMakeupStep(ind);
+            SwitchMakeupStep(mData.GetDressMakeUpIndex(mCurrItemDataName));
 
             if (!mData.DressUICategoryAllowOnceMakeup(mCurrItemDataName))
             {
@@ -1280,12 +1278,12 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 resTarget.transform.Rotate(new Vector3(90f, 0f, 0f));
                
 
-                var ya = resTarget.GetComponentsInChildren<Transform>();
-                for (int i = 0; i < ya.Length; i++)
+                var tPropTransforms = resTarget.GetComponentsInChildren<Transform>();
+                for (int i = 0; i < tPropTransforms.Length; i++)
                 {
-                    if (ya[i].tag == "Res_Point")
+                    if (tPropTransforms[i].tag == "Res_Point")
                     {
-                        resPoint = ya[i].gameObject;
+                        resPoint = tPropTransforms[i].gameObject;
                     }
                 }
 
@@ -1354,7 +1352,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 if (tDressItemData is TallenorDressStyleCategoryItemData)
                 {
                     TallenorDressStyleCategoryItemData tDressStyleData = (TallenorDressStyleCategoryItemData)tDressItemData;
-                    TallenorDressStyleItemInfo tStyleItemInfo = ((TallenorDressStyleCategoryItemData)tDressItemData).StyleItemInfo; // tStyleItem.StyleItemInfo;
+                    TallenorDressStyleItemInfo tStyleItemInfo = tDressStyleData.StyleItemInfo;
                     // An item is locked only when its pack is locked and it has not been unlocked
                     // by a rewarded ad.
                     iconButton.Locked = mDressAssetManager.DressModelPackIsLocked(tStyleItemInfo.modelPack) && !mDressController.DressItemIsRewardUnlocked(tDressStyleData.StyleItemInfo.modelItem);
@@ -1719,7 +1717,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 if (tIconItemData is TallenorDressStyleCategoryItemData)
                 {
                     TallenorDressStyleCategoryItemData tDressStyleData = (TallenorDressStyleCategoryItemData)tIconItemData;
-                    TallenorDressStyleItemInfo tStyleItemInfo = ((TallenorDressStyleCategoryItemData)tIconItemData).StyleItemInfo; // tStyleItem.StyleItemInfo;
+                    TallenorDressStyleItemInfo tStyleItemInfo = tDressStyleData.StyleItemInfo;
                     tButtonItem.Selected = mDressController.StyleItemIsDressed(tIconItemData.itemInfo.name);
 
                     #region 切换服装过程反馈
@@ -1730,18 +1728,17 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                         if (mData.DressUICategoryAllowMakeup(mCurrItemDataName))
                         {
-                            int ind = mData.GetDressMakeUpIndex(mCurrItemDataName);
-                            SwitchMakeupStep(ind);
+                            SwitchMakeupStep(mData.GetDressMakeUpIndex(mCurrItemDataName));
                             if (!mData.DressUICategoryAllowOnceMakeup(mCurrItemDataName))
                             {
                                 resTarget = TallenorGlobalDefs.AddChild(mPropRootTrans.gameObject, Resources.Load(mData.GetDressMakeUpPropName(pUICategoryData.Name)) as GameObject);
                                 resTarget.transform.localPosition = new Vector3(-0.2f, 0f, 0f);
-                                var ya = resTarget.GetComponentsInChildren<Transform>();
-                                for (int i = 0; i < ya.Length; i++)
+                                var tPropTransforms = resTarget.GetComponentsInChildren<Transform>();
+                                for (int i = 0; i < tPropTransforms.Length; i++)
                                 {
-                                    if (ya[i].tag == "Res_Point")
+                                    if (tPropTransforms[i].tag == "Res_Point")
                                     {
-                                        resPoint = ya[i].gameObject;
+                                        resPoint = tPropTransforms[i].gameObject;
                                     }
                                 }
                                 Vector3[] t_path = { new Vector3(-0.2f, 0f, 0f), new Vector3(-0.06f, -0.018f, 0f) };
@@ -1773,7 +1770,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 tButtonObject.name = (tButtonItem.Locked ? String.Empty : "_") + tIconItemData.itemInfo.name;
                 //button size
                 BoxCollider t_collider = tButtonItem.gameObject.GetComponent<BoxCollider>();
-                t_collider.center = new Vector3(0, 0, 0);
+                t_collider.center = Vector3.zero;
                 // Fixed hit area for every icon button, whatever prefab is used.
                 t_collider.size = new Vector3(200, 114, 0);
 
@@ -1796,7 +1793,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
             if (pUICategoryData.IsNew)
             {
                 // determine the lines first
-                int tLinesCount = (tIconItemDatas.Count + tGrid.maxPerLine - 1) / tGrid.maxPerLine; ;
+                int tLinesCount = (tIconItemDatas.Count + tGrid.maxPerLine - 1) / tGrid.maxPerLine;
                 float tVerticalOffset = tLinesCount * tGrid.cellHeight;
                 pUIPanel.transform.localPosition += new Vector3(0f, tVerticalOffset, 0f);
                 pUIPanel.clipOffset -= new Vector2(0f, tVerticalOffset);
@@ -2188,8 +2185,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
                 // is true.
                 TallenorDressModelPackBundleRefData packBundleData = mCurStyleItemData.linkedModelPackBundleData;
                 var materialInfo = mCurStyleItemData.linkedModelItemInfo.materialInfos[0];
-                var patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
-                mCurrMakeupStepData.patternMask = patternMask;
+                mCurrMakeupStepData.patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
                 mCurrMakeupStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case 1:
@@ -2201,8 +2197,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                packBundleData = mCurStyleItemData.linkedModelPackBundleData;
                 materialInfo = mCurStyleItemData.linkedModelItemInfo.materialInfos[0];
-                 patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
-                mCurrMakeupStepData.patternMask = patternMask;
+                mCurrMakeupStepData.patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
                 mCurrMakeupStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case 2:
@@ -2214,8 +2209,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                  packBundleData = mCurStyleItemData.linkedModelPackBundleData;
                  materialInfo = mCurStyleItemData.linkedModelItemInfo.materialInfos[0];
-                 patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
-                mCurrMakeupStepData.patternMask = patternMask;
+                mCurrMakeupStepData.patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
                 mCurrMakeupStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case 3:
@@ -2227,8 +2221,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                  packBundleData = mCurStyleItemData.linkedModelPackBundleData;
                  materialInfo = mCurStyleItemData.linkedModelItemInfo.materialInfos[0];
-                 patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
-                mCurrMakeupStepData.patternMask = patternMask;
+                mCurrMakeupStepData.patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
                 mCurrMakeupStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
             case 4:
@@ -2240,8 +2233,7 @@ public class GameMakeUpSceneManager : GameSceneManagerBase
 
                  packBundleData = mCurStyleItemData.linkedModelPackBundleData;
                  materialInfo = mCurStyleItemData.linkedModelItemInfo.materialInfos[0];
-                 patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
-                mCurrMakeupStepData.patternMask = patternMask;
+                mCurrMakeupStepData.patternMask = (Texture2D)packBundleData.UseTexture(materialInfo.commonPropertyInfo.textures[0]);
 
                 mCurrMakeupStepData.patternFillMode = TallenorMakeupPattern.FillMode.CanvasArea;
                 break;
