@@ -42,7 +42,7 @@ public class DanceSceneButtonClick : DanceSceneButton {
 		//如果是女主，则将玩家点击区域框删除，并且设置图片
 		if(mIsCanClick == false)
 		{
-			this.gameObject.GetComponent<BoxCollider>().size = new Vector3(0,0,0);
+			this.gameObject.GetComponent<BoxCollider>().size = Vector3.zero;
 			UISprite pUISprite =  this.GetComponent<UISprite>();
 			pUISprite.spriteName = "unclick";
 		}
@@ -69,7 +69,7 @@ public class DanceSceneButtonClick : DanceSceneButton {
 			//发送分数
 			sendOnceScore(mOnceScore);
 			//关掉碰撞盒
-			this.gameObject.GetComponent<BoxCollider>().size = new Vector3(0,0,0);
+			this.gameObject.GetComponent<BoxCollider>().size = Vector3.zero;
 			StartCoroutine(showMissEffect());
 		}
 	}
@@ -99,7 +99,7 @@ public class DanceSceneButtonClick : DanceSceneButton {
 			return;
 		
 		//直接把碰撞盒去掉，然后进行分数判定
-		this.gameObject.GetComponent<BoxCollider>().size = new Vector3(0,0,0);
+		this.gameObject.GetComponent<BoxCollider>().size = Vector3.zero;
 		GameObject tClickEffects = this.transform.FindChild("ClickEffects").gameObject;
 		// The child's scale marks the timing, with the best score in the middle band: 0.5 gives 3,
 		// 0.8 gives 2, 1.2 gives 1, 0.25 gives 2, 0.1 gives 1, and a negative scale gives 0.

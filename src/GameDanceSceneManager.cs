@@ -214,9 +214,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
     /// <summary>
     /// Start as 0, 1 and 2 to match the initial order of the name labels in the ranking panel.
     /// </summary>
-    private int tFristIndex = 0;
-    private int tScondIndex = 1;
-    private int tThirdIndex = 2;
+    private int mFirstIndex = 0;
+    private int mSecondIndex = 1;
+    private int mThirdIndex = 2;
 
     private GameObject mDance1ScoreTotalObj;
     private GameObject mTallenorScoreTotalObj;
@@ -476,7 +476,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
             // Rival x positions: i = 1 gives 0.45 and i = 2 gives -0.45, either side of the
             // player. Their name tags use the same x.
             float tDis = 1.35f - i * 0.9f;
-            GameObject tRoleTemp = Instantiate(mDollPrefab as UnityEngine.Object, new Vector3(tDis, 0f, 0f), Quaternion.identity) as GameObject;
+            GameObject tRoleTemp = Instantiate(mDollPrefab, new Vector3(tDis, 0f, 0f), Quaternion.identity) as GameObject;
             Debug.LogWarning("roleTemp name is:" + tRoleTemp.name);
             tRoleTemp.name = "stooge " + i;
             mAnimFlowRoles[i] = new TallenorAnimationFlowRole(tRoleTemp, "stooge");
@@ -524,7 +524,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
         {
             // Indices 1 and 2 are the rivals instantiated in InitContent. Index 0 is the shared
             // player character, which is only reset below.
-            for (int i = 1; i < 3; i++)
+            for (int i = 1; i < mDancerNumber; i++)
             {
                 if (TallenorDressController.SharedController != null)
                 {
@@ -1037,14 +1037,14 @@ public class GameDanceSceneManager : GameSceneManagerBase
     /// </summary>
     private Vector3 MainCameraWordPosToUiCameraWordPos(Vector3 pPosition, float pPlus)
     {
-        Vector3 tHall = mMainCamera.WorldToScreenPoint(pPosition);
+        Vector3 tScreenPos = mMainCamera.WorldToScreenPoint(pPosition);
 
-        tHall.y = 0;
-        tHall.z = 0;
+        tScreenPos.y = 0;
+        tScreenPos.z = 0;
         Camera camera = mMainController.SceneUIRootTrans.GetComponent<Camera>();
-        Vector3 mOffSet = camera.ScreenToWorldPoint(tHall);
-        mOffSet.y = 0;
-        return mOffSet;
+        Vector3 tUiWorldPos = camera.ScreenToWorldPoint(tScreenPos);
+        tUiWorldPos.y = 0;
+        return tUiWorldPos;
     }
 
     private void initDanceData()
@@ -1079,10 +1079,10 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
         mDancePositionObj = GameObject.FindWithTag("DanceButtonPos");
         TallenorDanceDataManager danceDatas = new TallenorDanceDataManager();
-        string danceStr = Path.Combine(Application.streamingAssetsPath, mDanceBtnStr);
+        string dancePath = Path.Combine(Application.streamingAssetsPath, mDanceBtnStr);
         // Loads the chart chosen in the difficulty popup. TryAgain reloads the same file because
         // mDanceBtnStr keeps the last choice.
-        StartCoroutine(danceDatas.DownloadDanceData(danceStr, DanceDataDownloadFinished));
+        StartCoroutine(danceDatas.DownloadDanceData(dancePath, DanceDataDownloadFinished));
     }
 
     private void DanceDataDownloadFinished(TallenorDanceButtonIndexData pIndexData)
@@ -1176,62 +1176,62 @@ public class GameDanceSceneManager : GameSceneManagerBase
         mDancerScores[2] += tNum > 0 ? tNum : 0;
         mDancer2ScoreLabel.text = mDancerScores[2].ToString();
 
-        // Live ranking using the same wrap-around comparison as the final ranking. tFristIndex,
-        // tScondIndex and tThirdIndex record which label holds each slot, so a label is tweened
+        // Live ranking using the same wrap-around comparison as the final ranking. mFirstIndex,
+        // mSecondIndex and mThirdIndex record which label holds each slot, so a label is tweened
         // only when its slot changes. The slots sit at local y 48, -9 and -64.
         for (int i = 0; i < mDancerScores.Length; i++)
         {
             if (mDancerScores[i % mDancerScores.Length] >= mDancerScores[(i + 1) % mDancerScores.Length] && mDancerScores[i % mDancerScores.Length] >= mDancerScores[(i + 2) % mDancerScores.Length])
             {
-                if (tFristIndex != i % mDancerScores.Length)
+                if (mFirstIndex != i % mDancerScores.Length)
                 {
                     if (TallenorGlobalDefs.Settings_MusicIsOn)
                     {
-                        mDanceScoreObj[tFristIndex].GetComponent<AudioSource>().Play();
+                        mDanceScoreObj[mFirstIndex].GetComponent<AudioSource>().Play();
                     }
-                    tFristIndex = i % mDancerScores.Length;
-                    iTween.MoveTo(mDanceScoreObj[tFristIndex], iTween.Hash("position", new Vector3(-5, 48, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
+                    mFirstIndex = i % mDancerScores.Length;
+                    iTween.MoveTo(mDanceScoreObj[mFirstIndex], iTween.Hash("position", new Vector3(-5, 48, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
                 }
                 if (mDancerScores[(i + 1) % mDancerScores.Length] >= mDancerScores[(i + 2) % mDancerScores.Length])
                 {
-                    if (tScondIndex != (i + 1) % mDancerScores.Length)
+                    if (mSecondIndex != (i + 1) % mDancerScores.Length)
                     {
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
                         {
-                            mDanceScoreObj[tFristIndex].GetComponent<AudioSource>().Play();
+                            mDanceScoreObj[mFirstIndex].GetComponent<AudioSource>().Play();
                         }
-                        tScondIndex = (i + 1) % mDancerScores.Length;
-                        iTween.MoveTo(mDanceScoreObj[tScondIndex], iTween.Hash("position", new Vector3(-5, -9, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
+                        mSecondIndex = (i + 1) % mDancerScores.Length;
+                        iTween.MoveTo(mDanceScoreObj[mSecondIndex], iTween.Hash("position", new Vector3(-5, -9, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
                     }
-                    if (tThirdIndex != (i + 2) % mDancerScores.Length)
+                    if (mThirdIndex != (i + 2) % mDancerScores.Length)
                     {
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
                         {
-                            mDanceScoreObj[tFristIndex].GetComponent<AudioSource>().Play();
+                            mDanceScoreObj[mFirstIndex].GetComponent<AudioSource>().Play();
                         }
-                        tThirdIndex = (i + 2) % mDancerScores.Length;
-                        iTween.MoveTo(mDanceScoreObj[tThirdIndex], iTween.Hash("position", new Vector3(-5, -64, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
+                        mThirdIndex = (i + 2) % mDancerScores.Length;
+                        iTween.MoveTo(mDanceScoreObj[mThirdIndex], iTween.Hash("position", new Vector3(-5, -64, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
                     }
                 }
                 else
                 {
-                    if (tScondIndex != (i + 2) % mDancerScores.Length)
+                    if (mSecondIndex != (i + 2) % mDancerScores.Length)
                     {
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
                         {
-                            mDanceScoreObj[tFristIndex].GetComponent<AudioSource>().Play();
+                            mDanceScoreObj[mFirstIndex].GetComponent<AudioSource>().Play();
                         }
-                        tScondIndex = (i + 2) % mDancerScores.Length;
-                        iTween.MoveTo(mDanceScoreObj[tScondIndex], iTween.Hash("position", new Vector3(-5, -9, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
+                        mSecondIndex = (i + 2) % mDancerScores.Length;
+                        iTween.MoveTo(mDanceScoreObj[mSecondIndex], iTween.Hash("position", new Vector3(-5, -9, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
                     }
-                    if (tThirdIndex != (i + 1) % mDancerScores.Length)
+                    if (mThirdIndex != (i + 1) % mDancerScores.Length)
                     {
                         if (TallenorGlobalDefs.Settings_MusicIsOn)
                         {
-                            mDanceScoreObj[tFristIndex].GetComponent<AudioSource>().Play();
+                            mDanceScoreObj[mFirstIndex].GetComponent<AudioSource>().Play();
                         }
-                        tThirdIndex = (i + 1) % mDancerScores.Length;
-                        iTween.MoveTo(mDanceScoreObj[tThirdIndex], iTween.Hash("position", new Vector3(-5, -64, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
+                        mThirdIndex = (i + 1) % mDancerScores.Length;
+                        iTween.MoveTo(mDanceScoreObj[mThirdIndex], iTween.Hash("position", new Vector3(-5, -64, 0), "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.easeInOutElastic));
                     }
                 }
             }
@@ -1255,11 +1255,11 @@ public class GameDanceSceneManager : GameSceneManagerBase
         mPauseDance = this.mUiRootTrans.GetComponentInChildren<GameUISwitchSpriteIDButton>();
         mPauseDance.onWidgetClicked += OnSwitchSpriteButtonClicked;
         mPauseDance.onWidgetPressed += OnSwitchSpriteButtonPressed;
-        GameUISpriteIDButton[] tRingButtons = this.mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
-        for (int i = 0; i < tRingButtons.Length; i++)
+        GameUISpriteIDButton[] tSpriteButtons = this.mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
+        for (int i = 0; i < tSpriteButtons.Length; i++)
         {
-            tRingButtons[i].onWidgetClicked += OnSpriteButtonClicked;
-            tRingButtons[i].onWidgetPressed += OnSpriteButtonPressed;
+            tSpriteButtons[i].onWidgetClicked += OnSpriteButtonClicked;
+            tSpriteButtons[i].onWidgetPressed += OnSpriteButtonPressed;
         }
 
         // GameObject.Find also finds only active objects, so the popups are found first and hidden
@@ -1302,20 +1302,19 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
         if (mEnvironmentRootObj != null)
         {
-            bool tNotNeedPlay = !TallenorGlobalDefs.Settings_MusicIsOn;
-            if (tNotNeedPlay)
+            if (!TallenorGlobalDefs.Settings_MusicIsOn)
             {
-                AudioSource[] tEnvironemtnMansions = mEnvironmentRootObj.GetComponentsInChildren<AudioSource>();
-                if (tEnvironemtnMansions != null)
+                AudioSource[] tEnvironmentAudios = mEnvironmentRootObj.GetComponentsInChildren<AudioSource>();
+                if (tEnvironmentAudios != null)
                 {
-                    for (int i = 0; i < tEnvironemtnMansions.Length; i++)
+                    for (int i = 0; i < tEnvironmentAudios.Length; i++)
                     {
-                        AudioSource tEnvironmentMansion = tEnvironemtnMansions[i];
+                        AudioSource tEnvironmentAudio = tEnvironmentAudios[i];
                         // Only play-on-awake sources are stopped, because those start by
                         // themselves.
-                        if (tEnvironmentMansion.playOnAwake)
+                        if (tEnvironmentAudio.playOnAwake)
                         {
-                            tEnvironmentMansion.Stop();
+                            tEnvironmentAudio.Stop();
                         }
                     }
                 }
@@ -1332,7 +1331,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
         iTween.MoveTo(mPauseDance.gameObject, iTween.Hash("position", new Vector3(67, mPauseDance.transform.localPosition.y, mPauseDance.transform.localPosition.z), "islocal", true, "time", 0.2f, "easetype", iTween.EaseType.easeInOutElastic));
 
         // Per-dancer index into mCurDanceOrder of the next clip to play. It is fresh for each run.
-        int[] tCurDanceOrderNumber = new int[3];
+        int[] tCurDanceOrderNumber = new int[mDancerNumber];
         // Setup runs only after DanceDataDownloadFinished has cleared mIsDancing, which it does
         // before every run. All one-shot flags and counters therefore start fresh.
         if (!mIsDancing)
@@ -1421,11 +1420,9 @@ public class GameDanceSceneManager : GameSceneManagerBase
                 }
             }
 
-            Vector3 pTempMovePosition = mCameraDancePosTrans.position;
-            iTween.MoveUpdate(mMainCamera.gameObject, pTempMovePosition, 0.1f);
+            iTween.MoveUpdate(mMainCamera.gameObject, mCameraDancePosTrans.position, 0.1f);
 
-            Vector3 pTempFocusPosition = mCameraDanceFocusTrans.position;
-            iTween.LookUpdate(mMainCamera.gameObject, pTempFocusPosition, 0.1f);
+            iTween.LookUpdate(mMainCamera.gameObject, mCameraDanceFocusTrans.position, 0.1f);
             // Each button entry spawns one second before its ShowTime, measured from
             // mStartDanceTime. Several entries can spawn in one pass when a frame runs long.
             // Time.time does not advance while Time.timeScale is 0, so the schedule holds during
@@ -2031,7 +2028,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
     {
         mBackground2.SetActive(true);
         mHall.SetActive(false);
-        Color mBackground2Color = mBackground2.GetComponent<Renderer>().materials[1].color;
+        Color tBackground2Color = mBackground2.GetComponent<Renderer>().materials[1].color;
         bool tAdd = true;
 
         mBackground.SetActive(true);
@@ -2041,18 +2038,18 @@ public class GameDanceSceneManager : GameSceneManagerBase
         {
             if (tAdd)
             {
-                mBackground2Color.a = mBackground2Color.a + 0.025f;
-                mBackground2.GetComponent<Renderer>().materials[1].color = mBackground2Color;
-                if (mBackground2Color.a >= 1)
+                tBackground2Color.a = tBackground2Color.a + 0.025f;
+                mBackground2.GetComponent<Renderer>().materials[1].color = tBackground2Color;
+                if (tBackground2Color.a >= 1)
                 {
                     tAdd = false;
                 }
             }
             else
             {
-                mBackground2Color.a = mBackground2Color.a - 0.025f;
-                mBackground2.GetComponent<Renderer>().materials[1].color = mBackground2Color;
-                if (mBackground2Color.a <= 0)
+                tBackground2Color.a = tBackground2Color.a - 0.025f;
+                mBackground2.GetComponent<Renderer>().materials[1].color = tBackground2Color;
+                if (tBackground2Color.a <= 0)
                 {
                     tAdd = true;
                 }
@@ -2211,11 +2208,11 @@ public class GameDanceSceneManager : GameSceneManagerBase
         mDanceTutorialObj = GameMainController.SharedController.ScreenRootTrans.gameObject.AddChild(mPopupDanceTutorial);
         iTween.ScaleFrom(mDanceTutorialObj, iTween.Hash("scale", Vector3.one * 0.01f, "time", 1.0f, "easetype", iTween.EaseType.easeOutBack));
 
-        GameUISpriteIDButton[] tRingButtons = mDanceTutorialObj.GetComponentsInChildren<GameUISpriteIDButton>();
-        for (int i = 0; i < tRingButtons.Length; i++)
+        GameUISpriteIDButton[] tSpriteButtons = mDanceTutorialObj.GetComponentsInChildren<GameUISpriteIDButton>();
+        for (int i = 0; i < tSpriteButtons.Length; i++)
         {
-            tRingButtons[i].onWidgetClicked += OnSpriteButtonClicked;
-            tRingButtons[i].onWidgetPressed += OnSpriteButtonPressed;
+            tSpriteButtons[i].onWidgetClicked += OnSpriteButtonClicked;
+            tSpriteButtons[i].onWidgetPressed += OnSpriteButtonPressed;
         }
 
         if (mGameMainController != null)
@@ -2237,7 +2234,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
         if (mGameMainController != null)
         {
-            mGameMainController.ScreenFadeMask(new Color(0f, 0f, 0f, 0f), 0f);
+            mGameMainController.ScreenFadeMask(Color.clear, 0f);
             (mGameMainController.MainScreenMask.gameObject.GetComponent<BoxCollider>()).enabled = false;
         }
     }
@@ -2258,11 +2255,11 @@ public class GameDanceSceneManager : GameSceneManagerBase
         mDancePauseObj = GameMainController.SharedController.ScreenRootTrans.gameObject.AddChild(mPopupDancePause);
         iTween.ScaleFrom(mDancePauseObj, iTween.Hash("scale", Vector3.one * 0.01f, "time", 1.0f, "easetype", iTween.EaseType.easeOutBounce, "ignoretimescale", true));
 
-        GameUISpriteIDButton[] tRingButtons = mDancePauseObj.GetComponentsInChildren<GameUISpriteIDButton>();
-        for (int i = 0; i < tRingButtons.Length; i++)
+        GameUISpriteIDButton[] tSpriteButtons = mDancePauseObj.GetComponentsInChildren<GameUISpriteIDButton>();
+        for (int i = 0; i < tSpriteButtons.Length; i++)
         {
-            tRingButtons[i].onWidgetClicked += OnSpriteButtonClicked;
-            tRingButtons[i].onWidgetPressed += OnSpriteButtonPressed;
+            tSpriteButtons[i].onWidgetClicked += OnSpriteButtonClicked;
+            tSpriteButtons[i].onWidgetPressed += OnSpriteButtonPressed;
         }
 
         if (mGameMainController != null)
@@ -2286,7 +2283,7 @@ public class GameDanceSceneManager : GameSceneManagerBase
 
         if (mGameMainController != null)
         {
-            mGameMainController.ScreenFadeMask(new Color(0f, 0f, 0f, 0f), 0f);
+            mGameMainController.ScreenFadeMask(Color.clear, 0f);
             (mGameMainController.MainScreenMask.gameObject.GetComponent<BoxCollider>()).enabled = false;
         }
     }
