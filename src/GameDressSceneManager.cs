@@ -237,7 +237,7 @@ public class GameDressSceneManager : GameSceneManagerBase
         if (mCharacterRootTrans != null)
         {
             mCharacterRootTrans.transform.localPosition = new Vector3(0.0f, -0.05f, 0);
-            mCharacterRootTrans.transform.localScale = new Vector3(1,1,1);
+            mCharacterRootTrans.transform.localScale = Vector3.one;
             mCharacterAutoYaw = mCharacterRootTrans.GetComponent<WindowAutoYaw>();
             Debug.Log(mCharacterAutoYaw);
             if(mCharacterAutoYaw != null){
@@ -1733,7 +1733,7 @@ public class GameDressSceneManager : GameSceneManagerBase
         if(!mStickEffectClone){
             mStickEffectClone = mStickBone.AddChild( StickEffect);
         }
-        mStickEffectClone.transform.localPosition = new Vector3( 0, 0, 0);
+        mStickEffectClone.transform.localPosition = Vector3.zero;
         mStickEffectClone.GetComponentInChildren<ParticleSystem>().Play();
 
         var tempCharacterAnimClip = mCharacterTrans.GetComponent<Animation>().GetClip(mData.mCharacterOnStickAppear.AnimName);

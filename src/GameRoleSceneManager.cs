@@ -115,8 +115,8 @@ public class GameRoleSceneManager : GameSceneManagerBase{
             Debug.LogError("Background image is not set!!!");
 
         base.InitBackground ();
-        mLeftBgTexture = GenerateMirrorBackgroundUiTexture(new Vector3(1, 1, 1), 0, true, backgroundResourceName);
-        mRightBgTexture = GenerateMirrorBackgroundUiTexture(new Vector3(1, 1, 1), 0, false, backgroundResourceName);
+        mLeftBgTexture = GenerateMirrorBackgroundUiTexture(Vector3.one, 0, true, backgroundResourceName);
+        mRightBgTexture = GenerateMirrorBackgroundUiTexture(Vector3.one, 0, false, backgroundResourceName);
     }
 
     protected override void CleanBackground () {
@@ -172,7 +172,7 @@ public class GameRoleSceneManager : GameSceneManagerBase{
 
         if(mCharacterRootTrans != null) {
             mCharacterRootTrans.transform.position = Vector3.zero;
-            mCharacterRootTrans.transform.localScale = new Vector3(1, 1, 1);
+            mCharacterRootTrans.transform.localScale = Vector3.one;
             mCharacterRootTrans.gameObject.SetActive(false );
         }
 
@@ -583,7 +583,7 @@ public class GameRoleSceneManager : GameSceneManagerBase{
         Color tSpriteColor;
         if (pStatus)
         {
-            tSpriteColor = new Color(1, 1, 1, 1);
+            tSpriteColor = Color.white;
         }
         else
         {

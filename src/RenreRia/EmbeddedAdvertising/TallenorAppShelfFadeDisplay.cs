@@ -87,7 +87,7 @@ namespace RenreRia.EmbeddedAdvertising
 			if ( pIsClear )
 			{
 				pTweenColor.duration = 0.25f;
-				pTweenColor.from = new Color( 1, 1, 1, 1 );
+				pTweenColor.from = Color.white;
 				pTweenColor.to = new Color( 1, 1, 1, 0 );
 				
 				pTweenColor.Play( true );
@@ -96,7 +96,7 @@ namespace RenreRia.EmbeddedAdvertising
 			{
 				pTweenColor.duration = 0.25f;
 				pTweenColor.from = new Color( 1, 1, 1, 0 );
-				pTweenColor.to = new Color( 1, 1, 1, 1 );
+				pTweenColor.to = Color.white;
 				pTweenColor.Play( true );
 			}
 			
