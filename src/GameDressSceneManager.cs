@@ -845,7 +845,7 @@ public class GameDressSceneManager : GameSceneManagerBase
             return;
         }
 
-        if ((object)iconItem.ItemData is TallenorDressStyleCategoryItemData)
+        if (iconItem.ItemData is TallenorDressStyleCategoryItemData)
         {
             var styleItemData = (TallenorDressStyleCategoryItemData)(iconItem.ItemData);
             var itemName = iconItem.name;
@@ -898,7 +898,7 @@ public class GameDressSceneManager : GameSceneManagerBase
 
             this.mPlayStatus = PlayStatus.DressPrepare;
         }
-        else if ((object)iconItem.ItemData is TallenorDressSkinCategoryItemData)
+        else if (iconItem.ItemData is TallenorDressSkinCategoryItemData)
         {
             var skinItemData = (TallenorDressSkinCategoryItemData)(iconItem.ItemData);
             if ( mDressController.StyleItemIsSkinned(skinItemData.SkinItemInfo.name)) { return; }
@@ -921,9 +921,9 @@ public class GameDressSceneManager : GameSceneManagerBase
                 var tempIconItems = tempGrid.GetComponentsInChildren<GameUIDressIconSpriteButton>();
                 foreach (var tempIconItem in tempIconItems) {
                     var tempData = tempIconItem.ItemData;
-                    if ((object)tempData is TallenorDressStyleCategoryItemData) {
+                    if (tempData is TallenorDressStyleCategoryItemData) {
                         var tempStyleCategoryData = (TallenorDressStyleCategoryItemData)tempData;
-                        var tempInfo = ((TallenorDressStyleCategoryItemData)(tempData)).StyleItemInfo;
+                        var tempInfo = tempStyleCategoryData.StyleItemInfo;
 
                         tempIconItem.Locked = mDressAssetManager.DressModelPackIsLocked(tempInfo.modelPack) && !mDressController.DressItemIsRewardUnlocked(tempStyleCategoryData.StyleItemInfo.modelItem);
                     }
@@ -1176,7 +1176,7 @@ public class GameDressSceneManager : GameSceneManagerBase
                 if (tempCategoryItemData is TallenorDressStyleCategoryItemData)
                 {
                     var tempStyleItemCategoryData = (TallenorDressStyleCategoryItemData)tempCategoryItemData;
-                    var tempStyleItemInfo = ((TallenorDressStyleCategoryItemData)tempCategoryItemData).StyleItemInfo;
+                    var tempStyleItemInfo = tempStyleItemCategoryData.StyleItemInfo;
                     tempIconItem.Selected = mDressController.StyleItemIsDressed(tempCategoryItemData.itemInfo.name);
                     tempIconItem.Locked = mDressAssetManager.DressModelPackIsLocked(tempStyleItemInfo.modelPack) && !mDressController.DressItemIsRewardUnlocked(tempStyleItemCategoryData.StyleItemInfo.modelItem);
                     tempIconItem.IsNew = !tempIconItem.Locked && mDressAssetManager.DressStylePackIsItemNewUnlocked(tempStyleItemCategoryData.linkedIconPackBundleData.IconPackInfo, tempStyleItemInfo.id);
@@ -1219,12 +1219,12 @@ public class GameDressSceneManager : GameSceneManagerBase
             {
                 // Number of grid rows, rounded up. For example, 7 items at 3 per line gives 3
                 // rows. The panel offset is rows × cell height, the height of the content.
-                int hNum = (tempAllCompatibleIconItemDatas.Count + tempUIGrid.maxPerLine - 1) / tempUIGrid.maxPerLine;
-                float hh = hNum * tempUIGrid.cellHeight;
+                int tempLinesCount = (tempAllCompatibleIconItemDatas.Count + tempUIGrid.maxPerLine - 1) / tempUIGrid.maxPerLine;
+                float tempVerticalOffset = tempLinesCount * tempUIGrid.cellHeight;
                 // Moving the panel and shifting the clip offset by the same amount keeps the
                 // visible region in place while the content scrolls.
-                pUIPanel.transform.localPosition += new Vector3(0, hh, 0);
-                pUIPanel.clipOffset -= new Vector2(0, hh);
+                pUIPanel.transform.localPosition += new Vector3(0, tempVerticalOffset, 0);
+                pUIPanel.clipOffset -= new Vector2(0, tempVerticalOffset);
             }
         }
 
@@ -1572,7 +1572,7 @@ public class GameDressSceneManager : GameSceneManagerBase
     {
         if (this.mCurrUICategoryData == null) { return; }
 
-        if ((object)this.mCurrUICategoryData is TallenorUIDressStyleCategoryData)
+        if (this.mCurrUICategoryData is TallenorUIDressStyleCategoryData)
         {
             var tempCategory = this.mCurrUICategoryData.Categories[0];
             var tempInfo = mDressAssetManager.GetDressCategoryInfo(tempCategory);
