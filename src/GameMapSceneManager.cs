@@ -86,21 +86,21 @@ public class GameMapSceneManager : GameSceneManagerBase
 
 
 
-		Transform tfBg = GameObject.Find ("BackGround").transform;
-		if (tfBg != null) {
-			Texture tbg = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<Texture> (backgroundResourceName);
+		Transform tBgTrans = GameObject.Find ("BackGround").transform;
+		if (tBgTrans != null) {
+			Texture tBgTexture = TallenorPlatformSpecialSettings.LoadResourceMatchDevice<Texture> (backgroundResourceName);
 
-			if (tbg != null) {
-				tfBg.GetComponent<UITexture> ().mainTexture = tbg;
+			if (tBgTexture != null) {
+				tBgTrans.GetComponent<UITexture> ().mainTexture = tBgTexture;
 
-				tfBg.GetComponent<UITexture> ().uvRect = new Rect (0, 0, 1, 1);
-				tfBg.GetComponent<UITexture> ().SetDimensions (1366, 768);
+				tBgTrans.GetComponent<UITexture> ().uvRect = new Rect (0, 0, 1, 1);
+				tBgTrans.GetComponent<UITexture> ().SetDimensions (1366, 768);
 			}
 		}
 
         mInvitationController = GetComponent<GameInvitationController>();
         mInvitationController.Init();
-        mInvitationController.onInvitationFinished += new GameInvitationController.OnInvitationFinished(OnInvitationFinished);
+        mInvitationController.onInvitationFinished += OnInvitationFinished;
 
         bool showLockFlag = false;
         GameUISpriteIDButton[] buttonItems = mUiRootTrans.GetComponentsInChildren<GameUISpriteIDButton>();
@@ -144,19 +144,19 @@ public class GameMapSceneManager : GameSceneManagerBase
                 break;
             case GameButtonId.Role_Plastic:
                 mSelectFaceButton = buttonItem.GetComponent<GameUISelectFaceButton>();
-                mSelectFaceButton.onSelectFacePopupFinished += new GameUISelectFaceButton.OnSelectFacePopupFinished(OnSelectFacePopupFinished);
+                mSelectFaceButton.onSelectFacePopupFinished += OnSelectFacePopupFinished;
                 break;
             }
             // Every map button, including the parent and terms buttons, routes clicks through
             // OnSpriteButtonClicked; CleanUI removes the same handlers.
-            buttonItem.onWidgetClicked += new System.Action<TallenorUIWidget<TallenorUISpriteButtonData> >(this.OnSpriteButtonClicked);
-            buttonItem.onWidgetPressed += new System.Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(this.OnSpriteButtonPressed);
+            buttonItem.onWidgetClicked += this.OnSpriteButtonClicked;
+            buttonItem.onWidgetPressed += this.OnSpriteButtonPressed;
         }
 
         mSceneTransPlayer = mUiRootTrans.GetComponentInChildren<TallenorUITransitionPlayer>();
         if (mSceneTransPlayer != null)
         {
-            mSceneTransPlayer.onUIAppeared += new System.Action<TallenorUITransitionPlayer>(OnSceneTransitionAppeared);
+            mSceneTransPlayer.onUIAppeared += OnSceneTransitionAppeared;
             mSceneTransPlayer.Appear();
         }
 
@@ -189,8 +189,8 @@ public class GameMapSceneManager : GameSceneManagerBase
 
             foreach (GameUISpriteIDButton buttonItem in buttonItems)
             {
-                buttonItem.onWidgetClicked -= new System.Action<TallenorUIWidget<TallenorUISpriteButtonData> >(this.OnSpriteButtonClicked);
-                buttonItem.onWidgetPressed -= new System.Action<TallenorUIWidget<TallenorUISpriteButtonData>, bool>(this.OnSpriteButtonPressed);
+                buttonItem.onWidgetClicked -= this.OnSpriteButtonClicked;
+                buttonItem.onWidgetPressed -= this.OnSpriteButtonPressed;
             }
         }
 
@@ -371,10 +371,10 @@ public class GameMapSceneManager : GameSceneManagerBase
 
     private void ShowLockFlag(GameUISpriteIDButton pButton, bool pShow)
     {
-        UISprite lobbyLogo = pButton.GetComponent<UISprite>();
-        if (lobbyLogo != null)
+        UISprite buttonSprite = pButton.GetComponent<UISprite>();
+        if (buttonSprite != null)
         {
-            string spriteName = lobbyLogo.spriteName;
+            string spriteName = buttonSprite.spriteName;
             if (pShow)
             {
                 // The check stops a second "_locked" from being added when the lock is refreshed
@@ -388,8 +388,8 @@ public class GameMapSceneManager : GameSceneManagerBase
             {
                 spriteName = spriteName.Replace("_locked", string.Empty);
             }
-            lobbyLogo.spriteName = spriteName;
-            lobbyLogo.MakePixelPerfect();
+            buttonSprite.spriteName = spriteName;
+            buttonSprite.MakePixelPerfect();
             // Stores the chosen sprite as the button's normal sprite so press and release keep the
             // lock state.
             pButton.contentData.normalSprite = spriteName;
@@ -491,11 +491,9 @@ public class GameMapSceneManager : GameSceneManagerBase
 
                 // Lerping from the current value with a growing factor gives an ease-out: most of
                 // the zoom happens early, and the last steps are small.
-                Vector3 scale = Vector3.Lerp(mSceneTransPlayer.transform.localScale, targetScale, passedTime / targetTime);
-                mSceneTransPlayer.transform.localScale = scale;
+                mSceneTransPlayer.transform.localScale = Vector3.Lerp(mSceneTransPlayer.transform.localScale, targetScale, passedTime / targetTime);
 
-                Vector3 pos = Vector3.Lerp(mSceneTransPlayer.transform.localPosition, targetPosition, passedTime / targetTime);
-                mSceneTransPlayer.transform.localPosition = pos;
+                mSceneTransPlayer.transform.localPosition = Vector3.Lerp(mSceneTransPlayer.transform.localPosition, targetPosition, passedTime / targetTime);
                 yield return new WaitForEndOfFrame();
             }
         }
@@ -653,12 +651,12 @@ public class GameMapSceneManager : GameSceneManagerBase
         {
         case ContinuousGesturePhase.Started:
             {
-                mHitPointPos = (Vector3)pDragGesture.Position;
+                mHitPointPos = pDragGesture.Position;
             }
             break;
         case ContinuousGesturePhase.Updated:
             {
-                Vector3 screenHitPointPos = (Vector3)pDragGesture.Position;
+                Vector3 screenHitPointPos = pDragGesture.Position;
                 // Offsets are taken between consecutive updates, not from the drag start, so the
                 // stored point must be refreshed on every update.
                 Vector3 offset = screenHitPointPos - mHitPointPos;
@@ -693,7 +691,7 @@ public class GameMapSceneManager : GameSceneManagerBase
         {
         case ContinuousGesturePhase.Started:
             {
-                mHitPointPos = (Vector3)pPinchGesture.Position;
+                mHitPointPos = pPinchGesture.Position;
             }
             break;
         case ContinuousGesturePhase.Updated:
@@ -704,7 +702,7 @@ public class GameMapSceneManager : GameSceneManagerBase
                 float deltaScale = mFingerGestureTrans.localScale.x * (1 + pPinchGesture.Delta * 0.002f);
                 deltaScale = Mathf.Clamp(deltaScale, 0.5f, 2.0f);
 
-                Vector3 screenHitPointPos = (Vector3)pPinchGesture.Position;
+                Vector3 screenHitPointPos = pPinchGesture.Position;
                 Vector3 offset = screenHitPointPos - mHitPointPos;
 
                 mHitPointPos = screenHitPointPos;
@@ -725,7 +723,6 @@ public class GameMapSceneManager : GameSceneManagerBase
 
     private void UpdateFingerGestureTransform(Vector3 pOffset, float pScale)
     {
-        Vector3 offset = pOffset;
         Camera cam = NGUITools.FindCameraForLayer(mFingerGestureTrans.gameObject.layer);
         // clamp
         float scale = Mathf.Max(pScale, mClampScaleX, mClampScaleY);
@@ -740,7 +737,7 @@ public class GameMapSceneManager : GameSceneManagerBase
         // The map may be dragged only until its edge meets the screen edge: the centre is clamped
         // to screen centre ± half the overhang. Example: 1366 px wide map at scale 1.2 on a 1024
         // px screen gives 1639 px, overhang 615, so x stays within 512 ± 307.
-        Vector3 fingerScreenPost = cam.WorldToScreenPoint(mFingerGestureTrans.position) + offset;
+        Vector3 fingerScreenPost = cam.WorldToScreenPoint(mFingerGestureTrans.position) + pOffset;
         fingerScreenPost.x = Mathf.Clamp(fingerScreenPost.x, adjustBottomScreenPost.x, adjustTopScreenPost.x);
         fingerScreenPost.y = Mathf.Clamp(fingerScreenPost.y, adjustBottomScreenPost.y, adjustTopScreenPost.y);
 
@@ -808,9 +805,9 @@ public class GameMapSceneManager : GameSceneManagerBase
 
     private void OnTutorialButtonClicked(TallenorUIWidget<TallenorUISpriteButtonData> pButton)
     {
-        IGameUIButtonIdentifier buttonId = pButton as IGameUIButtonIdentifier;
+        IGameUIButtonIdentifier button = pButton as IGameUIButtonIdentifier;
 
-        switch (buttonId.ButtonId)
+        switch (button.ButtonId)
         {
         case GameButtonId.Tutorial_GoDance:
             HideTutorial();
@@ -898,9 +895,9 @@ public class GameMapSceneManager : GameSceneManagerBase
 	{
 		// mRetausIsProcessing is set only if the prefab loaded, so Back handling falls through
 		// when it is missing.
-		GameObject tgo = Instantiate (Resources.Load ("common_retaus")) as GameObject;
-		if (tgo != null) {
-			mGameRetaus = tgo.GetComponent<GameRetaus>();
+		GameObject tRetausObj = Instantiate (Resources.Load ("common_retaus")) as GameObject;
+		if (tRetausObj != null) {
+			mGameRetaus = tRetausObj.GetComponent<GameRetaus>();
 			mGameRetaus.onRetausProcessFinished += OnRetausProcessFinished;
 			mRetausIsProcessing = true;
 		}

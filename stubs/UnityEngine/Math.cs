@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public static Vector2 operator - (Vector2 pA, Vector2 pB) { return new Vector2 (pA.x - pB.x, pA.y - pB.y); }
 
-		public static explicit operator Vector3 (Vector2 pV) { return new Vector3 (pV.x, pV.y, 0); }
+		public static implicit operator Vector3 (Vector2 pV) { return new Vector3 (pV.x, pV.y, 0); }
 
 		public override string ToString () { return "(" + x + ", " + y + ")"; }
 	}
