@@ -23,19 +23,19 @@ public class ChangeTextures : MonoBehaviour {
 			StartCoroutine(ChangeTexture());
 		}
 	}
-	private int i = 0;
+	private int mTextureIndex = 0;
 	private bool mTexturePaused = false;
 	
 	private IEnumerator ChangeTexture()
 	{
 		yield return new WaitForSeconds(mPauseTime);
 		//编号索引
-		i += 1;
-		if(i >= mTextures.Length)
+		mTextureIndex += 1;
+		if(mTextureIndex >= mTextures.Length)
 		{
-			i = 0;
+			mTextureIndex = 0;
 		}
-		this.GetComponent<Renderer>().material.SetTexture(mTextureName,mTextures[i]);
+		this.GetComponent<Renderer>().material.SetTexture(mTextureName,mTextures[mTextureIndex]);
 		if (mTexturePaused)
 		{
 			yield return new WaitForSeconds(mDelayTime);

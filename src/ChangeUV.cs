@@ -49,49 +49,49 @@ public class ChangeUV : MonoBehaviour {
 	
 	IEnumerator ChangeUv()
 	{
-		Vector2 pOffsetVec = this.GetComponent<Renderer>().material.mainTextureOffset;
-		float pOffsetX = 0;
-		float pOffsetY = 0;
+		Vector2 tOffsetVec = this.GetComponent<Renderer>().material.mainTextureOffset;
+		float tOffsetX = 0;
+		float tOffsetY = 0;
 		// Only the axis of mDirection keeps its value; the other axis is reset to 0 each step.
 		switch(mDirection)
 		{
 		case Direction.Up:
-			pOffsetY = pOffsetVec.y - Time.deltaTime*mSpeed;
+			tOffsetY = tOffsetVec.y - Time.deltaTime*mSpeed;
 			// Wrapping to the opposite edge counts as one finished scroll.
-			if(pOffsetY < 0)
+			if(tOffsetY < 0)
 			{
-				pOffsetY = 1;
+				tOffsetY = 1;
 				--mCurNumber;
 			}
 			break;
 		case Direction.Down:
-			pOffsetY = pOffsetVec.y+Time.deltaTime*mSpeed;
-			if(pOffsetY > 1)
+			tOffsetY = tOffsetVec.y+Time.deltaTime*mSpeed;
+			if(tOffsetY > 1)
 			{
-				pOffsetY = 0;
+				tOffsetY = 0;
 				--mCurNumber;
 			}
 			break;
 		case Direction.Left:
-			pOffsetX = pOffsetVec.x - Time.deltaTime*mSpeed;
-			if(pOffsetX < 0)
+			tOffsetX = tOffsetVec.x - Time.deltaTime*mSpeed;
+			if(tOffsetX < 0)
 			{
-				pOffsetX = 1;
+				tOffsetX = 1;
 				--mCurNumber;
 			}
 			break;
 		case Direction.Right:
-			pOffsetX = pOffsetVec.x+Time.deltaTime*mSpeed;
-			if(pOffsetX > 1)
+			tOffsetX = tOffsetVec.x+Time.deltaTime*mSpeed;
+			if(tOffsetX > 1)
 			{
-				pOffsetX = 0;
+				tOffsetX = 0;
 				--mCurNumber;
 			}
 			break;
 		}
-		pOffsetVec = new Vector2(pOffsetX,pOffsetY);
+		tOffsetVec = new Vector2(tOffsetX,tOffsetY);
 		
-		this.GetComponent<Renderer>().material.mainTextureOffset = pOffsetVec;
+		this.GetComponent<Renderer>().material.mainTextureOffset = tOffsetVec;
 		// After mUVNumber scrolls, Update starts no new steps until mUVPauseTime has passed.
 		if(mCurNumber <= 0)
 		{

@@ -36,15 +36,14 @@ public class DanceSceneButtonClick : DanceSceneButton {
 	/// </summary>
 	public void setButtonPosition(RenreRia.EmbeddedAdvertising.TallenorDanceOneButtonClickData pButtonData,bool canClick)
 	{
-		Vector3 pPos = new Vector3(pButtonData.ButtonPosX,pButtonData.ButtonPosY,this.transform.localPosition.z);
-		this.transform.localPosition = pPos;
+		this.transform.localPosition = new Vector3(pButtonData.ButtonPosX,pButtonData.ButtonPosY,this.transform.localPosition.z);
 		mIsCanClick = canClick;
 		//如果是女主，则将玩家点击区域框删除，并且设置图片
 		if(mIsCanClick == false)
 		{
 			this.gameObject.GetComponent<BoxCollider>().size = Vector3.zero;
-			UISprite pUISprite =  this.GetComponent<UISprite>();
-			pUISprite.spriteName = "unclick";
+			UISprite tUISprite =  this.GetComponent<UISprite>();
+			tUISprite.spriteName = "unclick";
 		}
 	}
 

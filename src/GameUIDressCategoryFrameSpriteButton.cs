@@ -42,11 +42,11 @@ public class GameUIDressCategoryFrameSpriteButton : TallenorUIFrameSpriteButton 
 		set {
 			mUICategoryData = value;
 
-			TallenorUIFrameSpriteButtonData mData = (TallenorUIFrameSpriteButtonData)mUICategoryData.UIItemData;
+			TallenorUIFrameSpriteButtonData tData = (TallenorUIFrameSpriteButtonData)mUICategoryData.UIItemData;
 			
-			contentData.sprite = mData.sprite;
-			contentData.frameNormalSprite = mData.frameNormalSprite;
-			contentData.frameSelectedSprite = mData.frameSelectedSprite;
+			contentData.sprite = tData.sprite;
+			contentData.frameNormalSprite = tData.frameNormalSprite;
+			contentData.frameSelectedSprite = tData.frameSelectedSprite;
 			
 			target.spriteName = contentData.sprite;
 			// Always starts with the normal frame, even if the button is currently selected.

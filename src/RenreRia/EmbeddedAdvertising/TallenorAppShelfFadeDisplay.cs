@@ -12,7 +12,7 @@ namespace RenreRia.EmbeddedAdvertising
 		
 		//for display
 		int _lastShownIconIndex = 0;
-		Texture2D _pNewTexture;
+		Texture2D _newTexture;
 		
 		void Start()
 		{
@@ -38,44 +38,40 @@ namespace RenreRia.EmbeddedAdvertising
 			if ( mIconUITexture == null )    yield break;
 			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == pNewTexture )     yield break;
 			
-			float pDurationTime = Random.Range( 1f, 3f );
-			yield return new WaitForSeconds( pDurationTime );
+			yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
 			
 			yield return StartCoroutine( ChangColor( true ) );
 			mIconUITexture.mainTexture = pNewTexture;
 			yield return StartCoroutine( ChangColor( false ) );
 			
-			pDurationTime = Random.Range( 1f, 3f );
-			yield return new WaitForSeconds( pDurationTime );
+			yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
 		}
 		
 		IEnumerator DisplayGameImage()
 		{
 			// GameIcons needs at least one texture, or this index throws. The index wraps after
 			// the last icon, so with 3 icons it runs 0,1,2,0.
-			_pNewTexture = GameIcons[ _lastShownIconIndex ];
+			_newTexture = GameIcons[ _lastShownIconIndex ];
 			_lastShownIconIndex ++;
 			if ( _lastShownIconIndex >= GameIcons.Length )		_lastShownIconIndex = 0;
 			
 			if ( mIconUITexture == null )    yield break;
 			// An icon already shown (set in the editor, or the only one) stays for a while, then
 			// the cycle goes on to the next.
-			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == _pNewTexture )
+			if ( mIconUITexture.mainTexture != null  &&  mIconUITexture.mainTexture == _newTexture )
 			{
 				yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
 				StartCoroutine( DisplayGameImage() );
 				yield break;
 			}
 			
-			float pDurationTime = Random.Range( 1f, 3f );
-			yield return new WaitForSeconds( pDurationTime );
+			yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
 			
 			yield return StartCoroutine( ChangColor( true ) );
-			mIconUITexture.mainTexture = _pNewTexture;
+			mIconUITexture.mainTexture = _newTexture;
 			yield return StartCoroutine( ChangColor( false ) );
 			
-			pDurationTime = Random.Range( 1f, 3f );
-			yield return new WaitForSeconds( pDurationTime );
+			yield return new WaitForSeconds( Random.Range( 1f, 3f ) );
 			
 			// Each pass takes 1–3 s, two 0.25 s fades and another 1–3 s, so 2.5–6.5 s in all.
 			StartCoroutine( DisplayGameImage() );
@@ -83,26 +79,26 @@ namespace RenreRia.EmbeddedAdvertising
 		
 		IEnumerator ChangColor( bool pIsClear )
 		{
-			TweenColor pTweenColor = gameObject.AddComponent<TweenColor>();
+			TweenColor tTweenColor = gameObject.AddComponent<TweenColor>();
 			if ( pIsClear )
 			{
-				pTweenColor.duration = 0.25f;
-				pTweenColor.from = Color.white;
-				pTweenColor.to = new Color( 1, 1, 1, 0 );
+				tTweenColor.duration = 0.25f;
+				tTweenColor.from = Color.white;
+				tTweenColor.to = new Color( 1, 1, 1, 0 );
 				
-				pTweenColor.Play( true );
+				tTweenColor.Play( true );
 			}
 			else
 			{
-				pTweenColor.duration = 0.25f;
-				pTweenColor.from = new Color( 1, 1, 1, 0 );
-				pTweenColor.to = Color.white;
-				pTweenColor.Play( true );
+				tTweenColor.duration = 0.25f;
+				tTweenColor.from = new Color( 1, 1, 1, 0 );
+				tTweenColor.to = Color.white;
+				tTweenColor.Play( true );
 			}
 			
 			// Matches the 0.25 s tween so the fade finishes before its component is removed.
 			yield return new WaitForSeconds( 0.25f );
-			Destroy( pTweenColor );
+			Destroy( tTweenColor );
 		}
 	}
 }
