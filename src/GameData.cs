@@ -94,7 +94,7 @@ public class GameData
 			p.LoadPurchaseStatus();
 		}
 		//============================
-		mIsFirstCheckNewVersion = mLoadedRecordVersion == RECORD_VERSION? false : true;
+		mIsFirstCheckNewVersion = mLoadedRecordVersion != RECORD_VERSION;
 	}
 	
 	public void SaveRecord(){
@@ -105,7 +105,7 @@ public class GameData
 	public bool RecordVersionIsChanged {
 		// This stays true for the whole run after an upgrade, because only the stored key is
 		// rewritten, never the loaded value.
-		get{return (mLoadedRecordVersion == RECORD_VERSION) == true? false : true;}
+		get{return mLoadedRecordVersion != RECORD_VERSION;}
 	}
 	
 	//是否为此次程序运行第一次检测需更新的数据

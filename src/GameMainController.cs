@@ -696,8 +696,8 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
 
         mSceneTransitionIsPlaying = true;
 
-        int mSceneTransitionNumber = 0;
-        UILabel mLabel = null;
+        int tSceneTransitionNumber = 0;
+        UILabel tLabel = null;
         // Low-end devices skip the animated loading screen and use a black screen fade with a
         // platform activity indicator instead.
         if (!TallenorPlatformSpecialSettings.IsLowEndDevice)
@@ -710,9 +710,9 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
             DontDestroyOnLoad(tTransitionObj);
             tTransitionAnims =
                 tTransitionObj.GetComponentsInChildren<Animation>();
-            mLabel = tTransitionObj.GetComponentInChildren<UILabel>();
+            tLabel = tTransitionObj.GetComponentInChildren<UILabel>();
 
-            mSceneTransitionNumber = 0;
+            tSceneTransitionNumber = 0;
             foreach (Animation tAnim in tTransitionAnims)
             {
                 tAnim.Play(tTransition.inAnimationName);
@@ -722,9 +722,9 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
                 // The in animation maps to 1..82%: normalizedTime 0 shows 1%, 0.5 shows 42%, and
                 // values past the end are clamped to 82 so the counter never claims the scene is
                 // loaded before it is.
-                mSceneTransitionNumber = (int)(1f + tTransitionAnims[0].GetComponent<Animation>()[tTransition.inAnimationName].normalizedTime * 83f);
-                if (mSceneTransitionNumber >= 82) mSceneTransitionNumber = 82;
-                mLabel.text = mSceneTransitionNumber + "%";
+                tSceneTransitionNumber = (int)(1f + tTransitionAnims[0].GetComponent<Animation>()[tTransition.inAnimationName].normalizedTime * 83f);
+                if (tSceneTransitionNumber >= 82) tSceneTransitionNumber = 82;
+                tLabel.text = tSceneTransitionNumber + "%";
 
                 yield return new WaitForEndOfFrame();
 
@@ -732,7 +732,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
                 {
                     // The exit waits for at least one reported percentage, so an animation that
                     // has not started yet on the first frame does not end the loop early.
-                    if (!tAnim.isPlaying && mSceneTransitionNumber >= 1)
+                    if (!tAnim.isPlaying && tSceneTransitionNumber >= 1)
                     {
                         tAnimsIsPlaying = false;
                     }
@@ -865,9 +865,9 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
             {
                 // The out animation continues the counter from 83%: normalizedTime 0.5 shows 93%
                 // and 1.0 shows 103%, clamped to 100.
-                mSceneTransitionNumber = (int)(83f + tTransitionAnims[0].GetComponent<Animation>()[tTransition.outAnimationName].normalizedTime * 20f);
-                if (mSceneTransitionNumber >= 100) mSceneTransitionNumber = 100;
-                mLabel.text = mSceneTransitionNumber + "%";
+                tSceneTransitionNumber = (int)(83f + tTransitionAnims[0].GetComponent<Animation>()[tTransition.outAnimationName].normalizedTime * 20f);
+                if (tSceneTransitionNumber >= 100) tSceneTransitionNumber = 100;
+                tLabel.text = tSceneTransitionNumber + "%";
 
                 yield return new WaitForEndOfFrame();
 
@@ -875,7 +875,7 @@ public class GameMainController : MonoBehaviour, ITallenorSceneManagerController
                 {
                     // Any one finished animation ends the wait once the counter has passed 83,
                     // matching the rule used for the in animation.
-                    if (!tAnim.isPlaying && mSceneTransitionNumber >= 83)
+                    if (!tAnim.isPlaying && tSceneTransitionNumber >= 83)
                     {
                         tAnimsIsPlaying = false;
                     }
