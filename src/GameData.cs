@@ -370,8 +370,8 @@ public class GameData
 	/// glasses.
 	/// </summary>
 	private void InitDressConfigurationInfos(){
-		TallenorDressAssetManager m = TallenorDressAssetManager.SharedManager;
-		m.AddUICategoryData(
+		TallenorDressAssetManager assetManager = TallenorDressAssetManager.SharedManager;
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Dress],
 				new TallenorUIFrameSpriteButtonData(
@@ -379,7 +379,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"dress"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Suit],
 				new TallenorUIFrameSpriteButtonData(
@@ -387,7 +387,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"suit"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Tops],
 				new TallenorUIFrameSpriteButtonData(
@@ -395,7 +395,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"tops"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Skirt],
 				new TallenorUIFrameSpriteButtonData(
@@ -403,7 +403,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"skirt"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Pants],
 				new TallenorUIFrameSpriteButtonData(
@@ -411,7 +411,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"pants"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Hair],
 				new TallenorUIFrameSpriteButtonData(
@@ -419,7 +419,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"hair"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Accessories],
 				new TallenorUIFrameSpriteButtonData(
@@ -427,7 +427,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"accessories"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Vmask],
 				new TallenorUIFrameSpriteButtonData(
@@ -435,7 +435,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"vmask","glasses"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Necklace],
 				new TallenorUIFrameSpriteButtonData(
@@ -443,7 +443,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"necklace","earrings"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Stockings],
 				new TallenorUIFrameSpriteButtonData(
@@ -451,7 +451,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"stockings"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Shoes],
 				new TallenorUIFrameSpriteButtonData(
@@ -459,7 +459,7 @@ public class GameData
 					"party_dressup_ui_tubiaoweixuanzhong",
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"shoes"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Dressup][GameDressSubCategory.Wings],
 				new TallenorUIFrameSpriteButtonData(
@@ -468,7 +468,7 @@ public class GameData
 					"party_dressup_ui_tubiaoxuanzhong"),
 				new string[]{"wings","fur", "glove"}));
 		//Add towel
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				"aaaaa",
 				new TallenorUIFrameSpriteButtonData(
@@ -478,7 +478,7 @@ public class GameData
 				new string[]{"towel"}));
 		
 		//
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyelash],
 				new TallenorUIFrameSpriteButtonData(
@@ -486,7 +486,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"eyelash"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyebrow],
 				new TallenorUIFrameSpriteButtonData(
@@ -494,7 +494,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"eyebrow"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.lipstick],
 				new TallenorUIFrameSpriteButtonData(
@@ -502,7 +502,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"lipstick"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.lip_gloss],
 				new TallenorUIFrameSpriteButtonData(
@@ -510,7 +510,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"lip_gloss"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.cheek],
 				new TallenorUIFrameSpriteButtonData(
@@ -518,7 +518,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"cheek"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyeshadow],
 				new TallenorUIFrameSpriteButtonData(
@@ -526,7 +526,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"eyeshadow"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyeliner],
 				new TallenorUIFrameSpriteButtonData(
@@ -534,7 +534,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"eyeliner"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.eyecolor],
 				new TallenorUIFrameSpriteButtonData(
@@ -542,7 +542,7 @@ public class GameData
 					"party_makeup_ui_tubiaoweixuanzhong",
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"eyecolor"}));
-		m.AddUICategoryData(
+		assetManager.AddUICategoryData(
 			new TallenorUIDressStyleCategoryData(
 				mDressCategoryStepInfos[GameDressMainCategory.Makeup][GameDressSubCategory.painting],
 				new TallenorUIFrameSpriteButtonData(
@@ -551,56 +551,56 @@ public class GameData
 					"party_makeup_ui_tubiaoxuanzhong"),
 				new string[]{"painting"}));
 		//
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.cleanser],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_cleanser",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"cleanser"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.corneum],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_corneum",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"corneum"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.pimple],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_pimlpe",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"pimple"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.mask],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_mask",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"mask"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.steam],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_steam",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"steam"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.pouch],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_pouch",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"pouch"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.concealer],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_concealer",
 				"party_spa_ui_zhantai",
 				"party_spa_ui_zhantaixua_xz"),
 			new string[]{"concealer"}));
-		m.AddUICategoryData(new TallenorUIDressStyleCategoryData(
+		assetManager.AddUICategoryData(new TallenorUIDressStyleCategoryData(
 			mDressCategoryStepInfos[GameDressMainCategory.Spa][GameDressSubCategory.perfume],
 			new TallenorUIFrameSpriteButtonData(
 				"party_spa_ui_perfume",
@@ -629,7 +629,7 @@ public class GameData
 		// InitStoreProductInfos.
 		configurationInfos.Add("model_basic_002",new TallenorDressModelPackConfigurationData(true,false));
 		configurationInfos.Add("model_makeup_002",new TallenorDressModelPackConfigurationData(true,false));
-		m.InitConfigurationDatas(configurationInfos);
+		assetManager.InitConfigurationDatas(configurationInfos);
 		//====Light Effect==
 		Dictionary<string,bool> lightEffectCategories = new Dictionary<string, bool>();
 		//=============
@@ -658,9 +658,9 @@ public class GameData
 		noLightEffectCategories.Add("pants");
 		noLightEffectCategories.Add("shoes");
 		
-		m.InitLightEffectCategoryConfigurationDatas(lightEffectCategories,noLightEffectCategories);
+		assetManager.InitLightEffectCategoryConfigurationDatas(lightEffectCategories,noLightEffectCategories);
 		//=========Bone Animation===
-		m.InitRoleAnimationConfigurationDatas(mCharacterDressPoseAnimPlayerData);
+		assetManager.InitRoleAnimationConfigurationDatas(mCharacterDressPoseAnimPlayerData);
 	}
 	
 	//==========Audio============
