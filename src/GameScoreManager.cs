@@ -60,9 +60,9 @@ public class GameSceneScore
 	/// get the scores , it is usually called when calculate the score
 	/// </summary>
 	/// <returns>The scene score.</returns>
-	/// <param name="pCategorys">P categorys.</param>
-	/// <param name="pSuits">P suits.</param>
-	/// <param name="pSuitItems">P suit items.</param>
+	/// <param name="pCategorys">Category rules by category name.</param>
+	/// <param name="pSuits">Suit rules by suit name.</param>
+	/// <param name="pSuitItems">Suit rules by model item name.</param>
 	public int GetSceneScore(Dictionary<string, GameCategoryModel> pCategorys, 
 	                         Dictionary<string, GameSuitModel> pSuits, 
 	                         Dictionary<string, GameSuitItemModel> pSuitItems)
